@@ -1,0 +1,13 @@
+namespace ExitGames.Client.GUI
+{
+	public enum GizmoType
+	{
+		/// <summary>
+		/// Wire shapes have even values and solid shapes odd values.
+		/// </summary>
+		WireSphere,
+		Sphere,
+		WireCube,
+		Cube,
+	}
+}

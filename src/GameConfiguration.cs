@@ -1,0 +1,8 @@
+[System.Serializable()]
+public class GameConfiguration 
+{
+    /// <summary>
+    /// Serializable so Unity can store the configuration.
+    /// </summary>
+    public bool dummy;
+}

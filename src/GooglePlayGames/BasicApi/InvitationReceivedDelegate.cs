@@ -1,0 +1,6 @@
+namespace GooglePlayGames.BasicApi
+{
+	public delegate void InvitationReceivedDelegate(
+		Multiplayer.Invitation invitation,
+		bool shouldAutoAccept);
+}

@@ -1,0 +1,6 @@
+public enum ReceiverGroup : byte
+{
+    Others,
+    All,
+    MasterClient
+}

@@ -1,0 +1,10 @@
+public enum ViewSynchronization
+{
+    /// <summary>
+    /// An unset value is 0, which reads as Off.
+    /// </summary>
+    Off,
+    ReliableDeltaCompressed,
+    Unreliable,
+    UnreliableOnChange
+}
