@@ -49,4 +49,9 @@ public class GameEngineAdsAdapter
     public virtual void CheckOfferwall(string currency)
     {
     }
+    public virtual bool GetCurrentBannerDimensions(out Rect banner)
+    {
+        banner = Rect.zero;
+        return false;
+    }
 }

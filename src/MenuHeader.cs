@@ -227,7 +227,7 @@ public class MenuHeader : MonoBehaviour
         LayoutRebuilder.ForceRebuildLayoutImmediate(GetComponent<RectTransform>());
         // 4 units are taken off the frame width for its border. With a 204-wide frame at 0.5
         // progress the fill is (204 - 4) * 0.5 = 100.
-        xpBarFill.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, (xpBarFrame.rect.width - 4.0f) * currentRankInfo.xpRequiredForNextRankPercent);
+        xpBarFill.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, (xpBarFrame.rect.width - 4.0f) * (float)currentRankInfo.xpRequiredForNextRankPercent);
     }
 
     public void OnTestIncreaseXP()

@@ -229,7 +229,7 @@ public class MenuMain : Menu
 		// login failure event is sent for it.
 		if (result != null && result.IsInvalidVersion())
 		{
-			GameEngineSingleton<GameEngineAnalytics>.Instance.DesignEvent("Login:Failed:RequiredVersion_" + GameEngineSingleton<PlayerAccount>.Instance.requiredGameVersion, null);
+			GameEngineSingleton<GameEngineAnalytics>.Instance.DesignEvent("Login:Failed:RequiredVersion_" + GameEngineSingleton<PlayerAccount>.Instance.requiredGameVersion);
 			return;
 		}
 
@@ -241,24 +241,24 @@ public class MenuMain : Menu
 			{
 				if (result.error.playFabError != null && result.error.playFabError.Error == PlayFab.PlayFabErrorCode.AccountBanned)
 				{
-					GameEngineSingleton<GameEngineAnalytics>.Instance.DesignEvent("Login:Failed:Banned", null);
+					GameEngineSingleton<GameEngineAnalytics>.Instance.DesignEvent("Login:Failed:Banned");
 				}
 				else if (result.error.playFabError != null)
 				{
-					GameEngineSingleton<GameEngineAnalytics>.Instance.DesignEvent("Login:Failed:" + result.error.playFabError.Error.ToString(), null);
+					GameEngineSingleton<GameEngineAnalytics>.Instance.DesignEvent("Login:Failed:" + result.error.playFabError.Error.ToString());
 				}
 				else if (result.error.errorMessage != null)
 				{
-					GameEngineSingleton<GameEngineAnalytics>.Instance.DesignEvent("Login:Failed:" + result.error.errorMessage, null);
+					GameEngineSingleton<GameEngineAnalytics>.Instance.DesignEvent("Login:Failed:" + result.error.errorMessage);
 				}
 				else
 				{
-					GameEngineSingleton<GameEngineAnalytics>.Instance.DesignEvent("Login:Failed:Unknown", null);
+					GameEngineSingleton<GameEngineAnalytics>.Instance.DesignEvent("Login:Failed:Unknown");
 				}
 			}
 			if (cause != null)
 			{
-				GameEngineSingleton<GameEngineAnalytics>.Instance.DesignEvent("Login:Failed:" + cause.ToString(), null);
+				GameEngineSingleton<GameEngineAnalytics>.Instance.DesignEvent("Login:Failed:" + cause.ToString());
 			}
 		}
 	}

@@ -73,7 +73,7 @@ public class NewsEntry : MonoBehaviour {
 		image.sprite = null;
 		image.color = new Color32(0,0,0,0);
 
-		MenuTitleNewsImages[] builtInImages = popup.images;
+		MenuTitleNewsImages[] builtInImages = popup.images.ToArray();
 		foreach(MenuTitleNewsImages builtInImage in builtInImages) {
 			if (builtInImage.name == notification.Image) {
 				image.sprite = builtInImage.sprite;

@@ -76,7 +76,7 @@ public class PanelProfile : MonoBehaviour
 
         // The 4 units taken from the width are kept as margin inside the frame; the fill grows
         // with the progress fraction, so 0.5 on a 204-wide frame gives 100.
-        xpBarFill.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, (xpBarFrame.rect.width - 4.0f) * rankInfo.xpRequiredForNextRankPercent);
+        xpBarFill.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, (xpBarFrame.rect.width - 4.0f) * (float)rankInfo.xpRequiredForNextRankPercent);
 
         labelXP.text = "" + rankInfo.xpRelativeToRank + " / " + rankInfo.xpRequiredForNextRank;
 

@@ -52,7 +52,7 @@ public class Tutorial : MonoBehaviour {
 		bool triggered = false;
 		for (int i=0; i<triggers.Length; i++) {
 			TutorialTrigger t = triggers[i];
-			if (t.haltType == TriggerHaltType.OnStartup) {
+			if (t.haltType == TriggerHaltType.OnStart) {
 				t.Activate();
 				triggered = true;
 			}

@@ -1,0 +1,125 @@
+using UnityEngine;
+
+/// <summary>
+/// The scene's sound effects, played through the AudioSource on this object. Sound can be
+/// switched off in the settings; the choice is kept in storage, and while it is off nothing
+/// plays and the listener is silent.
+/// </summary>
+public class AudioPlayer : MonoBehaviour
+{
+	const string kKeySoundOn = "SoundOn";
+
+	public AudioClip clickClip;
+	public AudioClip buzzClip;
+	public AudioClip coinCountClip;
+	public AudioClip insuranceClip;
+
+	/// <summary>
+	/// Plays the one-shots; the one on this object when unset.
+	/// </summary>
+	public AudioSource audioSource;
+
+	/// <summary>
+	/// Loops the coin count; made on this object when unset.
+	/// </summary>
+	public AudioSource audioSourceCoinCount;
+
+	public bool on = true;
+
+	void Awake()
+	{
+		if (audioSource == null)
+		{
+			audioSource = GetComponent<AudioSource>();
+		}
+		if (audioSource == null)
+		{
+			audioSource = gameObject.AddComponent<AudioSource>();
+		}
+		if (audioSourceCoinCount == null)
+		{
+			audioSourceCoinCount = gameObject.AddComponent<AudioSource>();
+		}
+		audioSourceCoinCount.loop = true;
+
+		on = GameEngineSingleton<GameEngineStorage>.Instance.plist.getBool(kKeySoundOn, true);
+		ApplyOnOff();
+	}
+
+	public void PlayClick()
+	{
+		PlayOneShot(clickClip);
+	}
+
+	public void PlayBuzz()
+	{
+		PlayOneShot(buzzClip);
+	}
+
+	public void PlayInsurance()
+	{
+		PlayOneShot(insuranceClip);
+	}
+
+	public void PlayOneShot(AudioClip clip, float volume = 1, float pitch = 1)
+	{
+		if (!on || clip == null || audioSource == null)
+		{
+			return;
+		}
+		audioSource.pitch = pitch;
+		audioSource.PlayOneShot(clip, volume);
+	}
+
+	/// <summary>
+	/// Starts the coin count loop, or stops it. Starting it while it runs keeps it going.
+	/// </summary>
+	public void PlayCoinCount(bool b)
+	{
+		if (audioSourceCoinCount == null)
+		{
+			return;
+		}
+
+		if (!b || !on || coinCountClip == null)
+		{
+			audioSourceCoinCount.Stop();
+			return;
+		}
+
+		if (audioSourceCoinCount.clip != coinCountClip)
+		{
+			audioSourceCoinCount.Stop();
+			audioSourceCoinCount.clip = coinCountClip;
+		}
+		if (!audioSourceCoinCount.isPlaying)
+		{
+			audioSourceCoinCount.Play();
+		}
+	}
+
+	public void ToggleOnOff()
+	{
+		on = !on;
+		GameEngineSingleton<GameEngineStorage>.Instance.plist.setBool(kKeySoundOn, on);
+		GameEngineSingleton<GameEngineStorage>.Instance.Save();
+		ApplyOnOff();
+	}
+
+	public string GetStateAsText()
+	{
+		return on ? "On" : "Off";
+	}
+
+	/// <summary>
+	/// Off silences the listener, so music and engine sounds go quiet too.
+	/// </summary>
+	void ApplyOnOff()
+	{
+		AudioListener.volume = on ? 1.0f : 0.0f;
+		if (!on && audioSourceCoinCount != null)
+		{
+			audioSourceCoinCount.Stop();
+		}
+	}
+}

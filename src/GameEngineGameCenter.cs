@@ -1,0 +1,36 @@
+using System;
+using SignIn;
+
+/// <summary>
+/// The platform's games service (Google Play Games on this build): the player must be signed in
+/// there before logging in with it.
+/// </summary>
+public class GameEngineGameCenter : GameEngineSingleton<GameEngineGameCenter>
+{
+	public SignInPlatform platform = SignInPlatform.GooglePlay;
+
+	public bool IsAuthenticated()
+	{
+		return SignInService.IsSignedIn(platform);
+	}
+
+	public string playerId
+	{
+		get
+		{
+			SignInResult current = SignInService.Current(platform);
+			return current != null ? current.playerId : null;
+		}
+	}
+
+	public void Authenticate(Action onSuccess, Action<string> onError)
+	{
+		SignInService.SignIn(platform, (SignInResult result) =>
+		{
+			if (onSuccess != null)
+			{
+				onSuccess();
+			}
+		}, onError);
+	}
+}

@@ -1,0 +1,20 @@
+using PlayFab.ClientModels;
+
+/// <summary>
+/// The outcome of a login: error is null when it succeeded.
+/// </summary>
+public class GameEnginePlayerAccountLoginResult
+{
+	public GameEnginePlayerAccountError error;
+	public LoginResult loginResult;
+	public bool newlyCreated;
+	public bool invalidVersion;
+
+	/// <summary>
+	/// The backend asks for a newer game version than this one.
+	/// </summary>
+	public bool IsInvalidVersion()
+	{
+		return invalidVersion;
+	}
+}

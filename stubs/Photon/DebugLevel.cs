@@ -1,0 +1,12 @@
+// Stand-in for Photon's ExitGames.Client.Photon.DebugLevel: how much the client library reports.
+namespace ExitGames.Client.Photon
+{
+	public enum DebugLevel : byte
+	{
+		OFF,
+		ERROR,
+		WARNING,
+		INFO,
+		ALL
+	}
+}

@@ -1,0 +1,131 @@
+// Stand-in for the Unity engine: audio sources and the listener (state only; nothing is heard).
+using System;
+
+namespace UnityEngine
+{
+	public class AudioSource : Behaviour
+	{
+		float sourceVolume = 1f;
+		// Run-time state: a copy starts silent.
+		[NonSerialized] bool playing;
+		[NonSerialized] bool paused;
+		[NonSerialized] float playStart;
+		[NonSerialized] float pausedAt;
+		[NonSerialized] float oneShotsEnd = float.NegativeInfinity;
+
+		public AudioClip clip;
+		public float pitch = 1f;
+		public bool mute;
+		public bool loop;
+
+		public float volume
+		{
+			get { return sourceVolume; }
+			set { sourceVolume = Mathf.Clamp01(value); }
+		}
+
+		// Seconds into the clip.
+		public float time
+		{
+			get
+			{
+				if (!playing || clip == null)
+				{
+					return 0f;
+				}
+				float elapsed = ((paused ? pausedAt : Time.time) - playStart) * Math.Abs(pitch);
+				float length = clip.length;
+				if (loop && length > 0f)
+				{
+					return elapsed % length;
+				}
+				return Math.Min(elapsed, length);
+			}
+		}
+
+		// True while the clip (or a one-shot) is still sounding: a clip ends after its length unless it loops.
+		public bool isPlaying
+		{
+			get
+			{
+				if (Time.time < oneShotsEnd)
+				{
+					return true;
+				}
+				if (!playing || paused || clip == null)
+				{
+					return false;
+				}
+				if (loop)
+				{
+					return true;
+				}
+				float speed = Math.Abs(pitch);
+				return speed > 0f && (Time.time - playStart) * speed < clip.length;
+			}
+		}
+
+		public void Play()
+		{
+			playing = clip != null;
+			paused = false;
+			playStart = Time.time;
+		}
+
+		public void Stop()
+		{
+			playing = false;
+			paused = false;
+			oneShotsEnd = float.NegativeInfinity;
+		}
+
+		public void Pause()
+		{
+			if (playing && !paused)
+			{
+				paused = true;
+				pausedAt = Time.time;
+			}
+		}
+
+		public void UnPause()
+		{
+			if (paused)
+			{
+				paused = false;
+				playStart += Time.time - pausedAt;
+			}
+		}
+
+		public void PlayOneShot(AudioClip oneShot)
+		{
+			PlayOneShot(oneShot, 1f);
+		}
+
+		public void PlayOneShot(AudioClip oneShot, float volumeScale)
+		{
+			if (oneShot == null)
+			{
+				return;
+			}
+			float speed = Math.Abs(pitch);
+			if (speed > 0f)
+			{
+				oneShotsEnd = Math.Max(oneShotsEnd, Time.time + oneShot.length / speed);
+			}
+		}
+	}
+
+	public class AudioListener : Behaviour
+	{
+		static float masterVolume = 1f;
+
+		public static float volume
+		{
+			get { return masterVolume; }
+			set { masterVolume = Mathf.Clamp01(value); }
+		}
+
+		public static bool pause;
+	}
+}
