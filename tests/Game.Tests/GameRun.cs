@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -23,8 +25,32 @@ public class GameRun
 		Environment.SetEnvironmentVariable("GAME_NO_ADS", null);
 		Environment.SetEnvironmentVariable("GAME_SIGNIN_ID", null);
 		EngineLoop.Reset();
+		ForgetStaticHandlers();
+		PhotonServer.Reset();
+		UnityEngine.Purchasing.BillingStore.SetPaysForTests(false);
 		Scene.Build();
 		EngineLoop.Step();
+	}
+
+	// Each run is a new process for the game: handlers that an earlier scene left on static events go.
+	static void ForgetStaticHandlers()
+	{
+		List<Type> types = new List<Type>(typeof(GameProfile).Assembly.GetTypes());
+		types.Add(typeof(GameEnginePlayerAccount<PlayerAccount>));
+		foreach (Type type in types)
+		{
+			if (type.ContainsGenericParameters)
+			{
+				continue;
+			}
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
+				{
+					field.SetValue(null, null);
+				}
+			}
+		}
 	}
 
 	public string Do(params string[] commands)
