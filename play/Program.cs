@@ -21,6 +21,7 @@ public static class Program
 				break;
 			}
 		}
+		EngineLoop.Quit();
 	}
 
 	static string Describe(GameEngineMenu menu)

@@ -105,7 +105,12 @@ public static partial class Scene
 		gameModeTutorial = tutorialMode;
 
 		Obj("Items", null).AddComponent<Items>();
-		Obj("PlayerAccount", null).AddComponent<PlayerAccount>();
+		// The timed offer this build knows: the coin pack, switched on by the title data's ActiveOffers.
+		GameEngineOfferItem coinPackOffer = new GameEngineOfferItem();
+		coinPackOffer.offerID = "coinpack_offer";
+		coinPackOffer.item = coinPack;
+		coinPackOffer.spriteButtonImage = BlankSprite(128, 128, "offer");
+		Obj("PlayerAccount", null).AddComponent<PlayerAccount>().offerItems.Add(coinPackOffer);
 		Obj("NetworkManager", null).AddComponent<NetworkManager>().rankDefinition = rankDefinition;
 
 		GameObject analyticsPrefab = GameObject.CreatePrefab("GameAnalytics");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Xml;
 using System.Xml.Linq;
 using UnityEngine;
 
@@ -128,7 +129,12 @@ public class GameEnginePlist
 			Directory.CreateDirectory(directory);
 			// Written beside the file first, so a crash while writing leaves the old file intact.
 			string temporaryPath = path + ".tmp";
-			document.Save(temporaryPath);
+			// Stored strings may hold control characters (a vehicle's unlock mark): they are written
+			// as character references.
+			using (XmlWriter writer = XmlWriter.Create(temporaryPath, new XmlWriterSettings { Indent = true, CheckCharacters = false }))
+			{
+				document.Save(writer);
+			}
 			File.Move(temporaryPath, path, true);
 			changed = false;
 		}
@@ -151,7 +157,11 @@ public class GameEnginePlist
 
 		try
 		{
-			XElement dict = XDocument.Load(path).Root.Element("dict");
+			XElement dict;
+			using (XmlReader reader = XmlReader.Create(path, new XmlReaderSettings { CheckCharacters = false }))
+			{
+				dict = XDocument.Load(reader).Root.Element("dict");
+			}
 			string key = null;
 			foreach (XElement element in dict.Elements())
 			{

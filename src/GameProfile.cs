@@ -194,12 +194,12 @@ public class GameProfile : GameEngineGameProfile<GameProfile>
 
 	public int GetCoins()
 	{
-		return 9999999;
+		return GetDeObfuscatedStorageInt(Defs.kKeyCoins, 0);
 	}
 	
 	public bool HasCoins(int coins)
 	{
-		return false;
+		return GetCoins() >= coins;
 	}
 
 	void Awake()

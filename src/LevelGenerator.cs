@@ -82,7 +82,7 @@ public class LevelGenerator : MonoBehaviour
     /// </summary>
     private void PositionGoal()
     {
-        Vector3 goalPosition = currentBottomLane.transform.position;
+        goalPosition = currentBottomLane.transform.position;
         goalPosition.x = Random.Range(0.0f, minDistanceToGoalX);
         goalPosition.y = currentBottomLane.transform.position.y;
         currentLevel.goal.transform.position = goalPosition;

@@ -54,6 +54,7 @@ public class LevelManager : MonoBehaviour
     {
       Level level = levels[i];
       level.levelNr = i;
+      level.Init(updateTries, updateDelay);
     }
   }
 

@@ -21,6 +21,7 @@ public class MatchMaker {
 
 
 	public void Start() {
+		matchMaker = GameEngineSingleton<PlayerAccount>.Instance.titleData.MatchMaker;
 		Reset ();
 		Iterate ();
 	}

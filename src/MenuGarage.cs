@@ -381,6 +381,7 @@ public class MenuGarage : Menu {
         /// use it, so we set it back to the previous on that was set.
         if (!selectedVehicleDefinition.CanUse()) {
             vehicleManager.SelectVehicle(selectedVehicleOnOpen);
+            vehicleManager.ApplyValidVehicleSelectionToDriver();
         }
 
         /// The invoking of the count up coins might have been still be running

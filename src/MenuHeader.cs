@@ -97,6 +97,7 @@ public class MenuHeader : MonoBehaviour
         GameEnginePlayerAccount<PlayerAccount>.onAccountInfoUpdated += OnPlayerLogin;
         GameEnginePlayerAccount<PlayerAccount>.onVirtualCurrencyChanged += OnPlayerLogin;
         GameEnginePlayerAccount<PlayerAccount>.onInventoryUpdated += OnPlayerLogin;
+        GameEnginePlayerAccount<PlayerAccount>.onOfferChanged += OnOfferChanged;
 
         UpdateHeader();
         UpdateAvailability();
@@ -280,6 +281,8 @@ public class MenuHeader : MonoBehaviour
 
     public void UpdateHeader()
     {
+        UpdateUserData();
+        UpdateXP();
     }
 
     public void OnMenuOptions()
@@ -333,8 +336,8 @@ public class MenuHeader : MonoBehaviour
         GameEnginePlayerAccount<PlayerAccount>.onAccountInfoUpdated -= OnPlayerLogin;
         GameEnginePlayerAccount<PlayerAccount>.onVirtualCurrencyChanged -= OnPlayerLogin;
         GameEnginePlayerAccount<PlayerAccount>.onInventoryUpdated -= OnPlayerLogin;
-        // These two removals have no matching additions in Awake.
         GameEnginePlayerAccount<PlayerAccount>.onOfferChanged -= OnOfferChanged;
+        // This removal has no matching addition in Awake.
         GameEnginePlayerAccount<PlayerAccount>.onPredefinedOfferChanged -= OnPredefinedOfferChanged;
     }
 

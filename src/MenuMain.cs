@@ -265,6 +265,7 @@ public class MenuMain : Menu
 
 	public void OnConnectionFailed(GameEnginePlayerAccountLoginResult result, DisconnectCause? cause)
 	{
+		LogLoginError(result, cause);
 	}
 
 	

@@ -54,6 +54,7 @@ public class MenuSettings : Menu
 
 		ShowCurrentColorName();
 		ShowCurrentTimer();
+		settingsAudioText.text = audioPlayer.GetStateAsText();
 	}
 
     public override void Update()

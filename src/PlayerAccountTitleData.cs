@@ -149,6 +149,7 @@ public class PlayerAccountTitleData : GameEnginePlayerAccountTitleData
     public PlayerAccountTitleDataGameConfiguration GameConfiguration;
     public PlayerAccountPrivacyPolicy PrivacyPolicy;
     public InterstitialConfiguration Interstitials;
+    public PlayerAccountTitleDataMatchMaker MatchMaker;
 
     public override void OnTitleDataReceived()
     {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Drives the rider's 2D physics ragdoll and mirrors its thigh and head rotations onto a 3D
-/// animated character that sits under AnimatedCharacterParent.
+/// animated character made from prefabAnimatedCharacter under AnimatedCharacterParent.
 /// </summary>
 public class Ragdoll : MonoBehaviour {
 
@@ -68,6 +68,7 @@ public class Ragdoll : MonoBehaviour {
 
 	public HingeJoint2D[] armJoints;
 
+	public GameEngineAnimatedCharacter prefabAnimatedCharacter;
 	public GameEngineAnimatedCharacter animatedCharacter;
 
 	public PhysicMaterial physicMaterial;
@@ -111,7 +112,7 @@ public class Ragdoll : MonoBehaviour {
 
 	void Start () {
 
-		GameEngineAnimatedCharacter prefab = null;		
+		GameEngineAnimatedCharacter prefab = prefabAnimatedCharacter;		
 		prefab.transform.localScale = new Vector3 (10f, 10f, 10f);
 		GameObject goCharacter = (GameObject)Instantiate(prefab.gameObject, AnimatedCharacterParent.transform.position + new Vector3(5.7f / 1000f, -777f / 1000f, 0f), Quaternion.Euler (0f, 90f, 0f), AnimatedCharacterParent.transform);
 		animatedCharacter = goCharacter.GetComponent<GameEngineAnimatedCharacter> ();

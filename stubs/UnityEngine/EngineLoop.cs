@@ -120,6 +120,19 @@ namespace UnityEngine
 			}
 		}
 
+		// The application ends: every component hears OnApplicationQuit, then everything goes.
+		public static void Quit()
+		{
+			foreach (Component c in components.ToArray())
+			{
+				if (!c.destroyed)
+				{
+					SendByName(c, "OnApplicationQuit", null);
+				}
+			}
+			Reset();
+		}
+
 		// Destroys everything and puts the clock, input, screen and random numbers back to the start.
 		public static void Reset()
 		{

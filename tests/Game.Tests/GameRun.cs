@@ -16,12 +16,12 @@ public class GameRun
 	public readonly StringWriter output = new StringWriter();
 	public readonly string dataDir;
 
-	public GameRun(string dataDir = null, string deviceId = "device-1")
+	public GameRun(string dataDir = null, string deviceId = "device-1", bool offline = false)
 	{
 		this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", this.dataDir);
 		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", deviceId);
-		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", offline ? "1" : null);
 		Environment.SetEnvironmentVariable("GAME_NO_ADS", null);
 		Environment.SetEnvironmentVariable("GAME_SIGNIN_ID", null);
 		EngineLoop.Reset();

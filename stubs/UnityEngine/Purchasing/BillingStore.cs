@@ -13,6 +13,8 @@ namespace UnityEngine.Purchasing
 		static readonly List<string> ownedProducts = new List<string>();
 		static bool paysForTests;
 		static int orders;
+		// How long the store's payment sheet stays on screen before the player answers it.
+		const float kSheetSeconds = 1f;
 
 		/// <summary>
 		/// Only tests call this: with true, purchases are paid; the store otherwise answers unpaid.
@@ -84,6 +86,11 @@ namespace UnityEngine.Purchasing
 				}
 				Console.WriteLine("[purchase] " + productId + " for " + product.metadata.localizedPriceString + ": paid, order " + orderId);
 				answer = () => onPurchased(product);
+			}
+			if (product != null && product.availableToPurchase)
+			{
+				// The game sits paused behind the payment sheet: its frames stop, the real-time clock runs on.
+				Time.unscaledTimeValue += kSheetSeconds;
 			}
 			GameEngineSingleton<GameEngineMainThreadInvoke>.Instance.InvokeOnMainThread(answer);
 		}
