@@ -220,7 +220,7 @@ public static partial class Scene
 		Firework.material = new Material();
 		for (int i = 0; i < 3; ++i)
 		{
-			SpriteObj("Rocket" + i, fireworkObject.transform, -2 + 2 * i, 4, 0.2f, 0.2f);
+			SpriteObj("Rocket" + i, fireworkObject.transform, -2 + 2 * i, 4, 0.2f, 0.2f).sharedMaterial = Firework.material;
 		}
 		fireworkObject.SetActive(false);
 
