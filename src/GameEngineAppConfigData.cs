@@ -42,17 +42,6 @@ public class GameEngineAppConfigData
 		}
 	}
 
-	public bool HasKey(string key)
-	{
-		return values.ContainsKey(key);
-	}
-
-	public string getString(string key, string def = null)
-	{
-		string value;
-		return values.TryGetValue(key, out value) ? value : def;
-	}
-
 	public bool getBool(string key, bool def = false)
 	{
 		string value;
@@ -71,12 +60,5 @@ public class GameEngineAppConfigData
 			return number != 0;
 		}
 		return def;
-	}
-
-	public int getInt(string key, int def = 0)
-	{
-		string value;
-		int result;
-		return values.TryGetValue(key, out value) && int.TryParse(value, out result) ? result : def;
 	}
 }

@@ -14,15 +14,6 @@ public class GameEngineGameCenter : GameEngineSingleton<GameEngineGameCenter>
 		return SignInService.IsSignedIn(platform);
 	}
 
-	public string playerId
-	{
-		get
-		{
-			SignInResult current = SignInService.Current(platform);
-			return current != null ? current.playerId : null;
-		}
-	}
-
 	public void Authenticate(Action onSuccess, Action<string> onError)
 	{
 		SignInService.SignIn(platform, (SignInResult result) =>

@@ -17,14 +17,4 @@ public class GameEngineInAppPurchaseProduct
 	{
 		get { return product.metadata.localizedPriceString; }
 	}
-
-	public decimal price
-	{
-		get { return product.metadata.localizedPrice; }
-	}
-
-	public string title
-	{
-		get { return product.metadata.localizedTitle; }
-	}
 }

@@ -11,12 +11,6 @@ using UnityEngine;
 public class GameEnginePlayerAccountTitleData
 {
 	Dictionary<string, string> values = new Dictionary<string, string>();
-	bool received;
-
-	public bool IsReceived()
-	{
-		return received;
-	}
 
 	public string GetValue(string key)
 	{
@@ -46,7 +40,6 @@ public class GameEnginePlayerAccountTitleData
 			}
 		}
 
-		received = true;
 		OnTitleDataReceived();
 	}
 

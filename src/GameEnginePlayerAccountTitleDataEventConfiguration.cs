@@ -6,8 +6,6 @@ using System;
 /// </summary>
 public class GameEnginePlayerAccountTitleDataEventConfiguration
 {
-	public string Name;
-	public string Info;
 	public string Leaderboard;
 	public bool Disabled;
 	public DateTime? StartTime;

@@ -2,15 +2,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Scrolls its ScrollRect to the beginning (top left) or the end (bottom right) of the content,
-/// at once or over scrollDuration seconds.
+/// Scrolls its ScrollRect to the beginning (top left) of the content, at once or over
+/// scrollDuration seconds.
 /// </summary>
 public class GameEngineScrollView : MonoBehaviour
 {
 	public enum ScrollTo
 	{
-		Beginning,
-		End
+		Beginning
 	}
 
 	public ScrollRect scrollRect;
@@ -40,8 +39,8 @@ public class GameEngineScrollView : MonoBehaviour
 			}
 		}
 
-		// Normalized (0, 1) is the top left of the content and (1, 0) its bottom right.
-		Vector2 target = to == ScrollTo.Beginning ? new Vector2(0.0f, 1.0f) : new Vector2(1.0f, 0.0f);
+		// Normalized (0, 1) is the top left of the content.
+		Vector2 target = new Vector2(0.0f, 1.0f);
 		scrollRect.StopMovement();
 
 		if (!animated || scrollDuration <= 0.0f)

@@ -3,10 +3,7 @@ namespace ExitGames.Client.Photon
 {
 	public enum DebugLevel : byte
 	{
-		OFF,
 		ERROR,
-		WARNING,
-		INFO,
-		ALL
+		WARNING
 	}
 }

@@ -1,9 +1,5 @@
 // Stand-in for Photon PUN Classic: DisconnectCause, why a connection failed or ended.
 public enum DisconnectCause
 {
-	ExceptionOnConnect,
-	Exception,
-	DisconnectByServerTimeout,
-	DisconnectByClientTimeout,
-	DisconnectByServerLogic
+	ExceptionOnConnect
 }

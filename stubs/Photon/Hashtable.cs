@@ -9,10 +9,6 @@ namespace ExitGames.Client.Photon
 		{
 		}
 
-		public Hashtable(int capacity) : base(capacity)
-		{
-		}
-
 		// A missing key reads as null instead of throwing.
 		public new object this[object key]
 		{

@@ -107,11 +107,6 @@ public static class PhotonNetwork
 		}
 	}
 
-	public static bool connected
-	{
-		get { return connectionState == ConnectionState.Connected; }
-	}
-
 	// Ready for the next operation: connected and not busy joining or leaving a room.
 	public static bool connectedAndReady
 	{
@@ -119,15 +114,6 @@ public static class PhotonNetwork
 		{
 			CheckHandler();
 			return state == ClientState.Connected || state == ClientState.Joined;
-		}
-	}
-
-	public static bool insideLobby
-	{
-		get
-		{
-			CheckHandler();
-			return state == ClientState.Connected && lobbyJoined;
 		}
 	}
 
@@ -359,51 +345,6 @@ public static class PhotonNetwork
 				}
 			});
 		}
-	}
-
-	internal static void RemotePlayerLeft(Room leftRoom, PhotonPlayer otherPlayer)
-	{
-		if (IsClientIn(leftRoom))
-		{
-			Enqueue(() =>
-			{
-				if (IsClientIn(leftRoom))
-				{
-					SendCallback(c => c.OnPhotonPlayerDisconnected(otherPlayer));
-				}
-			});
-		}
-	}
-
-	internal static void RemoteEvent(Room eventRoom, int senderId, byte eventCode, object content)
-	{
-		if (IsClientIn(eventRoom))
-		{
-			object sent = CopyContent(content);
-			Enqueue(() =>
-			{
-				if (IsClientIn(eventRoom))
-				{
-					DeliverEvent(eventCode, CopyContent(sent), senderId);
-				}
-			});
-		}
-	}
-
-	// The server ends the connection: the room is gone for this client, then it is disconnected.
-	internal static void DropConnection(DisconnectCause cause)
-	{
-		CheckHandler();
-		if (state == ClientState.Disconnected || state == ClientState.Disconnecting)
-		{
-			return;
-		}
-		EndSession(() =>
-		{
-			LeaveCurrentRoom();
-			SendCallback(c => c.OnConnectionFail(cause));
-			SendCallback(c => c.OnDisconnectedFromPhoton());
-		});
 	}
 
 	// Forgets the connection without callbacks: the scene holding the PhotonHandler is gone, or the

@@ -16,18 +16,8 @@ public static class PhotonServer
 	static readonly List<Room> rooms = new List<Room>();
 	static int roomsMade;
 
-	static ChatClient chatClient;
-	static readonly Dictionary<string, int> chatUserStatus = new Dictionary<string, int>();
-	static readonly Dictionary<string, object> chatUserStatusMessage = new Dictionary<string, object>();
-
 	// Every event the client raised in a room, oldest first.
 	public static readonly List<PhotonServerEvent> raisedEvents = new List<PhotonServerEvent>();
-
-	// Rooms in the order they were made: JoinRandomRoom fills the oldest that matches.
-	public static List<Room> Rooms
-	{
-		get { return new List<Room>(rooms); }
-	}
 
 	// GAME_OFFLINE=1: the network is down, so connecting fails.
 	public static bool IsNetworkDown()
@@ -80,67 +70,12 @@ public static class PhotonServer
 		return remote;
 	}
 
-	public static void LeaveRemotePlayer(PhotonPlayer player)
-	{
-		foreach (Room room in rooms.ToArray())
-		{
-			if (room.players.Contains(player))
-			{
-				RemovePlayer(room, player);
-				PhotonNetwork.RemotePlayerLeft(room, player);
-			}
-		}
-	}
-
-	// Another player in the client's room raises an event that reaches this client.
-	public static void RaiseRemoteEvent(PhotonPlayer sender, byte eventCode, object content)
-	{
-		foreach (Room room in rooms)
-		{
-			if (room.players.Contains(sender))
-			{
-				PhotonNetwork.RemoteEvent(room, sender.ID, eventCode, content);
-			}
-		}
-	}
-
-	// The connection of this client is lost.
-	public static void DisconnectClient(DisconnectCause cause)
-	{
-		PhotonNetwork.DropConnection(cause);
-	}
-
-	// A chat user's online status changes; the client hears of it if the user is its friend.
-	public static void SetChatUserStatus(string userId, int status, object message)
-	{
-		chatUserStatus[userId] = status;
-		chatUserStatusMessage[userId] = message;
-		if (chatClient != null && chatClient.CanChat && chatClient.friends.Contains(userId))
-		{
-			ChatClient receiver = chatClient;
-			receiver.Deliver(listener => listener.OnStatusUpdate(userId, status, true, message));
-		}
-	}
-
-	// A chat user sends a private message; the client gets it if it is the target.
-	public static void SendPrivateMessage(string sender, string target, object message)
-	{
-		if (chatClient != null && chatClient.CanChat && chatClient.UserId == target)
-		{
-			string channelName = sender + ":" + target;
-			chatClient.Deliver(listener => listener.OnPrivateMessage(sender, message, channelName));
-		}
-	}
-
-	// Everything is forgotten: rooms, chat users, events, and the client's connection.
+	// Everything is forgotten: rooms, events, and the client's connection.
 	public static void Reset()
 	{
 		rooms.Clear();
 		roomsMade = 0;
 		raisedEvents.Clear();
-		chatClient = null;
-		chatUserStatus.Clear();
-		chatUserStatusMessage.Clear();
 		PhotonNetwork.ResetClient();
 	}
 
@@ -284,30 +219,7 @@ public static class PhotonServer
 		{
 			return false;
 		}
-		chatClient = client;
 		return true;
-	}
-
-	internal static void ChatDisconnect(ChatClient client)
-	{
-		if (chatClient == client)
-		{
-			chatClient = null;
-		}
-	}
-
-	// Friends who are online now are reported at once, as on adding them.
-	internal static void ChatFriendsAdded(ChatClient client, string[] friends)
-	{
-		foreach (string friend in friends)
-		{
-			int status;
-			if (chatUserStatus.TryGetValue(friend, out status) && status > 0)
-			{
-				object message = chatUserStatusMessage[friend];
-				client.Deliver(listener => listener.OnStatusUpdate(friend, status, true, message));
-			}
-		}
 	}
 
 	static bool HasExpectedProperties(Room room, Hashtable expectedProperties)

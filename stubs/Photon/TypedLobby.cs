@@ -11,10 +11,4 @@ public class TypedLobby
 		Name = string.Empty;
 		Type = LobbyType.Default;
 	}
-
-	public TypedLobby(string name, LobbyType type)
-	{
-		Name = name;
-		Type = type;
-	}
 }

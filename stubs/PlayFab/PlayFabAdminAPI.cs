@@ -9,7 +9,6 @@ namespace PlayFab.AdminModels
 {
 	public class UpdateCatalogItemsRequest
 	{
-		public string CatalogVersion;
 		public List<CatalogItem> Catalog;
 	}
 

@@ -12,11 +12,6 @@ namespace PlayFab
 		public PlayFabErrorCode Error;
 		public string ErrorMessage;
 		public Dictionary<string, List<string>> ErrorDetails;
-		public object CustomData;
-
-		public PlayFabError()
-		{
-		}
 
 		public PlayFabError(PlayFabErrorCode error, string errorMessage, int httpCode = 400)
 		{

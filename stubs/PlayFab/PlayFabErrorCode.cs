@@ -3,9 +3,6 @@ namespace PlayFab
 {
 	public enum PlayFabErrorCode
 	{
-		Unknown = 1,
-		ConnectionError = 2,
-		Success = 0,
 		ServiceUnavailable = 1123,
 		InvalidParams = 1000,
 		AccountNotFound = 1001,
@@ -29,8 +26,6 @@ namespace PlayFab
 		InvalidSessionTicket = 1102,
 		InvalidReceipt = 1080,
 		ReceiptAlreadyUsed = 1081,
-		CloudScriptNotFound = 1218,
-		CloudScriptAPIRequestError = 1371,
 		InvalidGoogleToken = 1185,
 		InvalidFacebookToken = 1072
 	}

@@ -1,29 +1,26 @@
-// Stand-in for the platform sign-in (Google Play Games, Facebook, Game Center): answers with the player
-// id in GAME_SIGNIN_ID, or an error when it is unset.
+// Stand-in for the platform sign-in (Google Play Games, Facebook): answers with the player id in
+// GAME_SIGNIN_ID, or an error when it is unset.
 using System;
+using System.Collections.Generic;
 
 namespace SignIn
 {
 	public enum SignInPlatform
 	{
 		GooglePlay,
-		Facebook,
-		GameCenter
+		Facebook
 	}
 
 	public class SignInResult
 	{
 		public SignInPlatform platform;
-		public string playerId;
 		// The token the backend checks; this stand-in's tokens are the player id itself.
 		public string authToken;
 	}
 
 	public static class SignInService
 	{
-		static SignInResult googlePlay;
-		static SignInResult facebook;
-		static SignInResult gameCenter;
+		static readonly Dictionary<SignInPlatform, SignInResult> signedIn = new Dictionary<SignInPlatform, SignInResult>();
 
 		public static bool IsSignedIn(SignInPlatform platform)
 		{
@@ -32,12 +29,9 @@ namespace SignIn
 
 		public static SignInResult Current(SignInPlatform platform)
 		{
-			switch (platform)
-			{
-				case SignInPlatform.GooglePlay: return googlePlay;
-				case SignInPlatform.Facebook: return facebook;
-				default: return gameCenter;
-			}
+			SignInResult result;
+			signedIn.TryGetValue(platform, out result);
+			return result;
 		}
 
 		/// <summary>
@@ -49,9 +43,9 @@ namespace SignIn
 			SignInResult result = null;
 			if (!string.IsNullOrEmpty(id))
 			{
-				result = new SignInResult { platform = platform, playerId = id, authToken = id };
+				result = new SignInResult { platform = platform, authToken = id };
 			}
-			Store(platform, result);
+			signedIn[platform] = result;
 			GameEngineSingleton<GameEngineMainThreadInvoke>.Instance.InvokeOnMainThread(() =>
 			{
 				if (result != null)
@@ -66,21 +60,6 @@ namespace SignIn
 					onError(platform + " sign-in failed: no player is signed in on this device");
 				}
 			});
-		}
-
-		public static void SignOut(SignInPlatform platform)
-		{
-			Store(platform, null);
-		}
-
-		static void Store(SignInPlatform platform, SignInResult result)
-		{
-			switch (platform)
-			{
-				case SignInPlatform.GooglePlay: googlePlay = result; break;
-				case SignInPlatform.Facebook: facebook = result; break;
-				default: gameCenter = result; break;
-			}
 		}
 	}
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
 	{
 		Color32[] pixels;
 		TextureFormat textureFormat;
-		bool mipChain;
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
 		{
@@ -48,33 +47,10 @@ namespace UnityEngine
 			textureWidth = width;
 			textureHeight = height;
 			this.textureFormat = textureFormat;
-			this.mipChain = mipChain;
 			pixels = new Color32[width * height];
 			for (int i = 0; i < pixels.Length; i++)
 			{
 				pixels[i] = Store(new Color32(0, 0, 0, 0));
-			}
-		}
-
-		public TextureFormat format
-		{
-			get { return textureFormat; }
-		}
-
-		public int mipmapCount
-		{
-			get
-			{
-				if (!mipChain)
-				{
-					return 1;
-				}
-				int n = 1;
-				for (int size = Math.Max(textureWidth, textureHeight); size > 1; size /= 2)
-				{
-					n++;
-				}
-				return n;
 			}
 		}
 
@@ -96,52 +72,6 @@ namespace UnityEngine
 			case TextureFormat.RGB24: return new Color32(c.r, c.g, c.b, 255);
 			case TextureFormat.Alpha8: return new Color32(255, 255, 255, c.a);
 			default: return c;
-			}
-		}
-
-		public bool Reinitialize(int width, int height)
-		{
-			textureWidth = width;
-			textureHeight = height;
-			pixels = new Color32[width * height];
-			for (int i = 0; i < pixels.Length; i++)
-			{
-				pixels[i] = Store(new Color32(0, 0, 0, 0));
-			}
-			return true;
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			x = Mathf.Clamp(x, 0, textureWidth - 1);
-			y = Mathf.Clamp(y, 0, textureHeight - 1);
-			return pixels[y * textureWidth + x];
-		}
-
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x >= 0 && y >= 0 && x < textureWidth && y < textureHeight)
-			{
-				pixels[y * textureWidth + x] = Store(color);
-			}
-		}
-
-		public Color[] GetPixels()
-		{
-			Color[] result = new Color[pixels.Length];
-			for (int i = 0; i < pixels.Length; i++)
-			{
-				result[i] = pixels[i];
-			}
-			return result;
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			CheckLength(colors.Length);
-			for (int i = 0; i < pixels.Length; i++)
-			{
-				pixels[i] = Store(colors[i]);
 			}
 		}
 
@@ -169,10 +99,6 @@ namespace UnityEngine
 
 		// Nothing is uploaded anywhere; kept so callers can finish their edits as usual.
 		public void Apply()
-		{
-		}
-
-		public void Apply(bool updateMipmaps)
 		{
 		}
 
@@ -245,15 +171,11 @@ namespace UnityEngine
 	{
 		Texture2D spriteTexture;
 		Rect spriteRect;
-		Vector2 spritePivot;
 		float spritePixelsPerUnit = 100f;
 
 		public Texture2D texture { get { return spriteTexture; } }
 		public Rect rect { get { return spriteRect; } }
-		public Rect textureRect { get { return spriteRect; } }
 
-		// In pixels from the bottom left of the rect.
-		public Vector2 pivot { get { return spritePivot; } }
 		public float pixelsPerUnit { get { return spritePixelsPerUnit; } }
 
 		// pivot is given relative to the rect: (0.5, 0.5) is its centre.
@@ -275,7 +197,6 @@ namespace UnityEngine
 			Sprite sprite = new Sprite();
 			sprite.spriteTexture = texture;
 			sprite.spriteRect = rect;
-			sprite.spritePivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
 			sprite.spritePixelsPerUnit = pixelsPerUnit > 0f ? pixelsPerUnit : 100f;
 			return sprite;
 		}
@@ -285,35 +206,15 @@ namespace UnityEngine
 	{
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
 		public Material()
 		{
-		}
-
-		public Material(Material source)
-		{
-			name = source.name;
-			floats = new Dictionary<string, float>(source.floats);
-			colors = new Dictionary<string, Color>(source.colors);
-			textures = new Dictionary<string, Texture>(source.textures);
 		}
 
 		public Color color
 		{
 			get { return GetColor("_Color"); }
 			set { SetColor("_Color", value); }
-		}
-
-		public Texture mainTexture
-		{
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
-		}
-
-		public bool HasProperty(string propertyName)
-		{
-			return floats.ContainsKey(propertyName) || colors.ContainsKey(propertyName) || textures.ContainsKey(propertyName);
 		}
 
 		public void SetFloat(string propertyName, float value)
@@ -327,16 +228,6 @@ namespace UnityEngine
 			return floats.TryGetValue(propertyName, out v) ? v : 0f;
 		}
 
-		public void SetInt(string propertyName, int value)
-		{
-			floats[propertyName] = value;
-		}
-
-		public int GetInt(string propertyName)
-		{
-			return (int)GetFloat(propertyName);
-		}
-
 		public void SetColor(string propertyName, Color value)
 		{
 			colors[propertyName] = value;
@@ -346,17 +237,6 @@ namespace UnityEngine
 		{
 			Color c;
 			return colors.TryGetValue(propertyName, out c) ? c : Color.white;
-		}
-
-		public void SetTexture(string propertyName, Texture value)
-		{
-			textures[propertyName] = value;
-		}
-
-		public Texture GetTexture(string propertyName)
-		{
-			Texture t;
-			return textures.TryGetValue(propertyName, out t) ? t : null;
 		}
 	}
 
@@ -374,23 +254,12 @@ namespace UnityEngine
 
 	public class Avatar : Object
 	{
-		public bool isValid { get { return true; } }
-		public bool isHuman;
 	}
 
 	public class PhysicMaterial : Object
 	{
-		public float dynamicFriction = 0.6f;
-		public float staticFriction = 0.6f;
-		public float bounciness;
-
 		public PhysicMaterial()
 		{
-		}
-
-		public PhysicMaterial(string name)
-		{
-			this.name = name;
 		}
 	}
 
@@ -398,16 +267,12 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		int clipSamples = 44100;
-		int clipChannels = 1;
 		int clipFrequency = 44100;
 
 		public AudioClip()
 		{
 		}
 
-		public int samples { get { return clipSamples; } }
-		public int channels { get { return clipChannels; } }
-		public int frequency { get { return clipFrequency; } }
 		public float length { get { return clipFrequency > 0 ? (float)clipSamples / clipFrequency : 0f; } }
 
 		// A one-second clip.
@@ -425,7 +290,6 @@ namespace UnityEngine
 			AudioClip clip = new AudioClip();
 			clip.name = name;
 			clip.clipSamples = lengthSamples;
-			clip.clipChannels = channels;
 			clip.clipFrequency = frequency;
 			return clip;
 		}

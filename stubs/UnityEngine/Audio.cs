@@ -10,7 +10,6 @@ namespace UnityEngine
 		[NonSerialized] bool playing;
 		[NonSerialized] bool paused;
 		[NonSerialized] float playStart;
-		[NonSerialized] float pausedAt;
 		[NonSerialized] float oneShotsEnd = float.NegativeInfinity;
 
 		public AudioClip clip;
@@ -22,25 +21,6 @@ namespace UnityEngine
 		{
 			get { return sourceVolume; }
 			set { sourceVolume = Mathf.Clamp01(value); }
-		}
-
-		// Seconds into the clip.
-		public float time
-		{
-			get
-			{
-				if (!playing || clip == null)
-				{
-					return 0f;
-				}
-				float elapsed = ((paused ? pausedAt : Time.time) - playStart) * Math.Abs(pitch);
-				float length = clip.length;
-				if (loop && length > 0f)
-				{
-					return elapsed % length;
-				}
-				return Math.Min(elapsed, length);
-			}
 		}
 
 		// True while the clip (or a one-shot) is still sounding: a clip ends after its length unless it loops.
@@ -79,29 +59,6 @@ namespace UnityEngine
 			oneShotsEnd = float.NegativeInfinity;
 		}
 
-		public void Pause()
-		{
-			if (playing && !paused)
-			{
-				paused = true;
-				pausedAt = Time.time;
-			}
-		}
-
-		public void UnPause()
-		{
-			if (paused)
-			{
-				paused = false;
-				playStart += Time.time - pausedAt;
-			}
-		}
-
-		public void PlayOneShot(AudioClip oneShot)
-		{
-			PlayOneShot(oneShot, 1f);
-		}
-
 		public void PlayOneShot(AudioClip oneShot, float volumeScale)
 		{
 			if (oneShot == null)
@@ -125,7 +82,5 @@ namespace UnityEngine
 			get { return masterVolume; }
 			set { masterVolume = Mathf.Clamp01(value); }
 		}
-
-		public static bool pause;
 	}
 }

@@ -3,9 +3,6 @@ namespace UnityEngine
 {
 	public class Canvas : Behaviour
 	{
-		public int sortingOrder;
-		public bool overrideSorting;
-		public float scaleFactor = 1f;
 	}
 
 	public class CanvasGroup : Behaviour

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: components and behaviours attached to a GameObject.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -20,12 +18,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return owner.transformComponent; }
-		}
-
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
 		}
 
 		internal override string ReadName()
@@ -61,16 +53,6 @@ namespace UnityEngine
 			return owner.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return owner.GetComponents<T>();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return owner.GetComponentInChildren<T>();
@@ -89,16 +71,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return owner.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			owner.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			owner.SendMessage(methodName, value);
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)

@@ -20,11 +20,6 @@ namespace UnityEngine
 			Console.WriteLine("[error] " + Text(message));
 		}
 
-		public static void LogException(Exception exception)
-		{
-			Console.WriteLine("[exception] " + exception.GetType().Name + ": " + exception.Message);
-		}
-
 		static string Text(object message)
 		{
 			return message == null ? "Null" : message.ToString();

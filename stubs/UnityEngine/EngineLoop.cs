@@ -557,18 +557,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool HasInvoke(MonoBehaviour target, string methodName)
-		{
-			foreach (PendingInvoke i in invokes)
-			{
-				if (!i.cancelled && ReferenceEquals(i.target, target) && (methodName == null || i.method == methodName))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
 		static void RunInvokes()
 		{
 			double now = Time.timeValue + 1e-9;

@@ -15,10 +15,6 @@ namespace UnityEngine
 		internal bool templateRoot;
 		string objectTag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, typeof(Transform))
 		{
 		}
@@ -175,19 +171,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> found = new List<T>();
-			foreach (Component c in components)
-			{
-				if (c is T)
-				{
-					found.Add((T)(object)c);
-				}
-			}
-			return found.ToArray();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return GetComponentInChildren<T>(false);
@@ -229,21 +212,6 @@ namespace UnityEngine
 			{
 				CollectInChildren(child.owner, includeInactive, found);
 			}
-		}
-
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)

@@ -135,7 +135,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(flags))
 				{
-					if (!f.IsNotSerialized && !IsRuntimeOnly(f.FieldType))
+					if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !IsRuntimeOnly(f.FieldType))
 					{
 						list.Add(f);
 					}

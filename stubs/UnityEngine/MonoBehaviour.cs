@@ -23,15 +23,5 @@ namespace UnityEngine
 		{
 			EngineLoop.CancelInvokes(this, methodName);
 		}
-
-		public bool IsInvoking()
-		{
-			return EngineLoop.HasInvoke(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EngineLoop.HasInvoke(this, methodName);
-		}
 	}
 }

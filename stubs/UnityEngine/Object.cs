@@ -62,11 +62,6 @@ namespace UnityEngine
 			return !(a == b);
 		}
 
-		public static implicit operator bool(Object o)
-		{
-			return !IsNull(o);
-		}
-
 		// Destroy takes effect at the end of the current frame, as in the engine.
 		public static void Destroy(Object obj)
 		{
@@ -80,15 +75,6 @@ namespace UnityEngine
 				return;
 			}
 			EngineLoop.QueueDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsNull(obj))
-			{
-				return;
-			}
-			EngineLoop.DestroyNow(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)

@@ -77,15 +77,5 @@ namespace UnityEngine
 			}
 			return (int)(min + (long)(Next() % (ulong)((long)max - min)));
 		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float angle = value * Mathf.PI * 2f;
-				float radius = (float)Math.Sqrt(value);
-				return new Vector2((float)Math.Cos(angle) * radius, (float)Math.Sin(angle) * radius);
-			}
-		}
 	}
 }

@@ -7,8 +7,7 @@ namespace UnityEngine
 	{
 		public enum Axis
 		{
-			Horizontal = 0,
-			Vertical = 1
+			Horizontal = 0
 		}
 
 		public enum Edge
@@ -92,21 +91,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 anchoredPosition3D
-		{
-			get
-			{
-				Vector2 a = anchoredPosition;
-				return new Vector3(a.x, a.y, localPosition.z);
-			}
-			set
-			{
-				anchoredPosition = new Vector2(value.x, value.y);
-				Vector3 p = localPosition;
-				localPosition = new Vector3(p.x, p.y, value.z);
-			}
-		}
-
 		// In this transform's own space: the pivot is at (0, 0).
 		public Rect rect
 		{
@@ -116,28 +100,6 @@ namespace UnityEngine
 				float w = size.x + r.width * (max.x - min.x);
 				float h = size.y + r.height * (max.y - min.y);
 				return new Rect(-pivotPoint.x * w, -pivotPoint.y * h, w, h);
-			}
-		}
-
-		public Vector2 offsetMin
-		{
-			get { return anchoredPosition - Vector2.Scale(size, pivotPoint); }
-			set
-			{
-				Vector2 offset = value - offsetMin;
-				size -= offset;
-				anchoredPosition += Vector2.Scale(offset, Vector2.one - pivotPoint);
-			}
-		}
-
-		public Vector2 offsetMax
-		{
-			get { return anchoredPosition + Vector2.Scale(size, Vector2.one - pivotPoint); }
-			set
-			{
-				Vector2 offset = value - offsetMax;
-				size += offset;
-				anchoredPosition += Vector2.Scale(offset, pivotPoint);
 			}
 		}
 

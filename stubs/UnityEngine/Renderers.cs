@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		bool isEnabled = true;
 		Material shared;
-		Material instance;
 
 		public bool enabled
 		{
@@ -18,8 +17,6 @@ namespace UnityEngine
 
 		public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
 		public bool receiveShadows = true;
-		public int sortingOrder;
-		public string sortingLayerName = "Default";
 
 		public Material sharedMaterial
 		{
@@ -27,26 +24,6 @@ namespace UnityEngine
 			set
 			{
 				shared = value;
-				instance = null;
-			}
-		}
-
-		// As in the engine, reading material gives this renderer its own copy of the shared one.
-		public Material material
-		{
-			get
-			{
-				if (instance == null && shared != null)
-				{
-					instance = new Material(shared);
-					shared = instance;
-				}
-				return instance;
-			}
-			set
-			{
-				shared = value;
-				instance = value;
 			}
 		}
 	}
@@ -55,8 +32,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX;
-		public bool flipY;
 	}
 
 	public class MeshRenderer : Renderer
@@ -65,19 +40,11 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Transform rootBone;
-		public Transform[] bones = new Transform[0];
 	}
 
 	public class LineRenderer : Renderer
 	{
 		Vector3[] positions = new Vector3[0];
-
-		public float startWidth = 1f;
-		public float endWidth = 1f;
-		public Color startColor = Color.white;
-		public Color endColor = Color.white;
-		public bool useWorldSpace = true;
 
 		public int positionCount
 		{
@@ -90,11 +57,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetPosition(int index, Vector3 position)
-		{
-			positions[index] = position;
-		}
-
 		public Vector3 GetPosition(int index)
 		{
 			return positions[index];
@@ -104,13 +66,6 @@ namespace UnityEngine
 		public void SetPositions(Vector3[] newPositions)
 		{
 			Array.Copy(newPositions, positions, Math.Min(newPositions.Length, positions.Length));
-		}
-
-		public int GetPositions(Vector3[] result)
-		{
-			int n = Math.Min(result.Length, positions.Length);
-			Array.Copy(positions, result, n);
-			return n;
 		}
 	}
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
 		internal static double unscaledTimeValue;
 		internal static bool inFixedStep;
 		static float frameDeltaTime;
-		static float frameUnscaledDeltaTime;
 
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -18,11 +17,6 @@ namespace UnityEngine
 		public static float deltaTime
 		{
 			get { return inFixedStep ? fixedDeltaTime : frameDeltaTime; }
-		}
-
-		public static float unscaledDeltaTime
-		{
-			get { return frameUnscaledDeltaTime; }
 		}
 
 		public static float time
@@ -41,7 +35,6 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			frameCount++;
-			frameUnscaledDeltaTime = frameLength;
 			frameDeltaTime = frameLength * timeScale;
 			unscaledTimeValue += frameLength;
 			timeValue += frameDeltaTime;
@@ -54,7 +47,6 @@ namespace UnityEngine
 			unscaledTimeValue = 0;
 			inFixedStep = false;
 			frameDeltaTime = 0f;
-			frameUnscaledDeltaTime = 0f;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
 			frameCount = 0;

@@ -53,25 +53,9 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return localRotationValue.eulerAngles; }
-			set { localRotationValue = Quaternion.Euler(value); }
-		}
-
 		public Vector3 up
 		{
 			get { return rotation * Vector3.up; }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
-		public Vector3 forward
-		{
-			get { return rotation * Vector3.forward; }
 		}
 
 		public Vector3 TransformPoint(Vector3 point)
@@ -95,19 +79,6 @@ namespace UnityEngine
 		{
 			get { return parentTransform; }
 			set { SetParent(value, true); }
-		}
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t.parentTransform != null)
-				{
-					t = t.parentTransform;
-				}
-				return t;
-			}
 		}
 
 		public int childCount

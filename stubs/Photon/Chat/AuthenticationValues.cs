@@ -5,10 +5,6 @@ namespace ExitGames.Client.Photon.Chat
 	{
 		public string UserId { get; set; }
 
-		public AuthenticationValues()
-		{
-		}
-
 		public AuthenticationValues(string userId)
 		{
 			UserId = userId;

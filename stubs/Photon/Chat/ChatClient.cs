@@ -8,7 +8,6 @@ namespace ExitGames.Client.Photon.Chat
 	{
 		readonly IChatClientListener listener;
 		readonly List<Action> incoming = new List<Action>();
-		internal readonly HashSet<string> friends = new HashSet<string>();
 
 		public ChatState State { get; private set; }
 		public string UserId { get; private set; }
@@ -19,11 +18,6 @@ namespace ExitGames.Client.Photon.Chat
 			State = ChatState.Uninitialized;
 		}
 
-		public bool CanChat
-		{
-			get { return State == ChatState.ConnectedToFrontEnd; }
-		}
-
 		// Without a user id, or with the network down, the connection ends without being made.
 		public bool Connect(string appId, string appVersion, AuthenticationValues authValues)
 		{
@@ -32,7 +26,6 @@ namespace ExitGames.Client.Photon.Chat
 				return false;
 			}
 			UserId = authValues != null ? authValues.UserId : null;
-			friends.Clear();
 			State = ChatState.ConnectingToFrontEnd;
 			bool accepted = PhotonServer.ChatConnect(this);
 			incoming.Add(() =>
@@ -61,7 +54,6 @@ namespace ExitGames.Client.Photon.Chat
 			{
 				return;
 			}
-			PhotonServer.ChatDisconnect(this);
 			State = ChatState.Disconnecting;
 			incoming.Clear();
 			incoming.Add(() =>
@@ -69,20 +61,6 @@ namespace ExitGames.Client.Photon.Chat
 				ChangeState(ChatState.Disconnected);
 				listener.OnDisconnected();
 			});
-		}
-
-		public bool AddFriends(string[] friendsToAdd)
-		{
-			if (!CanChat || friendsToAdd == null)
-			{
-				return false;
-			}
-			foreach (string friend in friendsToAdd)
-			{
-				friends.Add(friend);
-			}
-			PhotonServer.ChatFriendsAdded(this, friendsToAdd);
-			return true;
 		}
 
 		// Hands every answer received so far to the listener.
@@ -94,17 +72,6 @@ namespace ExitGames.Client.Photon.Chat
 			{
 				answer();
 			}
-		}
-
-		internal void Deliver(Action<IChatClientListener> call)
-		{
-			incoming.Add(() =>
-			{
-				if (CanChat)
-				{
-					call(listener);
-				}
-			});
 		}
 
 		void ChangeState(ChatState newState)

@@ -541,15 +541,6 @@ namespace PlayFab.Internal
 			});
 		}
 
-		public static string GetTitleData(string key)
-		{
-			return Read(state =>
-			{
-				string value;
-				return state.TitleData.TryGetValue(key, out value) ? value : null;
-			});
-		}
-
 		public static void UpdateUserReadOnlyData(string playFabId, string key, string value)
 		{
 			Change(state =>

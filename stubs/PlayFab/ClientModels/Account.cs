@@ -9,7 +9,6 @@ namespace PlayFab.ClientModels
 		public string DisplayName;
 		public string AvatarUrl;
 		public DateTime Created;
-		public DateTime? FirstLogin;
 		public DateTime? LastLogin;
 		public bool? isBanned;
 	}
@@ -32,7 +31,6 @@ namespace PlayFab.ClientModels
 	public class UserFacebookInfo
 	{
 		public string FacebookId;
-		public string FullName;
 	}
 
 	public class UserAccountInfo
@@ -175,7 +173,6 @@ namespace PlayFab.ClientModels
 	public class SendAccountRecoveryEmailRequest
 	{
 		public string Email;
-		public string TitleId;
 	}
 
 	public class SendAccountRecoveryEmailResult

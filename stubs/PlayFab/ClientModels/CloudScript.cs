@@ -20,9 +20,6 @@ namespace PlayFab.ClientModels
 
 	public class LogStatement
 	{
-		public string Level;
-		public string Message;
-		public object Data;
 	}
 
 	public class ExecuteCloudScriptResult
@@ -31,6 +28,5 @@ namespace PlayFab.ClientModels
 		public object FunctionResult;
 		public ScriptExecutionError Error;
 		public List<LogStatement> Logs;
-		public double ExecutionTimeSeconds;
 	}
 }

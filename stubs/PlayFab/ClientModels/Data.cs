@@ -6,8 +6,7 @@ namespace PlayFab.ClientModels
 {
 	public enum UserDataPermission
 	{
-		Private,
-		Public
+		Private
 	}
 
 	public class UserDataRecord
@@ -21,7 +20,6 @@ namespace PlayFab.ClientModels
 	{
 		public Dictionary<string, string> Data;
 		public List<string> KeysToRemove;
-		public UserDataPermission? Permission;
 	}
 
 	public class UpdateUserDataResult

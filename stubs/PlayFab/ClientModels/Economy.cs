@@ -6,7 +6,6 @@ namespace PlayFab.ClientModels
 {
 	public class CatalogItemBundleInfo
 	{
-		public List<string> BundledItems;
 		public Dictionary<string, uint> BundledVirtualCurrencies;
 	}
 
@@ -15,17 +14,14 @@ namespace PlayFab.ClientModels
 		public string ItemId;
 		public string ItemClass;
 		public string DisplayName;
-		public string Description;
 		public string CatalogVersion;
 		public Dictionary<string, uint> VirtualCurrencyPrices;
-		public Dictionary<string, uint> RealCurrencyPrices;
 		public CatalogItemBundleInfo Bundle;
 		public string CustomData;
 	}
 
 	public class GetCatalogItemsRequest
 	{
-		public string CatalogVersion;
 	}
 
 	public class GetCatalogItemsResult
@@ -43,8 +39,6 @@ namespace PlayFab.ClientModels
 		public DateTime? PurchaseDate;
 		public string UnitCurrency;
 		public uint UnitPrice;
-		public string BundleParent;
-		public string Annotation;
 	}
 
 	public class GetUserInventoryRequest
@@ -62,7 +56,6 @@ namespace PlayFab.ClientModels
 		public string ItemId;
 		public string VirtualCurrency;
 		public int Price;
-		public string CatalogVersion;
 	}
 
 	public class PurchaseItemResult
@@ -90,7 +83,6 @@ namespace PlayFab.ClientModels
 		public string Signature;
 		public string CurrencyCode;
 		public uint? PurchasePrice;
-		public string CatalogVersion;
 	}
 
 	public class PurchaseReceiptFulfillment

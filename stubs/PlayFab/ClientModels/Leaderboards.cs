@@ -22,6 +22,5 @@ namespace PlayFab.ClientModels
 	public class GetLeaderboardResult
 	{
 		public List<PlayerLeaderboardEntry> Leaderboard;
-		public int Version;
 	}
 }

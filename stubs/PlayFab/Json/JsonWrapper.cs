@@ -34,14 +34,5 @@ namespace PlayFab.Json
 			}
 			return JsonConvert.DeserializeObject(json, type, settings);
 		}
-
-		public static object DeserializeObject(string json)
-		{
-			if (string.IsNullOrEmpty(json))
-			{
-				return null;
-			}
-			return JsonConvert.DeserializeObject(json, settings);
-		}
 	}
 }

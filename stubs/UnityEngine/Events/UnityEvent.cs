@@ -9,8 +9,6 @@ namespace UnityEngine.Events
 
 	public delegate void UnityAction<T0>(T0 arg0);
 
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
 	// A call set up ahead, as a scene does: an object and the name of its method. Instantiate points the
 	// target at the copy, so a copied button calls its own copy.
 	[Serializable]
@@ -72,21 +70,6 @@ namespace UnityEngine.Events
 			persistentCalls.Add(new PersistentCall(target, methodName));
 		}
 
-		public int GetPersistentEventCount()
-		{
-			return persistentCalls.Count;
-		}
-
-		public Object GetPersistentTarget(int index)
-		{
-			return persistentCalls[index].target;
-		}
-
-		public string GetPersistentMethodName(int index)
-		{
-			return persistentCalls[index].methodName;
-		}
-
 		protected void InvokePersistent(object[] args)
 		{
 			foreach (PersistentCall call in persistentCalls.ToArray())
@@ -108,26 +91,6 @@ namespace UnityEngine.Events
 			calls.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			calls.RemoveAll(c => c == call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			calls.Clear();
-		}
-
-		public void AddPersistentListener(UnityAction call)
-		{
-			Object target = call.Target as Object;
-			if (target == null)
-			{
-				throw new ArgumentException("A persistent listener must be a method of a Unity object");
-			}
-			AddPersistentListener(target, call.Method.Name);
-		}
-
 		public void Invoke()
 		{
 			InvokePersistent(new object[0]);
@@ -142,21 +105,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-
-		public void AddListener(UnityAction<T0> call)
-		{
-			calls.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			calls.RemoveAll(c => c == call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			calls.Clear();
-		}
 
 		public void Invoke(T0 arg0)
 		{

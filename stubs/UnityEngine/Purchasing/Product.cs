@@ -12,14 +12,8 @@ namespace UnityEngine.Purchasing
 
 	public enum PurchaseFailureReason
 	{
-		PurchasingUnavailable,
-		ExistingPurchasePending,
 		ProductUnavailable,
-		SignatureInvalid,
-		UserCancelled,
-		PaymentDeclined,
-		DuplicateTransaction,
-		Unknown
+		PaymentDeclined
 	}
 
 	public class ProductDefinition
@@ -27,7 +21,6 @@ namespace UnityEngine.Purchasing
 		public string id;
 		public string storeSpecificId;
 		public ProductType type;
-		public bool enabled = true;
 
 		public ProductDefinition(string id, ProductType type)
 		{
@@ -40,7 +33,6 @@ namespace UnityEngine.Purchasing
 	public class ProductMetadata
 	{
 		public string localizedPriceString;
-		public string localizedTitle;
 		public string localizedDescription;
 		public string isoCurrencyCode;
 		public decimal localizedPrice;
@@ -48,7 +40,6 @@ namespace UnityEngine.Purchasing
 		public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
 		{
 			localizedPriceString = priceString;
-			localizedTitle = title;
 			localizedDescription = description;
 			isoCurrencyCode = currencyCode;
 			this.localizedPrice = localizedPrice;
@@ -62,11 +53,6 @@ namespace UnityEngine.Purchasing
 		public bool availableToPurchase { get; internal set; }
 		public string transactionID { get; internal set; }
 		public string receipt { get; internal set; }
-
-		public bool hasReceipt
-		{
-			get { return !string.IsNullOrEmpty(receipt); }
-		}
 
 		public Product(ProductDefinition definition, ProductMetadata metadata)
 		{

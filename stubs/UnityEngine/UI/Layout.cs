@@ -8,11 +8,6 @@ namespace UnityEngine.UI
 	{
 		public RectOffset padding = new RectOffset();
 
-		protected RectTransform rectTransform
-		{
-			get { return transform as RectTransform; }
-		}
-
 		// The active children that have a RectTransform, in sibling order.
 		protected List<RectTransform> rectChildren
 		{

@@ -15,9 +15,6 @@ namespace UnityEngine.UI
 		Vector2 position = new Vector2(0f, 1f);
 
 		public RectTransform content;
-		public RectTransform viewport;
-		public bool horizontal = true;
-		public bool vertical = true;
 		public Vector2 velocity;
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 

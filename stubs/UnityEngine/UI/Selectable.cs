@@ -5,39 +5,9 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	[Serializable]
-	public struct Navigation
-	{
-		public enum Mode
-		{
-			None = 0,
-			Horizontal = 1,
-			Vertical = 2,
-			Automatic = 3,
-			Explicit = 4
-		}
-
-		public Mode mode;
-		public Selectable selectOnUp;
-		public Selectable selectOnDown;
-		public Selectable selectOnLeft;
-		public Selectable selectOnRight;
-
-		public static Navigation defaultNavigation
-		{
-			get
-			{
-				Navigation n = new Navigation();
-				n.mode = Mode.Automatic;
-				return n;
-			}
-		}
-	}
-
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable = true;
-		public Navigation navigation = Navigation.defaultNavigation;
 		public Graphic targetGraphic;
 
 		// Off when this control or a canvas group above it is not interactable.
@@ -90,11 +60,6 @@ namespace UnityEngine.UI
 	public class InputField : Selectable
 	{
 		[Serializable]
-		public class SubmitEvent : UnityEvent<string>
-		{
-		}
-
-		[Serializable]
 		public class OnChangeEvent : UnityEvent<string>
 		{
 		}
@@ -104,7 +69,6 @@ namespace UnityEngine.UI
 		public Text textComponent;
 		public Graphic placeholder;
 		public int characterLimit;
-		public SubmitEvent onEndEdit = new SubmitEvent();
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
 
 		// Setting the text shows it and tells onValueChanged when it differs.
