@@ -5,18 +5,4 @@ using UnityEngine;
 /// </summary>
 public class GameEngineOutOfCoinsPopup : GameEngineMenu
 {
-	public override void UpdateAutoplay()
-	{
-		base.UpdateAutoplay();
-		OnBackClicked();
-	}
-
-	public void OnBackClicked()
-	{
-		GameEngineSingleton<GameEngineAudio>.Instance.Click(false);
-		if (IsOpen && menuManager != null && menuManager.CurrentMenu == this)
-		{
-			menuManager.PopMenu();
-		}
-	}
 }

@@ -193,23 +193,16 @@ namespace PlayFab.Internal
 			bool checkFundsOnly = GetBool(args, "CheckFundsOnly");
 			string eventKey = GetString(args, "Event");
 
-			Dictionary<string, object> answer = new Dictionary<string, object>();
-			int balance = TitleBackend.Balance(player, currency);
-			if (balance < fee)
+			Dictionary<string, object> answer = InsufficientFunds(player, fee, currency);
+			if (answer != null)
 			{
-				answer["InsufficientFunds"] = true;
-				answer["Fee"] = fee;
-				answer["Currency"] = currency;
-				answer["Balance"] = balance;
 				return answer;
 			}
 
+			answer = new Dictionary<string, object>();
 			if (!checkFundsOnly)
 			{
-				if (fee > 0)
-				{
-					TitleBackend.AddCurrency(player, currency, -fee);
-				}
+				TitleBackend.AddCurrency(player, currency, -fee);
 				player.ReadOnlyData["ActiveEvent"] = new DataRecord
 				{
 					Value = Json.JsonWrapper.SerializeObject(new Dictionary<string, object> { { "Event", eventKey }, { "Fee", fee }, { "Currency", currency } }),
@@ -225,26 +218,37 @@ namespace PlayFab.Internal
 			return answer;
 		}
 
+		/// <summary>
+		/// The InsufficientFunds answer when the balance is below the fee, else null.
+		/// </summary>
+		static Dictionary<string, object> InsufficientFunds(PlayerRecord player, int fee, string currency)
+		{
+			int balance = TitleBackend.Balance(player, currency);
+			if (balance >= fee)
+			{
+				return null;
+			}
+			Dictionary<string, object> answer = new Dictionary<string, object>();
+			answer["InsufficientFunds"] = true;
+			answer["Fee"] = fee;
+			answer["Currency"] = currency;
+			answer["Balance"] = balance;
+			return answer;
+		}
+
 		static Dictionary<string, object> StartMatch(PlayerRecord player, JObject args)
 		{
 			int fee = Math.Max(0, GetInt(args, "Fee") ?? 0);
 			string currency = GetString(args, "Currency") ?? "CN";
 
-			Dictionary<string, object> answer = new Dictionary<string, object>();
-			int balance = TitleBackend.Balance(player, currency);
-			if (balance < fee)
+			Dictionary<string, object> answer = InsufficientFunds(player, fee, currency);
+			if (answer != null)
 			{
-				answer["InsufficientFunds"] = true;
-				answer["Fee"] = fee;
-				answer["Currency"] = currency;
-				answer["Balance"] = balance;
 				return answer;
 			}
 
-			if (fee > 0)
-			{
-				TitleBackend.AddCurrency(player, currency, -fee);
-			}
+			answer = new Dictionary<string, object>();
+			TitleBackend.AddCurrency(player, currency, -fee);
 			player.ReadOnlyData["ActiveMatch"] = new DataRecord
 			{
 				Value = Json.JsonWrapper.SerializeObject(new Dictionary<string, object> { { "Fee", fee }, { "Currency", currency } }),
