@@ -155,7 +155,6 @@ public static partial class Scene
 		offerPopup.labelTimeLeft = Label(offerPopup.transform, "labelTimeLeft");
 		Btn(offerPopup.transform, offerPopup, "OnCloseClicked", "Close");
 		Label(outOfCoinsPopup.transform, "labelText", "You need more coins.");
-		Btn(outOfCoinsPopup.transform, outOfCoinsPopup, "OnBackClicked", "Back");
 		Label(moreGames.transform, "labelTitle", "More games");
 		Btn(moreGames.transform, moreGames, "OnBackClicked", "Back");
 
