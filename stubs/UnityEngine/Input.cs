@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine: mouse input, set by the host between frames.
+// Stand-in for the Unity engine: mouse and named-button input, set by the host between frames.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public static class Input
@@ -6,6 +8,7 @@ namespace UnityEngine
 		static readonly bool[] held = new bool[3];
 		static readonly bool[] pressed = new bool[3];
 		static readonly bool[] released = new bool[3];
+		static readonly HashSet<string> heldButtons = new HashSet<string>();
 
 		public static Vector3 mousePosition { get; set; }
 
@@ -22,6 +25,24 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button)
 		{
 			return Valid(button) && released[button];
+		}
+
+		public static bool GetButton(string buttonName)
+		{
+			return buttonName != null && heldButtons.Contains(buttonName);
+		}
+
+		// Host side: a named button of a remote or gamepad.
+		public static void SetButton(string buttonName, bool isHeld)
+		{
+			if (isHeld)
+			{
+				heldButtons.Add(buttonName);
+			}
+			else
+			{
+				heldButtons.Remove(buttonName);
+			}
 		}
 
 		// Host side: the next frame sees the press or release edge.
@@ -63,6 +84,7 @@ namespace UnityEngine
 			{
 				held[i] = false;
 			}
+			heldButtons.Clear();
 			mousePosition = Vector3.zero;
 		}
 	}

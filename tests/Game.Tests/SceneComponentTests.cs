@@ -199,6 +199,7 @@ public class SceneComponentTests
 		RandomObjectEnabler enabler = null;
 		Tip tip = null;
 		SaveTransformOnStart saved = null;
+		ScrollRect scroll = null;
 		Material water = new Material();
 		EngineLoop.LoadScene(() =>
 		{
@@ -222,6 +223,8 @@ public class SceneComponentTests
 			WaterLevelProperties waterLevel = new GameObject("Water").AddComponent<WaterLevelProperties>();
 			waterLevel.material = water;
 			waterLevel.waveBendHeight = 0.5f;
+			scroll = new GameObject("Scroll").AddComponent<ScrollRect>();
+			scroll.gameObject.AddComponent<ScrollRectController>().speed = 0.5f;
 		});
 		Assert.False(onAwake.activeSelf);
 		Assert.True(onStart.activeSelf);
@@ -242,6 +245,13 @@ public class SceneComponentTests
 		run.Do("wait 4.1");
 		Assert.False(bubble.activeSelf);
 		Assert.Equal("Hold longer on long lanes.", tip.GetComponent<Text>().text);
+
+		// Holding a remote's scroll-down button scrolls the list down at its speed.
+		Input.SetButton("UIScrollDown", true);
+		run.Do("wait 1");
+		Input.SetButton("UIScrollDown", false);
+		run.Do("wait 1");
+		Assert.Equal(0.5f, scroll.verticalNormalizedPosition, 1);
 
 		// A swipe across the screen is drawn as one line at the camera's depth.
 		run.Do("swipe left");
