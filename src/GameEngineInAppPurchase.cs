@@ -19,8 +19,8 @@ public class GameEngineInAppPurchase : GameEngineSingleton<GameEngineInAppPurcha
 	/// </summary>
 	public List<GameEngineInAppPurchaseProductDefinition> productDefinitions = new List<GameEngineInAppPurchaseProductDefinition>()
 	{
-		new GameEngineInAppPurchaseProductDefinition("com.zendator.rb.removeads", ProductType.NonConsumable, 2.99m, "Become a Pro"),
-		new GameEngineInAppPurchaseProductDefinition("com.zendator.rb.coinpack", ProductType.Consumable, 0.99m, "Coin Pack")
+		new GameEngineInAppPurchaseProductDefinition("com.zendator.rb.removeads", ProductType.NonConsumable, 2.99m),
+		new GameEngineInAppPurchaseProductDefinition("com.zendator.rb.coinpack", ProductType.Consumable, 0.99m)
 	};
 
 	List<GameEngineInAppPurchaseProduct> products = new List<GameEngineInAppPurchaseProduct>();
@@ -47,7 +47,7 @@ public class GameEngineInAppPurchase : GameEngineSingleton<GameEngineInAppPurcha
 			Product product = BillingStore.GetProduct(definition.productId);
 			if (product == null)
 			{
-				product = BillingStore.AddProduct(definition.productId, definition.productType, definition.price, definition.isoCurrencyCode, definition.title, definition.description);
+				product = BillingStore.AddProduct(definition.productId, definition.productType, definition.price, definition.isoCurrencyCode);
 			}
 			products.Add(new GameEngineInAppPurchaseProduct { definition = definition, product = product });
 		}

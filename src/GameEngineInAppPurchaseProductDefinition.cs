@@ -11,8 +11,6 @@ public class GameEngineInAppPurchaseProductDefinition
 	public ProductType productType = ProductType.Consumable;
 	public decimal price;
 	public string isoCurrencyCode = "USD";
-	public string title;
-	public string description;
 
 	/// <summary>
 	/// The product kind as analytics names it.
@@ -34,11 +32,10 @@ public class GameEngineInAppPurchaseProductDefinition
 	{
 	}
 
-	public GameEngineInAppPurchaseProductDefinition(string _productId, ProductType _productType, decimal _price, string _title)
+	public GameEngineInAppPurchaseProductDefinition(string _productId, ProductType _productType, decimal _price)
 	{
 		productId = _productId;
 		productType = _productType;
 		price = _price;
-		title = _title;
 	}
 }

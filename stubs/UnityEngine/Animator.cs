@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the animator, kept as plain state (the current state and the parameters).
+// Stand-in for the Unity engine: the animator, kept as plain state (the current state).
 using System;
 
 namespace UnityEngine
@@ -7,23 +7,16 @@ namespace UnityEngine
 	{
 		const string LayerName = "Base Layer";
 
-		// Run-time state: a copy starts in the default state with no parameters set.
+		// Run-time state: a copy starts in the default state.
 		[NonSerialized] string stateName = "";
-		[NonSerialized] float stateStart;
 
 		public float speed = 1f;
 		public Avatar avatar;
 
 		public void Play(string stateName)
 		{
-			Play(stateName, -1, 0f);
-		}
-
-		public void Play(string stateName, int layer, float normalizedTime)
-		{
 			int dot = stateName.LastIndexOf('.');
 			this.stateName = dot >= 0 ? stateName.Substring(dot + 1) : stateName;
-			stateStart = Time.time - normalizedTime / Math.Max(speed, 1e-6f);
 		}
 
 		// With no controller to follow, a trigger moves the animator to the state of that name.
@@ -32,20 +25,20 @@ namespace UnityEngine
 			Play(name);
 		}
 
+		// No trigger waits here: SetTrigger takes effect at once.
 		public void ResetTrigger(string name)
 		{
 		}
 
-		// Back to the default state with every parameter cleared.
+		// Back to the default state.
 		public void Rebind()
 		{
 			stateName = "";
-			stateStart = Time.time;
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo(LayerName, stateName, (Time.time - stateStart) * speed);
+			return new AnimatorStateInfo(LayerName, stateName);
 		}
 	}
 
@@ -54,7 +47,7 @@ namespace UnityEngine
 		readonly string layer;
 		readonly string state;
 
-		public AnimatorStateInfo(string layer, string state, float normalizedTime)
+		public AnimatorStateInfo(string layer, string state)
 		{
 			this.layer = layer;
 			this.state = state;

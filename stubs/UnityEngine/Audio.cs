@@ -8,7 +8,6 @@ namespace UnityEngine
 		float sourceVolume = 1f;
 		// Run-time state: a copy starts silent.
 		[NonSerialized] bool playing;
-		[NonSerialized] bool paused;
 		[NonSerialized] float playStart;
 		[NonSerialized] float oneShotsEnd = float.NegativeInfinity;
 
@@ -32,7 +31,7 @@ namespace UnityEngine
 				{
 					return true;
 				}
-				if (!playing || paused || clip == null)
+				if (!playing || clip == null)
 				{
 					return false;
 				}
@@ -48,14 +47,12 @@ namespace UnityEngine
 		public void Play()
 		{
 			playing = clip != null;
-			paused = false;
 			playStart = Time.time;
 		}
 
 		public void Stop()
 		{
 			playing = false;
-			paused = false;
 			oneShotsEnd = float.NegativeInfinity;
 		}
 

@@ -27,10 +27,10 @@ namespace UnityEngine.Purchasing
 		/// <summary>
 		/// Lists a product in the store with its price, as the store console does.
 		/// </summary>
-		public static Product AddProduct(string id, ProductType type, decimal price, string isoCurrencyCode, string title = null, string description = null)
+		public static Product AddProduct(string id, ProductType type, decimal price, string isoCurrencyCode)
 		{
 			string currency = string.IsNullOrEmpty(isoCurrencyCode) ? "USD" : isoCurrencyCode;
-			ProductMetadata metadata = new ProductMetadata(FormatPrice(price, currency), title ?? id, description ?? string.Empty, currency, price);
+			ProductMetadata metadata = new ProductMetadata(FormatPrice(price, currency), currency, price);
 			Product product = new Product(new ProductDefinition(id, type), metadata);
 			listings[id] = product;
 			return product;

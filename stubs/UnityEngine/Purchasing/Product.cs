@@ -33,14 +33,12 @@ namespace UnityEngine.Purchasing
 	public class ProductMetadata
 	{
 		public string localizedPriceString;
-		public string localizedDescription;
 		public string isoCurrencyCode;
 		public decimal localizedPrice;
 
-		public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+		public ProductMetadata(string priceString, string currencyCode, decimal localizedPrice)
 		{
 			localizedPriceString = priceString;
-			localizedDescription = description;
 			isoCurrencyCode = currencyCode;
 			this.localizedPrice = localizedPrice;
 		}
