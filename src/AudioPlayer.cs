@@ -1,14 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// The scene's sound effects, played through the AudioSource on this object. Sound can be
-/// switched off in the settings; the choice is kept in storage, and while it is off nothing
-/// plays and the listener is silent.
+/// The scene's sound effects, played through the AudioSource on this object. Sound is switched
+/// off in the settings or the options alike: on is GameEngineAudio's stored switch, and while it
+/// is off nothing plays and the listener is silent.
 /// </summary>
 public class AudioPlayer : MonoBehaviour
 {
-	const string kKeySoundOn = "SoundOn";
-
 	public AudioClip clickClip;
 	public AudioClip buzzClip;
 	public AudioClip coinCountClip;
@@ -24,7 +22,11 @@ public class AudioPlayer : MonoBehaviour
 	/// </summary>
 	public AudioSource audioSourceCoinCount;
 
-	public bool on = true;
+	public bool on
+	{
+		get { return !GameEngineSingleton<GameEngineAudio>.Instance.muteAllAudio; }
+		set { GameEngineSingleton<GameEngineAudio>.Instance.muteAllAudio = !value; }
+	}
 
 	void Awake()
 	{
@@ -42,7 +44,6 @@ public class AudioPlayer : MonoBehaviour
 		}
 		audioSourceCoinCount.loop = true;
 
-		on = GameEngineSingleton<GameEngineStorage>.Instance.plist.getBool(kKeySoundOn, true);
 		ApplyOnOff();
 	}
 
@@ -101,8 +102,6 @@ public class AudioPlayer : MonoBehaviour
 	public void ToggleOnOff()
 	{
 		on = !on;
-		GameEngineSingleton<GameEngineStorage>.Instance.plist.setBool(kKeySoundOn, on);
-		GameEngineSingleton<GameEngineStorage>.Instance.Save();
 		ApplyOnOff();
 	}
 

@@ -69,7 +69,9 @@ public class GameEngineAudio : GameEngineSingleton<GameEngineAudio>
 			GameEngineSingleton<GameEngineStorage>.Instance.plist.setBool(kKeyMuteAllAudio, value);
 			GameEngineSingleton<GameEngineStorage>.Instance.Save();
 
-			// The sources are muted too, so music started straight on the source stays silent.
+			// The sources are muted too, so music started straight on the source stays silent, and
+			// the listener, so the scene's other sounds go quiet.
+			AudioListener.volume = value ? 0.0f : 1.0f;
 			audioSourceBackground.mute = value;
 			audioSourceEffects.mute = value;
 			if (value)

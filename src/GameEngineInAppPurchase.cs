@@ -10,7 +10,6 @@ using UnityEngine.Purchasing;
 /// </summary>
 public class GameEngineInAppPurchase : GameEngineSingleton<GameEngineInAppPurchase>
 {
-	const string kKeyOwnedProductPrefix = "InAppOwned_";
 
 	public static event Action<GameEngineInAppPurchaseProductResult> productPurchasedEvent;
 
@@ -78,11 +77,6 @@ public class GameEngineInAppPurchase : GameEngineSingleton<GameEngineInAppPurcha
 			}
 		}
 		return false;
-	}
-
-	public bool IsProductOwned(string productId)
-	{
-		return GameEngineSingleton<GameEngineStorage>.Instance.plist.getBool(kKeyOwnedProductPrefix + productId, false);
 	}
 
 	public void PurchaseProduct(int index)
@@ -158,11 +152,6 @@ public class GameEngineInAppPurchase : GameEngineSingleton<GameEngineInAppPurcha
 
 	void OnProductPurchased(GameEngineInAppPurchaseProductResult result)
 	{
-		if (result.product.definition.type != ProductType.Consumable)
-		{
-			GameEngineSingleton<GameEngineStorage>.Instance.plist.setBool(kKeyOwnedProductPrefix + result.productId, true);
-			GameEngineSingleton<GameEngineStorage>.Instance.Save();
-		}
 		GameEngineSingleton<GameEngineAnalytics>.Instance.PurchaseSuccess(result, result.receipt, result.signature);
 		if (productPurchasedEvent != null)
 		{

@@ -8,11 +8,6 @@ public class GameEngineItems<T> : GameEngineSingleton<T> where T : MonoBehaviour
 {
 	public List<GameEngineItemDefinition> items = new List<GameEngineItemDefinition>();
 
-	/// <summary>
-	/// Set once the store's catalog has arrived after login.
-	/// </summary>
-	public bool catalogReceived;
-
 	public void AddItem(GameEngineItemDefinition item)
 	{
 		if (item != null && !items.Contains(item))
@@ -70,6 +65,5 @@ public class GameEngineItems<T> : GameEngineSingleton<T> where T : MonoBehaviour
 	/// </summary>
 	public void OnCatalogItemsReceived()
 	{
-		catalogReceived = true;
 	}
 }

@@ -39,10 +39,6 @@ public class GameEngineMenuManager : MonoBehaviour
 	readonly Dictionary<GameEngineMenu, Action> onClosingCallbacks = new Dictionary<GameEngineMenu, Action>();
 	readonly Dictionary<GameEngineMenu, Action> onClosedCallbacks = new Dictionary<GameEngineMenu, Action>();
 
-	// Menus waiting for their ShowMenu delay, with the seconds left.
-	readonly List<GameEngineMenu> delayedMenus = new List<GameEngineMenu>();
-	readonly List<float> delayedMenuTimes = new List<float>();
-
 	const int maxHistory = 16;
 
 	bool menuShown = false;
@@ -93,29 +89,6 @@ public class GameEngineMenuManager : MonoBehaviour
 		}
 	}
 
-	public virtual void Update()
-	{
-		if (delayedMenus.Count == 0)
-		{
-			return;
-		}
-
-		float deltaTime = Time.deltaTime;
-		for (int i = 0; i < delayedMenuTimes.Count; i++)
-		{
-			delayedMenuTimes[i] -= deltaTime;
-		}
-
-		// Due menus are shown in the order they were asked for; showing one may queue another.
-		while (delayedMenus.Count > 0 && delayedMenuTimes[0] <= 0.0f)
-		{
-			GameEngineMenu menu = delayedMenus[0];
-			delayedMenus.RemoveAt(0);
-			delayedMenuTimes.RemoveAt(0);
-			ShowMenu(menu, true);
-		}
-	}
-
 	public virtual void OnDestroy()
 	{
 		if (menuManager == this)
@@ -125,24 +98,11 @@ public class GameEngineMenuManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// There are no transitions, so an immediate show and an animated one look the same. A
-	/// positive delay shows the menu that many seconds later.
+	/// There are no transitions, so an immediate show and an animated one look the same; the
+	/// game's callers pass no delay.
 	/// </summary>
 	public void ShowMenu(GameEngineMenu menu, bool immediate = false, float delay = -1)
 	{
-		if (delay > 0.0f)
-		{
-			// Keeps the list sorted by due time, so equal delays keep their order.
-			int index = delayedMenus.Count;
-			while (index > 0 && delayedMenuTimes[index - 1] > delay)
-			{
-				index--;
-			}
-			delayedMenus.Insert(index, menu);
-			delayedMenuTimes.Insert(index, delay);
-			return;
-		}
-
 		ShowMenu(menu, null, null, null, null);
 	}
 

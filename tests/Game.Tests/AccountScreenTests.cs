@@ -92,7 +92,6 @@ public class AccountScreenTests
 		int events = GameAnalytics.recordedEvents.Count;
 		run.Do("click Dialog.OnRightButton", "wait 0.2");
 		Assert.Contains(GameAnalytics.recordedEvents.GetRange(events, GameAnalytics.recordedEvents.Count - events), e => e.ToString().Contains("Purchase:Failed"));
-		Assert.False(GameEngineSingleton<GameEngineInAppPurchase>.Instance.IsProductOwned("com.zendator.rb.removeads"));
 	}
 
 	[Fact]
@@ -103,6 +102,7 @@ public class AccountScreenTests
 		MenuOptions options = Scene.MenuManager.menuOptions;
 		Assert.Equal(GameEngineQuality.QualityLevel.High, GameEngineSingleton<GameEngineQuality>.Instance.GetQualityLevelEnum());
 		Assert.True(GameEngineSingleton<GameEngineAudio>.Instance.muteAllAudio);
+		Assert.Equal("Off", Scene.AudioPlayer.GetStateAsText());
 		Assert.Equal(options.colorActiveSettingsButton, options.imageQualityHigh.color);
 		Assert.Equal(options.colorInactiveSettingsButton, options.imageQualityMedium.color);
 		Assert.Equal(options.colorActiveSettingsButton, options.imageSoundOff.color);
