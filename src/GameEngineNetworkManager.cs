@@ -82,20 +82,12 @@ public class GameEngineNetworkManager<T> : GameEngineSingleton<T>, IPunCallbacks
 	}
 
 	/// <summary>
-	/// Hosts a room; a null name lets the server choose one. propertiesForLobby, when given, names
-	/// the room properties that random joins can filter on.
+	/// Hosts a room; a null name lets the server choose one. The options name the room properties
+	/// that random joins can filter on.
 	/// </summary>
 	public void CreateRoom(string name, int maxPlayers, string[] propertiesForLobby, RoomOptions roomOptions)
 	{
-		if (roomOptions == null)
-		{
-			roomOptions = new RoomOptions();
-		}
 		roomOptions.MaxPlayers = (byte) maxPlayers;
-		if (propertiesForLobby != null)
-		{
-			roomOptions.CustomRoomPropertiesForLobby = propertiesForLobby;
-		}
 		PhotonNetwork.CreateRoom(name, roomOptions, null);
 	}
 
@@ -128,7 +120,6 @@ public class GameEngineNetworkManager<T> : GameEngineSingleton<T>, IPunCallbacks
 			chatClient.Disconnect();
 			chatClient = null;
 		}
-		chatFriends.Clear();
 		PhotonNetwork.Disconnect();
 		Reset();
 	}
@@ -299,11 +290,11 @@ public class GameEngineNetworkManager<T> : GameEngineSingleton<T>, IPunCallbacks
 		matchPropertiesSent = false;
 		localPlayer = AddNetworkPlayer(PhotonNetwork.player);
 		OnNetworkPlayerJoined(localPlayer);
-		NotifyListeners(listener => listener.OnNetworkRoomJoined());
 		foreach (PhotonPlayer other in PhotonNetwork.otherPlayers)
 		{
 			OnNetworkPlayerJoined(AddNetworkPlayer(other));
 		}
+		NotifyListeners(listener => listener.OnNetworkRoomJoined());
 		SendMatchPropertiesWhenFull();
 	}
 

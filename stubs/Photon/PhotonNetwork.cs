@@ -24,15 +24,12 @@ public static class PhotonNetwork
 		Disconnecting
 	}
 
-	const short kErrorGameFull = 32765;
-	const short kErrorGameClosed = 32764;
-
 	static ClientState state = ClientState.Disconnected;
 	static int session;
 	static bool lobbyJoined;
 	static TypedLobby currentLobby = TypedLobby.Default;
 	static Room currentRoom;
-	static PhotonPlayer localPlayer = new PhotonPlayer(true, -1, string.Empty);
+	static PhotonPlayer localPlayer = new PhotonPlayer(-1, string.Empty);
 	static readonly List<Action> incoming = new List<Action>();
 	static PhotonHandler handler;
 	static bool handlerMade;
@@ -238,23 +235,7 @@ public static class PhotonNetwork
 			{
 				short errorCode;
 				string message;
-				Room created = PhotonServer.CreateRoom(roomName, roomOptions, lobbyName, out errorCode, out message);
-				if (created == null)
-				{
-					state = ClientState.Connected;
-					SendCallback(c => c.OnPhotonJoinRoomFailed(new object[] { errorCode, message }));
-					return;
-				}
-				EnterRoom(created);
-				return;
-			}
-			if (!existing.IsOpen || (existing.MaxPlayers > 0 && existing.PlayerCount >= existing.MaxPlayers))
-			{
-				short errorCode = existing.IsOpen ? kErrorGameFull : kErrorGameClosed;
-				string message = existing.IsOpen ? "Game full" : "Game closed";
-				state = ClientState.Connected;
-				SendCallback(c => c.OnPhotonJoinRoomFailed(new object[] { errorCode, message }));
-				return;
+				existing = PhotonServer.CreateRoom(roomName, roomOptions, lobbyName, out errorCode, out message);
 			}
 			EnterRoom(existing);
 		});
@@ -313,7 +294,6 @@ public static class PhotonNetwork
 		}
 		ReceiverGroup receivers = options != null ? options.Receivers : ReceiverGroup.Others;
 		object sent = CopyContent(eventContent);
-		PhotonServer.RecordEvent(currentRoom, localPlayer.ID, eventCode, sent, receivers);
 		if (receivers == ReceiverGroup.All || (receivers == ReceiverGroup.MasterClient && isMasterClient))
 		{
 			int senderId = localPlayer.ID;
@@ -362,7 +342,7 @@ public static class PhotonNetwork
 		state = ClientState.Disconnected;
 		lobbyJoined = false;
 		currentLobby = TypedLobby.Default;
-		localPlayer = new PhotonPlayer(true, -1, string.Empty);
+		localPlayer = new PhotonPlayer(-1, string.Empty);
 		handlerMade = false;
 	}
 

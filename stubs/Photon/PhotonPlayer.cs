@@ -4,15 +4,12 @@ using ExitGames.Client.Photon;
 
 public class PhotonPlayer
 {
-	public readonly bool IsLocal;
-
 	public int ID { get; internal set; }
 	public string NickName { get; set; }
 	public Hashtable CustomProperties { get; private set; }
 
-	public PhotonPlayer(bool isLocal, int actorID, string nickName)
+	public PhotonPlayer(int actorID, string nickName)
 	{
-		IsLocal = isLocal;
 		ID = actorID;
 		NickName = nickName;
 		CustomProperties = new Hashtable();

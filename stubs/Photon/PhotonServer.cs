@@ -17,7 +17,6 @@ public static class PhotonServer
 	static int roomsMade;
 
 	// Every event the client raised in a room, oldest first.
-	public static readonly List<PhotonServerEvent> raisedEvents = new List<PhotonServerEvent>();
 
 	// GAME_OFFLINE=1: the network is down, so connecting fails.
 	public static bool IsNetworkDown()
@@ -58,7 +57,7 @@ public static class PhotonServer
 		{
 			return null;
 		}
-		PhotonPlayer remote = new PhotonPlayer(false, 0, name);
+		PhotonPlayer remote = new PhotonPlayer(0, name);
 		remote.SetCustomProperties(customProperties);
 		short errorCode;
 		string message;
@@ -75,7 +74,6 @@ public static class PhotonServer
 	{
 		rooms.Clear();
 		roomsMade = 0;
-		raisedEvents.Clear();
 		PhotonNetwork.ResetClient();
 	}
 
@@ -200,17 +198,6 @@ public static class PhotonServer
 		{
 			room.masterClientId = room.players[0].ID;
 		}
-	}
-
-	internal static void RecordEvent(Room room, int senderId, byte eventCode, object content, ReceiverGroup receivers)
-	{
-		PhotonServerEvent raised = new PhotonServerEvent();
-		raised.room = room;
-		raised.senderId = senderId;
-		raised.eventCode = eventCode;
-		raised.content = content;
-		raised.receivers = receivers;
-		raisedEvents.Add(raised);
 	}
 
 	internal static bool ChatConnect(ChatClient client)

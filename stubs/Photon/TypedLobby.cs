@@ -1,14 +1,12 @@
-// Stand-in for Photon PUN Classic: TypedLobby, a lobby by name and type.
+// Stand-in for Photon PUN Classic: TypedLobby, a lobby by name.
 public class TypedLobby
 {
 	public static readonly TypedLobby Default = new TypedLobby();
 
 	public string Name;
-	public LobbyType Type;
 
 	public TypedLobby()
 	{
 		Name = string.Empty;
-		Type = LobbyType.Default;
 	}
 }

@@ -30,11 +30,8 @@ namespace UnityEngine
 			get { return (float)unscaledTimeValue; }
 		}
 
-		public static int frameCount { get; private set; }
-
 		internal static void BeginFrame()
 		{
-			frameCount++;
 			frameDeltaTime = frameLength * timeScale;
 			unscaledTimeValue += frameLength;
 			timeValue += frameDeltaTime;
@@ -49,7 +46,6 @@ namespace UnityEngine
 			frameDeltaTime = 0f;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
-			frameCount = 0;
 		}
 	}
 }
