@@ -63,15 +63,11 @@ public class GameEnginePlayerAccount<T> : GameEnginePlayerAccountPlayFab where T
 		}
 	}
 
-	protected override void RaiseOfferChanged(GameEngineOfferItem offer, int predefinedIndex)
+	protected override void RaiseOfferChanged(GameEngineOfferItem offer)
 	{
 		if (onOfferChanged != null)
 		{
 			onOfferChanged(offer);
-		}
-		if (onPredefinedOfferChanged != null)
-		{
-			onPredefinedOfferChanged(predefinedIndex);
 		}
 	}
 }

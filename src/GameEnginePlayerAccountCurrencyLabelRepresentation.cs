@@ -2,13 +2,11 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows an amount of a virtual currency with the icon of that currency (coins or cash).
+/// Shows an amount of a virtual currency.
 /// </summary>
 public class GameEnginePlayerAccountCurrencyLabelRepresentation : MonoBehaviour
 {
 	public Text labelAmount;
-	public Image imageCoins;
-	public Image imageCash;
 
 	public string currency;
 	public int amount;
@@ -21,14 +19,6 @@ public class GameEnginePlayerAccountCurrencyLabelRepresentation : MonoBehaviour
 		if (labelAmount != null)
 		{
 			labelAmount.text = amount.ToString("N0");
-		}
-		if (imageCoins != null)
-		{
-			imageCoins.gameObject.SetActive(currency == "CN");
-		}
-		if (imageCash != null)
-		{
-			imageCash.gameObject.SetActive(currency == "CA");
 		}
 	}
 }

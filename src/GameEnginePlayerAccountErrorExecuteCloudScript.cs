@@ -7,22 +7,15 @@ using PlayFab.ClientModels;
 /// </summary>
 public class GameEnginePlayerAccountErrorExecuteCloudScript : GameEnginePlayerAccountError
 {
-	public string functionName;
-	public ScriptExecutionError scriptError;
-
-	public GameEnginePlayerAccountErrorExecuteCloudScript(string _functionName, string message) : base(message)
+	public GameEnginePlayerAccountErrorExecuteCloudScript(string message) : base(message)
 	{
-		functionName = _functionName;
 	}
 
-	public GameEnginePlayerAccountErrorExecuteCloudScript(string _functionName, PlayFabError error) : base(error)
+	public GameEnginePlayerAccountErrorExecuteCloudScript(PlayFabError error) : base(error)
 	{
-		functionName = _functionName;
 	}
 
-	public GameEnginePlayerAccountErrorExecuteCloudScript(string _functionName, ScriptExecutionError error) : base(error.Error + ": " + error.Message)
+	public GameEnginePlayerAccountErrorExecuteCloudScript(ScriptExecutionError error) : base(error.Error + ": " + error.Message)
 	{
-		functionName = _functionName;
-		scriptError = error;
 	}
 }

@@ -6,16 +6,11 @@ using PlayFab;
 /// </summary>
 public class GameEnginePlayerAccountErrorPurchase : GameEnginePlayerAccountError
 {
-	public GameEngineItemDefinition item;
-	public string storeFailureReason;
-
-	public GameEnginePlayerAccountErrorPurchase(GameEngineItemDefinition _item, string message) : base(message)
+	public GameEnginePlayerAccountErrorPurchase(string message) : base(message)
 	{
-		item = _item;
 	}
 
-	public GameEnginePlayerAccountErrorPurchase(GameEngineItemDefinition _item, PlayFabError error) : base(error)
+	public GameEnginePlayerAccountErrorPurchase(PlayFabError error) : base(error)
 	{
-		item = _item;
 	}
 }

@@ -1,11 +1,7 @@
-using PlayFab.ClientModels;
-
 /// <summary>
 /// A cloud-script call that ran; what the function returned is handed on as a dictionary beside
 /// this.
 /// </summary>
 public class GameEnginePlayerAccountExecuteCloudScriptResult
 {
-	public string functionName;
-	public ExecuteCloudScriptResult result;
 }

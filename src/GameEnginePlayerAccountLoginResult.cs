@@ -1,13 +1,9 @@
-using PlayFab.ClientModels;
-
 /// <summary>
 /// The outcome of a login: error is null when it succeeded.
 /// </summary>
 public class GameEnginePlayerAccountLoginResult
 {
 	public GameEnginePlayerAccountError error;
-	public LoginResult loginResult;
-	public bool newlyCreated;
 	public bool invalidVersion;
 
 	/// <summary>

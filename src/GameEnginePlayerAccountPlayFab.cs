@@ -49,7 +49,6 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 	bool loggedIn;
 	bool loginInProgress;
 	bool reLoginRequired;
-	GameEnginePlayerAccountLoginResult lastLoginResult;
 
 	Dictionary<string, UserDataRecord> userData = new Dictionary<string, UserDataRecord>();
 	List<ItemInstance> inventory = new List<ItemInstance>();
@@ -125,7 +124,7 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 	{
 	}
 
-	protected virtual void RaiseOfferChanged(GameEngineOfferItem offer, int predefinedIndex)
+	protected virtual void RaiseOfferChanged(GameEngineOfferItem offer)
 	{
 	}
 
@@ -204,24 +203,12 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 	}
 
 	/// <summary>
-	/// Whether the player must log in again: always when the backend dropped the session, and when
-	/// asked also while offline or after an invalidated session.
+	/// Whether the backend dropped the session, so the player must log in again; the game only
+	/// asks with both flags false.
 	/// </summary>
 	public bool IsReLoginRequired(bool includeLoggedOut, bool includeInvalidSession)
 	{
-		if (reLoginRequired)
-		{
-			return true;
-		}
-		if (includeLoggedOut && !loggedIn)
-		{
-			return true;
-		}
-		if (includeInvalidSession && invalidSession)
-		{
-			return true;
-		}
-		return false;
+		return reLoginRequired;
 	}
 
 	/// <summary>
@@ -417,9 +404,6 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 		reLoginRequired = false;
 
 		GameEnginePlayerAccountLoginResult result = new GameEnginePlayerAccountLoginResult();
-		result.loginResult = loginResult;
-		result.newlyCreated = loginResult.NewlyCreated;
-		lastLoginResult = result;
 
 		GetPlayerCombinedInfoResultPayload payload = loginResult.InfoResultPayload;
 		if (payload != null)
@@ -473,7 +457,6 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 		{
 			GameEnginePlayerAccountLoginResult result = new GameEnginePlayerAccountLoginResult();
 			result.error = accountError;
-			lastLoginResult = result;
 			RaisePlayerLoginWithResult(result);
 		}
 		if (onError != null)
@@ -530,7 +513,7 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 		}
 		PlayFabClientAPI.AddUsernamePassword(new AddUsernamePasswordRequest { Username = user, Password = password, Email = email }, added =>
 		{
-			GameEnginePlayerAccountAddZendatorIDResult result = new GameEnginePlayerAccountAddZendatorIDResult { userName = added.Username, email = email };
+			GameEnginePlayerAccountAddZendatorIDResult result = new GameEnginePlayerAccountAddZendatorIDResult();
 			// A display name that someone else has keeps the old one.
 			PlayFabClientAPI.UpdateUserTitleDisplayName(new UpdateUserTitleDisplayNameRequest { DisplayName = added.Username },
 				renamed => RefreshAccount(() => CallResult(onResult, result)),
@@ -549,7 +532,7 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 	{
 		PlayFabClientAPI.SendAccountRecoveryEmail(new SendAccountRecoveryEmailRequest { Email = email }, sent =>
 		{
-			CallResult(onResult, new GameEnginePlayerAccountSendRecoveryMailResult { email = email });
+			CallResult(onResult, new GameEnginePlayerAccountSendRecoveryMailResult());
 		}, error =>
 		{
 			if (onError != null)
@@ -830,7 +813,7 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 		}
 		if (onError != null)
 		{
-			onError(new GameEnginePlayerAccountErrorExecuteCloudScript(null, message));
+			onError(new GameEnginePlayerAccountErrorExecuteCloudScript(message));
 		}
 		return true;
 	}
@@ -843,14 +826,13 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 	{
 		if (!loggedIn)
 		{
-			DeliverError(onError, new GameEnginePlayerAccountErrorExecuteCloudScript(functionName, "Not logged in"));
+			DeliverError(onError, new GameEnginePlayerAccountErrorExecuteCloudScript("Not logged in"));
 			return;
 		}
 		PlayFabClientAPI.ExecuteCloudScript(new ExecuteCloudScriptRequest
 		{
 			FunctionName = functionName,
-			FunctionParameter = args,
-			GeneratePlayStreamEvent = true
+			FunctionParameter = args
 		}, result =>
 		{
 			if (result.Error != null)
@@ -858,7 +840,7 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 				Debug.LogWarning("Cloud script " + functionName + " failed: " + result.Error.Error + " " + result.Error.Message);
 				if (onError != null)
 				{
-					onError(new GameEnginePlayerAccountErrorExecuteCloudScript(functionName, result.Error));
+					onError(new GameEnginePlayerAccountErrorExecuteCloudScript(result.Error));
 				}
 				return;
 			}
@@ -878,21 +860,16 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 
 			if (onResult != null)
 			{
-				onResult(new GameEnginePlayerAccountExecuteCloudScriptResult { functionName = functionName, result = result }, resultArguments);
+				onResult(new GameEnginePlayerAccountExecuteCloudScriptResult(), resultArguments);
 			}
 		}, error =>
 		{
 			HandleCallError(error);
 			if (onError != null)
 			{
-				onError(new GameEnginePlayerAccountErrorExecuteCloudScript(functionName, error));
+				onError(new GameEnginePlayerAccountErrorExecuteCloudScript(error));
 			}
 		});
-	}
-
-	public void ExecuteCloudScript(string functionName, Dictionary<string, object> args)
-	{
-		ExecuteCloudScript(functionName, args, null, null);
 	}
 
 	#endregion
@@ -1065,7 +1042,12 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 				catalog[item.ItemId] = item;
 			}
 			onDone();
-		}, error => Debug.LogWarning("Catalog upload failed: " + error.ErrorMessage));
+		}, error =>
+		{
+			// The call that waits on the catalog goes on and reports its own error.
+			Debug.LogWarning("Catalog upload failed: " + error.ErrorMessage);
+			onDone();
+		});
 	}
 
 	void EnsureCatalogItem(GameEngineItemDefinition item, Action onDone)
@@ -1086,17 +1068,17 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 	{
 		if (item == null)
 		{
-			DeliverError(onError, new GameEnginePlayerAccountErrorPurchase(item, "No item to buy"));
+			DeliverError(onError, new GameEnginePlayerAccountErrorPurchase("No item to buy"));
 			return;
 		}
 		if (!loggedIn)
 		{
-			DeliverError(onError, new GameEnginePlayerAccountErrorPurchase(item, "Not logged in"));
+			DeliverError(onError, new GameEnginePlayerAccountErrorPurchase("Not logged in"));
 			return;
 		}
 		if (!item.CanPurchaseItem())
 		{
-			DeliverError(onError, new GameEnginePlayerAccountErrorPurchase(item, "The item cannot be bought"));
+			DeliverError(onError, new GameEnginePlayerAccountErrorPurchase("The item cannot be bought"));
 			return;
 		}
 
@@ -1120,14 +1102,14 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 				RefreshInventory(() =>
 				{
 					OnItemPurchased(item);
-					CallResult(onResult, new GameEnginePurchaseItemResult { item = item, items = purchased.Items });
+					CallResult(onResult, new GameEnginePurchaseItemResult());
 				});
 			}, error =>
 			{
 				HandleCallError(error);
 				if (onError != null)
 				{
-					onError(new GameEnginePlayerAccountErrorPurchase(item, error));
+					onError(new GameEnginePlayerAccountErrorPurchase(error));
 				}
 			});
 		});
@@ -1147,22 +1129,17 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 					PurchasePrice = (uint)(productResult.product.metadata.localizedPrice * 100)
 				}, validated =>
 				{
-					List<ItemInstance> granted = new List<ItemInstance>();
-					foreach (PurchaseReceiptFulfillment fulfillment in validated.Fulfillments)
-					{
-						granted.AddRange(fulfillment.FulfilledItems);
-					}
 					RefreshInventory(() =>
 					{
 						OnItemPurchased(item);
-						CallResult(onResult, new GameEnginePurchaseItemResult { item = item, items = granted, productResult = productResult });
+						CallResult(onResult, new GameEnginePurchaseItemResult());
 					});
 				}, error =>
 				{
 					HandleCallError(error);
 					if (onError != null)
 					{
-						onError(new GameEnginePlayerAccountErrorPurchase(item, error));
+						onError(new GameEnginePlayerAccountErrorPurchase(error));
 					}
 				});
 			});
@@ -1170,9 +1147,7 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 		{
 			if (onError != null)
 			{
-				GameEnginePlayerAccountErrorPurchase error = new GameEnginePlayerAccountErrorPurchase(item, "The purchase was not completed (" + reason + ")");
-				error.storeFailureReason = reason;
-				onError(error);
+				onError(new GameEnginePlayerAccountErrorPurchase("The purchase was not completed (" + reason + ")"));
 			}
 		});
 	}
@@ -1383,7 +1358,6 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 	void UpdateActiveOffer()
 	{
 		GameEngineOfferItem offer = null;
-		int index = -1;
 		List<ActiveOfferEntry> entries = null;
 		string json = titleData.GetValue(kKeyActiveOffers);
 		if (!string.IsNullOrEmpty(json))
@@ -1415,7 +1389,6 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 				if (offerItems[i].IsEgliable())
 				{
 					offer = offerItems[i];
-					index = i;
 					break;
 				}
 			}
@@ -1423,7 +1396,7 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 		if (offer != activeOffer)
 		{
 			activeOffer = offer;
-			RaiseOfferChanged(offer, index);
+			RaiseOfferChanged(offer);
 		}
 	}
 

@@ -1,7 +1,6 @@
 /// <summary>
-/// The recovery mail went out to this address.
+/// The recovery mail went out.
 /// </summary>
 public class GameEnginePlayerAccountSendRecoveryMailResult
 {
-	public string email;
 }

@@ -26,7 +26,7 @@ namespace PlayFab
 			PlayFabError error = null;
 			if (Environment.GetEnvironmentVariable("GAME_OFFLINE") == "1")
 			{
-				error = new PlayFabError(PlayFabErrorCode.ServiceUnavailable, "Cannot reach the server: no network connection", 0);
+				error = new PlayFabError(PlayFabErrorCode.ServiceUnavailable, "Cannot reach the server: no network connection");
 			}
 			else
 			{

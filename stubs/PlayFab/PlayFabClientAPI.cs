@@ -10,7 +10,6 @@ namespace PlayFab
 	public static class PlayFabClientAPI
 	{
 		static string sessionTicket;
-		static string sessionPlayFabId;
 
 		public static bool IsClientLoggedIn()
 		{
@@ -23,7 +22,6 @@ namespace PlayFab
 		public static void ForgetAllCredentials()
 		{
 			sessionTicket = null;
-			sessionPlayFabId = null;
 		}
 
 		static bool IsOffline()
@@ -41,11 +39,11 @@ namespace PlayFab
 			PlayFabError error = null;
 			if (IsOffline())
 			{
-				error = new PlayFabError(PlayFabErrorCode.ServiceUnavailable, "Cannot reach the server: no network connection", 0);
+				error = new PlayFabError(PlayFabErrorCode.ServiceUnavailable, "Cannot reach the server: no network connection");
 			}
 			else if (needsSession && !IsClientLoggedIn())
 			{
-				error = new PlayFabError(PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method", 401);
+				error = new PlayFabError(PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method");
 			}
 			else
 			{
@@ -80,7 +78,6 @@ namespace PlayFab
 			Call(false, () => TitleBackend.Change(login), result =>
 			{
 				sessionTicket = result.SessionTicket;
-				sessionPlayFabId = result.PlayFabId;
 				if (resultCallback != null)
 				{
 					resultCallback(result);
@@ -104,7 +101,6 @@ namespace PlayFab
 					throw new TitleBackendException(PlayFabErrorCode.InvalidParams, "CustomId is missing");
 				}
 				PlayerRecord player = TitleBackend.FindPlayer(state, p => p.CustomIds.Contains(request.CustomId));
-				bool created = false;
 				if (player == null)
 				{
 					if (request.CreateAccount != true)
@@ -113,9 +109,8 @@ namespace PlayFab
 					}
 					player = TitleBackend.CreatePlayer(state);
 					player.CustomIds.Add(request.CustomId);
-					created = true;
 				}
-				return TitleBackend.OpenSession(state, player, created, request.InfoRequestParameters);
+				return TitleBackend.OpenSession(state, player, request.InfoRequestParameters);
 			}, resultCallback, errorCallback);
 		}
 
@@ -132,7 +127,7 @@ namespace PlayFab
 				{
 					throw new TitleBackendException(PlayFabErrorCode.InvalidUsernameOrPassword, "Invalid username or password");
 				}
-				return TitleBackend.OpenSession(state, player, false, request.InfoRequestParameters);
+				return TitleBackend.OpenSession(state, player, request.InfoRequestParameters);
 			}, resultCallback, errorCallback);
 		}
 
@@ -145,7 +140,7 @@ namespace PlayFab
 				{
 					throw new TitleBackendException(PlayFabErrorCode.InvalidEmailOrPassword, "Invalid email address or password");
 				}
-				return TitleBackend.OpenSession(state, player, false, request.InfoRequestParameters);
+				return TitleBackend.OpenSession(state, player, request.InfoRequestParameters);
 			}, resultCallback, errorCallback);
 		}
 
@@ -160,7 +155,6 @@ namespace PlayFab
 				throw new TitleBackendException(invalidCode, "The sign-in token is not valid");
 			}
 			PlayerRecord player = TitleBackend.FindPlayer(state, p => get(p) == id);
-			bool created = false;
 			if (player == null)
 			{
 				if (createAccount != true)
@@ -169,9 +163,8 @@ namespace PlayFab
 				}
 				player = TitleBackend.CreatePlayer(state);
 				set(player, id);
-				created = true;
 			}
-			return TitleBackend.OpenSession(state, player, created, info);
+			return TitleBackend.OpenSession(state, player, info);
 		}
 
 		public static void LoginWithGoogleAccount(LoginWithGoogleAccountRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
@@ -186,9 +179,9 @@ namespace PlayFab
 
 		/// <summary>
 		/// Links an outside sign-in id to the logged-in account; an id already linked to another
-		/// account is refused unless ForceLink moves it.
+		/// account is refused.
 		/// </summary>
-		static bool LinkId(TitleState state, string id, PlayFabErrorCode invalidCode, Func<PlayerRecord, string> get, Action<PlayerRecord, string> set, bool? forceLink)
+		static bool LinkId(TitleState state, string id, PlayFabErrorCode invalidCode, Func<PlayerRecord, string> get, Action<PlayerRecord, string> set)
 		{
 			PlayerRecord player = SessionPlayer(state);
 			if (string.IsNullOrEmpty(id))
@@ -199,14 +192,9 @@ namespace PlayFab
 			{
 				throw new TitleBackendException(PlayFabErrorCode.AccountAlreadyLinked, "The account is already linked to another sign-in");
 			}
-			PlayerRecord other = TitleBackend.FindPlayer(state, p => p != player && get(p) == id);
-			if (other != null)
+			if (TitleBackend.FindPlayer(state, p => p != player && get(p) == id) != null)
 			{
-				if (forceLink != true)
-				{
-					throw new TitleBackendException(PlayFabErrorCode.LinkedAccountAlreadyClaimed, "This sign-in is already linked to another account");
-				}
-				set(other, null);
+				throw new TitleBackendException(PlayFabErrorCode.LinkedAccountAlreadyClaimed, "This sign-in is already linked to another account");
 			}
 			set(player, id);
 			return true;
@@ -216,7 +204,7 @@ namespace PlayFab
 		{
 			Call(true, () => TitleBackend.Change(state =>
 			{
-				LinkId(state, request.ServerAuthCode, PlayFabErrorCode.InvalidGoogleToken, p => p.GoogleId, (p, id) => p.GoogleId = id, request.ForceLink);
+				LinkId(state, request.ServerAuthCode, PlayFabErrorCode.InvalidGoogleToken, p => p.GoogleId, (p, id) => p.GoogleId = id);
 				return new LinkGoogleAccountResult();
 			}), resultCallback, errorCallback);
 		}
@@ -225,7 +213,7 @@ namespace PlayFab
 		{
 			Call(true, () => TitleBackend.Change(state =>
 			{
-				LinkId(state, request.AccessToken, PlayFabErrorCode.InvalidFacebookToken, p => p.FacebookId, (p, id) => p.FacebookId = id, request.ForceLink);
+				LinkId(state, request.AccessToken, PlayFabErrorCode.InvalidFacebookToken, p => p.FacebookId, (p, id) => p.FacebookId = id);
 				return new LinkFacebookAccountResult();
 			}), resultCallback, errorCallback);
 		}
@@ -291,7 +279,7 @@ namespace PlayFab
 					throw new TitleBackendException(PlayFabErrorCode.NameNotAvailable, "Name not available");
 				}
 				player.DisplayName = name;
-				return new UpdateUserTitleDisplayNameResult { DisplayName = name };
+				return new UpdateUserTitleDisplayNameResult();
 			}), resultCallback, errorCallback);
 		}
 
@@ -300,16 +288,8 @@ namespace PlayFab
 			Call(true, () => TitleBackend.Read(state =>
 			{
 				PlayerRecord player = SessionPlayer(state);
-				if (!string.IsNullOrEmpty(request.PlayFabId) && request.PlayFabId != player.PlayFabId)
-				{
-					if (!state.Players.TryGetValue(request.PlayFabId, out player))
-					{
-						throw new TitleBackendException(PlayFabErrorCode.AccountNotFound, "User not found");
-					}
-				}
 				return new GetPlayerCombinedInfoResult
 				{
-					PlayFabId = player.PlayFabId,
 					InfoResultPayload = TitleBackend.CombinedInfo(state, player, request.InfoRequestParameters ?? new GetPlayerCombinedInfoRequestParams())
 				};
 			}), resultCallback, errorCallback);
@@ -329,13 +309,6 @@ namespace PlayFab
 					foreach (KeyValuePair<string, string> entry in request.Data)
 					{
 						player.UserData[entry.Key] = new DataRecord { Value = entry.Value, LastUpdated = DateTime.UtcNow };
-					}
-				}
-				if (request.KeysToRemove != null)
-				{
-					foreach (string key in request.KeysToRemove)
-					{
-						player.UserData.Remove(key);
 					}
 				}
 				player.DataVersion++;
@@ -429,7 +402,7 @@ namespace PlayFab
 					throw new TitleBackendException(PlayFabErrorCode.InvalidParams, "A currency and a positive amount are needed");
 				}
 				int balance = TitleBackend.AddCurrency(player, request.VirtualCurrency, request.Amount);
-				return new ModifyUserVirtualCurrencyResult { PlayFabId = player.PlayFabId, VirtualCurrency = request.VirtualCurrency, Balance = balance, BalanceChange = request.Amount };
+				return new ModifyUserVirtualCurrencyResult { VirtualCurrency = request.VirtualCurrency, Balance = balance };
 			}), resultCallback, errorCallback);
 		}
 

@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -59,5 +61,28 @@ public class ShopTests
 			// The coin lock set on start keeps the reward out of the stored coins.
 			Assert.Equal(0, GameProfile.Instance.GetCoins());
 		}
+	}
+
+	// The network drops right after login, while the catalog is still being uploaded: a purchase
+	// still ends, instead of sitting at "Purchasing..." with the shop locked.
+	[Fact]
+	public void APurchaseAfterAFailedCatalogUploadStillAnswers()
+	{
+		GameRun run = new GameRun(offline: true);
+		run.Do("wait 0.5");
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
+		PlayerAccount.Instance.Login();
+		for (int i = 0; i < 30 && !PlayerAccount.Instance.IsUserLoggedIn(); i++)
+		{
+			EngineLoop.Step();
+		}
+		Assert.True(PlayerAccount.Instance.IsUserLoggedIn());
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
+		run.Do("wait 0.5");
+
+		BillingStore.SetPaysForTests(true);
+		OpenShop(run);
+		run.Do("click MenuShop.OnPurchaseClicked", "wait 2");
+		Assert.DoesNotContain("labelStatus: Purchasing...", run.Screen());
 	}
 }

@@ -224,10 +224,9 @@ namespace PlayFab.Internal
 		/// <summary>
 		/// Opens a session for the player and answers with the login result and what was asked for.
 		/// </summary>
-		public static LoginResult OpenSession(TitleState state, PlayerRecord player, bool newlyCreated, GetPlayerCombinedInfoRequestParams info)
+		public static LoginResult OpenSession(TitleState state, PlayerRecord player, GetPlayerCombinedInfoRequestParams info)
 		{
 			CheckNotBanned(player);
-			DateTime? lastLogin = player.LastLogin;
 			player.LastLogin = DateTime.UtcNow;
 			string ticket = player.PlayFabId + "-" + Guid.NewGuid().ToString("N");
 			player.SessionTickets.Add(ticket);
@@ -240,8 +239,6 @@ namespace PlayFab.Internal
 			LoginResult result = new LoginResult();
 			result.PlayFabId = player.PlayFabId;
 			result.SessionTicket = ticket;
-			result.NewlyCreated = newlyCreated;
-			result.LastLoginTime = lastLogin;
 			result.InfoResultPayload = CombinedInfo(state, player, info);
 			return result;
 		}
@@ -255,20 +252,11 @@ namespace PlayFab.Internal
 			UserAccountInfo info = new UserAccountInfo();
 			info.PlayFabId = player.PlayFabId;
 			info.Username = player.Username;
-			info.Created = player.Created;
 			info.TitleInfo = new UserTitleInfo
 			{
 				DisplayName = player.DisplayName,
-				AvatarUrl = player.AvatarUrl,
-				Created = player.Created,
-				LastLogin = player.LastLogin,
-				isBanned = player.Banned
+				AvatarUrl = player.AvatarUrl
 			};
-			info.PrivateInfo = new UserPrivateAccountInfo { Email = player.Email };
-			if (player.CustomIds.Count > 0)
-			{
-				info.CustomIdInfo = new UserCustomIdInfo { CustomId = player.CustomIds[0] };
-			}
 			if (player.GoogleId != null)
 			{
 				info.GoogleInfo = new UserGoogleInfo { GoogleId = player.GoogleId };

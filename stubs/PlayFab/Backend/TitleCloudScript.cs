@@ -23,8 +23,6 @@ namespace PlayFab.Internal
 		public static ExecuteCloudScriptResult Execute(TitleState state, PlayerRecord player, string functionName, object parameter)
 		{
 			ExecuteCloudScriptResult result = new ExecuteCloudScriptResult();
-			result.FunctionName = functionName;
-			result.Logs = new List<LogStatement>();
 
 			JObject args;
 			if (parameter == null)
@@ -83,7 +81,7 @@ namespace PlayFab.Internal
 			}
 			catch (ScriptError e)
 			{
-				result.Error = new ScriptExecutionError { Error = "JavascriptException", Message = e.Message, StackTrace = "at " + functionName };
+				result.Error = new ScriptExecutionError { Error = "JavascriptException", Message = e.Message };
 				return result;
 			}
 

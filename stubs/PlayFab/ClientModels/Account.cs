@@ -8,19 +8,6 @@ namespace PlayFab.ClientModels
 	{
 		public string DisplayName;
 		public string AvatarUrl;
-		public DateTime Created;
-		public DateTime? LastLogin;
-		public bool? isBanned;
-	}
-
-	public class UserPrivateAccountInfo
-	{
-		public string Email;
-	}
-
-	public class UserCustomIdInfo
-	{
-		public string CustomId;
 	}
 
 	public class UserGoogleInfo
@@ -37,10 +24,7 @@ namespace PlayFab.ClientModels
 	{
 		public string PlayFabId;
 		public string Username;
-		public DateTime Created;
 		public UserTitleInfo TitleInfo;
-		public UserPrivateAccountInfo PrivateInfo;
-		public UserCustomIdInfo CustomIdInfo;
 		public UserGoogleInfo GoogleInfo;
 		public UserFacebookInfo FacebookInfo;
 	}
@@ -84,13 +68,11 @@ namespace PlayFab.ClientModels
 
 	public class GetPlayerCombinedInfoRequest
 	{
-		public string PlayFabId;
 		public GetPlayerCombinedInfoRequestParams InfoRequestParameters;
 	}
 
 	public class GetPlayerCombinedInfoResult
 	{
-		public string PlayFabId;
 		public GetPlayerCombinedInfoResultPayload InfoResultPayload;
 	}
 
@@ -98,8 +80,6 @@ namespace PlayFab.ClientModels
 	{
 		public string PlayFabId;
 		public string SessionTicket;
-		public bool NewlyCreated;
-		public DateTime? LastLoginTime;
 		public GetPlayerCombinedInfoResultPayload InfoResultPayload;
 	}
 
@@ -141,7 +121,6 @@ namespace PlayFab.ClientModels
 	public class LinkGoogleAccountRequest
 	{
 		public string ServerAuthCode;
-		public bool? ForceLink;
 	}
 
 	public class LinkGoogleAccountResult
@@ -151,7 +130,6 @@ namespace PlayFab.ClientModels
 	public class LinkFacebookAccountRequest
 	{
 		public string AccessToken;
-		public bool? ForceLink;
 	}
 
 	public class LinkFacebookAccountResult
@@ -186,6 +164,5 @@ namespace PlayFab.ClientModels
 
 	public class UpdateUserTitleDisplayNameResult
 	{
-		public string DisplayName;
 	}
 }

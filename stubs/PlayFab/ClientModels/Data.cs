@@ -19,7 +19,6 @@ namespace PlayFab.ClientModels
 	public class UpdateUserDataRequest
 	{
 		public Dictionary<string, string> Data;
-		public List<string> KeysToRemove;
 	}
 
 	public class UpdateUserDataResult

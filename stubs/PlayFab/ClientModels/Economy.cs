@@ -71,10 +71,8 @@ namespace PlayFab.ClientModels
 
 	public class ModifyUserVirtualCurrencyResult
 	{
-		public string PlayFabId;
 		public string VirtualCurrency;
 		public int Balance;
-		public int BalanceChange;
 	}
 
 	public class ValidateGooglePlayPurchaseRequest
