@@ -1099,20 +1099,27 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 			{
 				GameEngineSingleton<GameEngineAnalytics>.Instance.VirtualCurrencyChanged(-item.prices.purchasePrice, item.prices.virtualCurrency, item);
 				GameEngineSingleton<GameEngineAnalytics>.Instance.AddVirtualCurrency(item);
-				RefreshInventory(() =>
-				{
-					OnItemPurchased(item);
-					CallResult(onResult, new GameEnginePurchaseItemResult());
-				});
-			}, error =>
-			{
-				HandleCallError(error);
-				if (onError != null)
-				{
-					onError(new GameEnginePlayerAccountErrorPurchase(error));
-				}
-			});
+				ItemPurchased(item, onResult);
+			}, error => PurchaseFailed(error, onError));
 		});
+	}
+
+	void ItemPurchased(GameEngineItemDefinition item, Action<GameEnginePurchaseItemResult> onResult)
+	{
+		RefreshInventory(() =>
+		{
+			OnItemPurchased(item);
+			CallResult(onResult, new GameEnginePurchaseItemResult());
+		});
+	}
+
+	void PurchaseFailed(PlayFabError error, Action<GameEnginePlayerAccountErrorPurchase> onError)
+	{
+		HandleCallError(error);
+		if (onError != null)
+		{
+			onError(new GameEnginePlayerAccountErrorPurchase(error));
+		}
 	}
 
 	void PurchaseInAppItem(GameEngineItemDefinition item, Action<GameEnginePurchaseItemResult> onResult, Action<GameEnginePlayerAccountErrorPurchase> onError)
@@ -1127,21 +1134,7 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 					Signature = productResult.signature,
 					CurrencyCode = productResult.product.metadata.isoCurrencyCode,
 					PurchasePrice = (uint)(productResult.product.metadata.localizedPrice * 100)
-				}, validated =>
-				{
-					RefreshInventory(() =>
-					{
-						OnItemPurchased(item);
-						CallResult(onResult, new GameEnginePurchaseItemResult());
-					});
-				}, error =>
-				{
-					HandleCallError(error);
-					if (onError != null)
-					{
-						onError(new GameEnginePlayerAccountErrorPurchase(error));
-					}
-				});
+				}, validated => ItemPurchased(item, onResult), error => PurchaseFailed(error, onError));
 			});
 		}, reason =>
 		{
