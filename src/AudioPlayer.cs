@@ -103,6 +103,10 @@ public class AudioPlayer : MonoBehaviour
 	{
 		on = !on;
 		ApplyOnOff();
+		if (on)
+		{
+			GameEngineSingleton<GameEngineAudio>.Instance.PlayBackgroundMusic();
+		}
 	}
 
 	public string GetStateAsText()

@@ -64,7 +64,7 @@ public class Stats : MonoBehaviour {
 						if (!driver.IsHalted) {
 							if (!savedResult) {
 								time += Time.deltaTime;
-								ShowTime(false);
+								ShowTime(GameEngineSingleton<GameEngineStorage>.Instance.plist.getBool(Defs.kKeyUsesCountdown, false));
 							}
 						}
 					}

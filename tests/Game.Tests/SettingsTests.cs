@@ -28,5 +28,17 @@ public class SettingsTests
 		ColorSet lime = Scene.Colorizer.colorSets[1];
 		Assert.Equal(lime.colorBack, Scene.MainCamera.backgroundColor);
 		Assert.Equal(lime.colorFore, Scene.MenuManager.GetComponentInChildren<MenuSettings>().settingsColorText.color);
+
+		// Sound on again brings the music back.
+		Assert.False(GameEngineAudio.Instance.audioSourceBackground.isPlaying);
+		run.Do("click MenuSettings.OnAudioClicked");
+		Assert.True(GameEngineAudio.Instance.audioSourceBackground.isPlaying);
+
+		// With Countdown chosen, level 1's label reads the time left of its 7 s.
+		GameProfile.Instance.ObfuscateAndSetStorageInt(Defs.kKeyUnlockedLevel, 1);
+		run.Do("click MenuSettings.OnBackClicked", "wait 0.3", "click MenuMain.OnPlayClicked", "wait 1", "swipe left", "wait 0.5",
+			"click MenuTrackSelect.OnPlayClicked", "wait 5", "tap", "wait 1");
+		Assert.Equal((7f - Scene.Stats.time).ToString("F"), Scene.Stats.labelTime.text);
+		Assert.True(Scene.Stats.time > 1f);
 	}
 }
