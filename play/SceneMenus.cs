@@ -591,6 +591,9 @@ public static partial class Scene
 		header.buttonWheel = Btn(t, header, "OnWheelClicked");
 		header.spinImage = header.buttonWheel.GetComponent<Image>();
 		header.buttonWheel.gameObject.AddComponent<Animator>();
+		// The game has no friends or spin-wheel menu: as with More games, the scene leaves these inactive.
+		header.buttonFriends.gameObject.SetActive(false);
+		header.buttonWheel.gameObject.SetActive(false);
 		header.buttonNoAds = Btn(t, header, "OnNoAdsClicked");
 		header.buttonOffer = Btn(header.canvasOffersPanel.transform, header, "OnOfferClicked");
 		header.labelOfferTimeLeft = Label(header.buttonOffer.transform, "labelOfferTimeLeft");

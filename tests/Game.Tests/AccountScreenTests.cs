@@ -98,7 +98,12 @@ public class AccountScreenTests
 	public void OptionsMarkTheChosenQualityAndSoundAndHomeLeadsToTheGameModes()
 	{
 		GameRun run = new GameRun();
-		run.Do("wait 0.5", "click MenuHeader.OnMenuOptions", "click MenuOptions.OnQualityChanged.High", "click MenuOptions.OnAudioChanged.Off");
+		// The game has no friends or wheel menu to lead to: those header buttons are not shown.
+		run.Do("wait 0.5", "click MenuHeader.OnFriendsClicked", "click MenuHeader.OnWheelClicked");
+		Assert.Contains("no active button named 'MenuHeader.OnFriendsClicked'", run.output.ToString());
+		Assert.Contains("no active button named 'MenuHeader.OnWheelClicked'", run.output.ToString());
+		Assert.Contains("menu: MenuMain", run.Screen());
+		run.Do("click MenuHeader.OnMenuOptions", "click MenuOptions.OnQualityChanged.High", "click MenuOptions.OnAudioChanged.Off");
 		MenuOptions options = Scene.MenuManager.menuOptions;
 		Assert.Equal(GameEngineQuality.QualityLevel.High, GameEngineSingleton<GameEngineQuality>.Instance.GetQualityLevelEnum());
 		Assert.True(GameEngineSingleton<GameEngineAudio>.Instance.muteAllAudio);
