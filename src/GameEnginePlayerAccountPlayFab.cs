@@ -1264,11 +1264,17 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 	}
 
 	/// <summary>
-	/// Keeps the read and completed state of every notification in the user data.
+	/// Keeps the read and completed state of every notification in the user data, with the saved
+	/// states of those not listed now.
 	/// </summary>
 	public void SaveNotificationState(GameEnginePlayerAccountNotification changed)
 	{
 		Dictionary<string, Dictionary<string, bool>> states = new Dictionary<string, Dictionary<string, bool>>();
+		UserDataRecord record;
+		if (userData.TryGetValue(kKeyNotificationStates, out record) && record != null)
+		{
+			states = JsonWrapper.DeserializeObject<Dictionary<string, Dictionary<string, bool>>>(record.Value) ?? states;
+		}
 		foreach (GameEnginePlayerAccountNotification notification in notifications)
 		{
 			if (notification.read || notification.completed)

@@ -61,6 +61,32 @@ public class MessageCenterTests
 	}
 
 	[Fact]
+	public void ARewardIsPaidOnceAcrossATitleDataChangeThatDropsAndBringsBackItsNotification()
+	{
+		string gift = "{\"Id\":\"gift\",\"Type\":\"Reward\",\"Title\":\"Welcome back\",\"ActionLabel\":\"COLLECT\",\"RewardCurrency\":\"CN\",\"RewardCurrencyValue\":250,\"Popup\":false}";
+		string news = "{\"Id\":\"news\",\"Title\":\"Season two\",\"Popup\":false}";
+		string dir = DataDirWithNotifications("[" + gift + "]");
+		GameRun run = new GameRun(dir);
+		run.Do("wait 0.5", "click MenuHeader.OnMessageClicked", "wait 0.1", "click NewsEntry.OnClicked", "wait 0.1", "click MenuNotificationPopup.OnActionClicked", "wait 0.2");
+		string id = Account;
+		Assert.Equal(750, TitleBackend.GetPlayer(id).VirtualCurrencies["CN"]);
+
+		// Another entry is read while the gift is not listed.
+		TitleBackend.SetTitleData("Notifications", "[" + news + "]");
+		run = new GameRun(dir);
+		run.Do("wait 0.5", "click MenuHeader.OnMessageClicked", "wait 0.1", "click NewsEntry.OnClicked", "wait 0.1");
+		Assert.Contains("layoutContent/labelHeader: Season two", run.Screen());
+
+		TitleBackend.SetTitleData("Notifications", "[" + gift + "," + news + "]");
+		run = new GameRun(dir);
+		run.Do("wait 0.5", "click MenuHeader.OnMessageClicked", "wait 0.1");
+		string screen = run.Screen();
+		Assert.Contains("labelTitle: Season two", screen);
+		Assert.DoesNotContain("Welcome back", screen);
+		Assert.Equal(750, TitleBackend.GetPlayer(id).VirtualCurrencies["CN"]);
+	}
+
+	[Fact]
 	public void APopupNotificationShowsOverTheGameModesUntilBackAndItsActionOpensTheLogin()
 	{
 		string dir = DataDirWithNotifications("[{\"Id\":\"news\",\"Title\":\"Season two\",\"Message\":\"New tracks\"},"
