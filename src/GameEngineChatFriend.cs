@@ -3,6 +3,5 @@
 /// </summary>
 public class GameEngineChatFriend
 {
-	public string userId;
 	public int onlineStatus;
 }

@@ -3,7 +3,4 @@
 /// </summary>
 public class GameEngineChatMessage
 {
-	public string sender;
-	public object message;
-	public string channelName;
 }

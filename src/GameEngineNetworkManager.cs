@@ -23,7 +23,6 @@ public class GameEngineNetworkManager<T> : GameEngineSingleton<T>, IPunCallbacks
 	public Dictionary<string, object> matchProperties = new Dictionary<string, object>();
 
 	public ChatClient chatClient;
-	public Dictionary<string, GameEngineChatFriend> chatFriends = new Dictionary<string, GameEngineChatFriend>();
 
 	bool matchPropertiesSent;
 
@@ -76,7 +75,6 @@ public class GameEngineNetworkManager<T> : GameEngineSingleton<T>, IPunCallbacks
 			}
 			chatClient.Disconnect();
 		}
-		chatFriends.Clear();
 		chatClient = new ChatClient(this);
 		chatClient.Connect(chatAppId, gameVersion, new AuthenticationValues(userId));
 	}
@@ -181,18 +179,6 @@ public class GameEngineNetworkManager<T> : GameEngineSingleton<T>, IPunCallbacks
 		return player;
 	}
 
-	NetworkPlayer FindNetworkPlayer(PhotonPlayer photonPlayer)
-	{
-		foreach (NetworkPlayer player in players)
-		{
-			if (player.photonPlayer == photonPlayer)
-			{
-				return player;
-			}
-		}
-		return null;
-	}
-
 	void SendMatchPropertiesWhenFull()
 	{
 		Room room = PhotonNetwork.room;
@@ -255,11 +241,6 @@ public class GameEngineNetworkManager<T> : GameEngineSingleton<T>, IPunCallbacks
 		NotifyListeners(listener => listener.OnNetworkConnectFailed(cause));
 	}
 
-	public void OnConnectionFail(DisconnectCause cause)
-	{
-		NotifyListeners(listener => listener.OnNetworkConnectFailed(cause));
-	}
-
 	// localPlayer stays after a lost connection, so the interrupted match can still be told.
 	public void OnDisconnectedFromPhoton()
 	{
@@ -311,32 +292,9 @@ public class GameEngineNetworkManager<T> : GameEngineSingleton<T>, IPunCallbacks
 		SendMatchPropertiesWhenFull();
 	}
 
-	public void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer)
-	{
-		NetworkPlayer player = FindNetworkPlayer(otherPlayer);
-		if (player == null)
-		{
-			return;
-		}
-		players.Remove(player);
-		NotifyListeners(listener => listener.OnNetworkPlayerDisconnected(player));
-	}
-
 	#endregion
 
 	#region Chat callbacks
-
-	public void DebugReturn(DebugLevel level, string message)
-	{
-		if (level == DebugLevel.ERROR)
-		{
-			Debug.LogError(message);
-		}
-		else if (level == DebugLevel.WARNING)
-		{
-			Debug.LogWarning(message);
-		}
-	}
 
 	public void OnDisconnected()
 	{
@@ -349,41 +307,6 @@ public class GameEngineNetworkManager<T> : GameEngineSingleton<T>, IPunCallbacks
 
 	public void OnChatStateChange(ChatState state)
 	{
-	}
-
-	public void OnGetMessages(string channelName, string[] senders, object[] messages)
-	{
-		NotifyListeners(listener => listener.OnChatGetMessages(channelName, senders, messages));
-	}
-
-	public void OnPrivateMessage(string sender, object message, string channelName)
-	{
-		GameEngineChatMessage chatMessage = new GameEngineChatMessage();
-		chatMessage.sender = sender;
-		chatMessage.message = message;
-		chatMessage.channelName = channelName;
-		NotifyListeners(listener => listener.OnChatPrivateMessage(chatMessage));
-	}
-
-	public void OnSubscribed(string[] channels, bool[] results)
-	{
-	}
-
-	public void OnUnsubscribed(string[] channels)
-	{
-	}
-
-	public void OnStatusUpdate(string user, int status, bool gotMessage, object message)
-	{
-		GameEngineChatFriend friend;
-		if (!chatFriends.TryGetValue(user, out friend))
-		{
-			friend = new GameEngineChatFriend();
-			friend.userId = user;
-			chatFriends[user] = friend;
-		}
-		friend.onlineStatus = status;
-		NotifyListeners(listener => listener.OnChatOnlineStatusChanged(friend));
 	}
 
 	#endregion

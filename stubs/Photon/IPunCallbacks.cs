@@ -4,7 +4,6 @@ public interface IPunCallbacks
 	void OnConnectedToPhoton();
 	void OnConnectedToMaster();
 	void OnFailedToConnectToPhoton(DisconnectCause cause);
-	void OnConnectionFail(DisconnectCause cause);
 	void OnDisconnectedFromPhoton();
 	void OnJoinedLobby();
 	// codeAndMsg: the error code (short) and a message (string).
@@ -14,5 +13,4 @@ public interface IPunCallbacks
 	void OnJoinedRoom();
 	void OnLeftRoom();
 	void OnPhotonPlayerConnected(PhotonPlayer newPlayer);
-	void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer);
 }

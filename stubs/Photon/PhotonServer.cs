@@ -16,8 +16,6 @@ public static class PhotonServer
 	static readonly List<Room> rooms = new List<Room>();
 	static int roomsMade;
 
-	// Every event the client raised in a room, oldest first.
-
 	// GAME_OFFLINE=1: the network is down, so connecting fails.
 	public static bool IsNetworkDown()
 	{
@@ -69,7 +67,7 @@ public static class PhotonServer
 		return remote;
 	}
 
-	// Everything is forgotten: rooms, events, and the client's connection.
+	// Everything is forgotten: rooms and the client's connection.
 	public static void Reset()
 	{
 		rooms.Clear();

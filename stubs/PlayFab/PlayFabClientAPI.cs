@@ -92,7 +92,7 @@ namespace PlayFab
 
 		#region Login and account
 
-		public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Login(state =>
 			{
@@ -114,7 +114,7 @@ namespace PlayFab
 			}, resultCallback, errorCallback);
 		}
 
-		public static void LoginWithPlayFab(LoginWithPlayFabRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void LoginWithPlayFab(LoginWithPlayFabRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Login(state =>
 			{
@@ -131,7 +131,7 @@ namespace PlayFab
 			}, resultCallback, errorCallback);
 		}
 
-		public static void LoginWithEmailAddress(LoginWithEmailAddressRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void LoginWithEmailAddress(LoginWithEmailAddressRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Login(state =>
 			{
@@ -167,12 +167,12 @@ namespace PlayFab
 			return TitleBackend.OpenSession(state, player, info);
 		}
 
-		public static void LoginWithGoogleAccount(LoginWithGoogleAccountRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void LoginWithGoogleAccount(LoginWithGoogleAccountRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Login(state => LoginWithLinkedId(state, request.ServerAuthCode, PlayFabErrorCode.InvalidGoogleToken, p => p.GoogleId, (p, id) => p.GoogleId = id, request.CreateAccount, request.InfoRequestParameters), resultCallback, errorCallback);
 		}
 
-		public static void LoginWithFacebook(LoginWithFacebookRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void LoginWithFacebook(LoginWithFacebookRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Login(state => LoginWithLinkedId(state, request.AccessToken, PlayFabErrorCode.InvalidFacebookToken, p => p.FacebookId, (p, id) => p.FacebookId = id, request.CreateAccount, request.InfoRequestParameters), resultCallback, errorCallback);
 		}
@@ -200,7 +200,7 @@ namespace PlayFab
 			return true;
 		}
 
-		public static void LinkGoogleAccount(LinkGoogleAccountRequest request, Action<LinkGoogleAccountResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void LinkGoogleAccount(LinkGoogleAccountRequest request, Action<LinkGoogleAccountResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Change(state =>
 			{
@@ -209,7 +209,7 @@ namespace PlayFab
 			}), resultCallback, errorCallback);
 		}
 
-		public static void LinkFacebookAccount(LinkFacebookAccountRequest request, Action<LinkFacebookAccountResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void LinkFacebookAccount(LinkFacebookAccountRequest request, Action<LinkFacebookAccountResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Change(state =>
 			{
@@ -222,7 +222,7 @@ namespace PlayFab
 		/// Adds a user name, password and e-mail to the logged-in account (a guest becomes a
 		/// registered player).
 		/// </summary>
-		public static void AddUsernamePassword(AddUsernamePasswordRequest request, Action<AddUsernamePasswordResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void AddUsernamePassword(AddUsernamePasswordRequest request, Action<AddUsernamePasswordResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Change(state =>
 			{
@@ -249,7 +249,7 @@ namespace PlayFab
 			}), resultCallback, errorCallback);
 		}
 
-		public static void SendAccountRecoveryEmail(SendAccountRecoveryEmailRequest request, Action<SendAccountRecoveryEmailResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void SendAccountRecoveryEmail(SendAccountRecoveryEmailRequest request, Action<SendAccountRecoveryEmailResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(false, () => TitleBackend.Change(state =>
 			{
@@ -264,7 +264,7 @@ namespace PlayFab
 			}), resultCallback, errorCallback);
 		}
 
-		public static void UpdateUserTitleDisplayName(UpdateUserTitleDisplayNameRequest request, Action<UpdateUserTitleDisplayNameResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void UpdateUserTitleDisplayName(UpdateUserTitleDisplayNameRequest request, Action<UpdateUserTitleDisplayNameResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Change(state =>
 			{
@@ -283,7 +283,7 @@ namespace PlayFab
 			}), resultCallback, errorCallback);
 		}
 
-		public static void GetPlayerCombinedInfo(GetPlayerCombinedInfoRequest request, Action<GetPlayerCombinedInfoResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void GetPlayerCombinedInfo(GetPlayerCombinedInfoRequest request, Action<GetPlayerCombinedInfoResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Read(state =>
 			{
@@ -299,7 +299,7 @@ namespace PlayFab
 
 		#region Data and statistics
 
-		public static void UpdateUserData(UpdateUserDataRequest request, Action<UpdateUserDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void UpdateUserData(UpdateUserDataRequest request, Action<UpdateUserDataResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Change(state =>
 			{
@@ -316,7 +316,7 @@ namespace PlayFab
 			}), resultCallback, errorCallback);
 		}
 
-		public static void WritePlayerEvent(WritePlayerEventRequest request, Action<WriteEventResponse> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void WritePlayerEvent(WritePlayerEventRequest request, Action<WriteEventResponse> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Change(state =>
 			{
@@ -334,7 +334,7 @@ namespace PlayFab
 
 		#region Leaderboards
 
-		public static void GetLeaderboard(GetLeaderboardRequest request, Action<GetLeaderboardResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void GetLeaderboard(GetLeaderboardRequest request, Action<GetLeaderboardResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Read(state =>
 			{
@@ -347,7 +347,7 @@ namespace PlayFab
 
 		#region Economy
 
-		public static void GetCatalogItems(GetCatalogItemsRequest request, Action<GetCatalogItemsResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void GetCatalogItems(GetCatalogItemsRequest request, Action<GetCatalogItemsResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Read(state =>
 			{
@@ -356,7 +356,7 @@ namespace PlayFab
 			}), resultCallback, errorCallback);
 		}
 
-		public static void GetUserInventory(GetUserInventoryRequest request, Action<GetUserInventoryResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void GetUserInventory(GetUserInventoryRequest request, Action<GetUserInventoryResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Read(state =>
 			{
@@ -368,7 +368,7 @@ namespace PlayFab
 		/// <summary>
 		/// Buys a catalog item with virtual currency at its catalog price.
 		/// </summary>
-		public static void PurchaseItem(PurchaseItemRequest request, Action<PurchaseItemResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void PurchaseItem(PurchaseItemRequest request, Action<PurchaseItemResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Change(state =>
 			{
@@ -392,7 +392,7 @@ namespace PlayFab
 			}), resultCallback, errorCallback);
 		}
 
-		public static void AddUserVirtualCurrency(AddUserVirtualCurrencyRequest request, Action<ModifyUserVirtualCurrencyResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void AddUserVirtualCurrency(AddUserVirtualCurrencyRequest request, Action<ModifyUserVirtualCurrencyResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Change(state =>
 			{
@@ -410,7 +410,7 @@ namespace PlayFab
 		/// Checks a store receipt with the billing store and grants the catalog item it paid for,
 		/// once per receipt.
 		/// </summary>
-		public static void ValidateGooglePlayPurchase(ValidateGooglePlayPurchaseRequest request, Action<ValidateGooglePlayPurchaseResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void ValidateGooglePlayPurchase(ValidateGooglePlayPurchaseRequest request, Action<ValidateGooglePlayPurchaseResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Change(state =>
 			{
@@ -435,7 +435,7 @@ namespace PlayFab
 
 		#region Cloud script
 
-		public static void ExecuteCloudScript(ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+		public static void ExecuteCloudScript(ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(true, () => TitleBackend.Change(state =>
 			{

@@ -55,12 +55,13 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>()
 		{
-			return owner.GetComponentInChildren<T>();
+			return GetComponentInChildren<T>(false);
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			return owner.GetComponentInChildren<T>(includeInactive);
+			T[] found = owner.GetComponentsInChildren<T>(includeInactive);
+			return found.Length > 0 ? found[0] : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>()
