@@ -9,7 +9,8 @@ using Xunit;
 
 /// <summary>
 /// Starts the game as the start does, in a data folder of its own, and drives it with the
-/// start's commands.
+/// start's commands. The output holds what the start would print: the commands' lines and, in
+/// between, what the engine prints (logs, exceptions).
 /// </summary>
 public class GameRun
 {
@@ -28,8 +29,26 @@ public class GameRun
 		ForgetStaticHandlers();
 		PhotonServer.Reset();
 		UnityEngine.Purchasing.BillingStore.SetPaysForTests(false);
-		Scene.Build();
-		EngineLoop.Step();
+		Printing(() =>
+		{
+			Scene.Build();
+			EngineLoop.Step();
+		});
+	}
+
+	// The engine prints on the console; while the game runs, the console is the run's output.
+	void Printing(Action game)
+	{
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			game();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
 	}
 
 	// Each run is a new process for the game: handlers that an earlier scene left on static events go.
@@ -55,10 +74,13 @@ public class GameRun
 
 	public string Do(params string[] commands)
 	{
-		foreach (string command in commands)
+		Printing(() =>
 		{
-			Commands.Run(command, output);
-		}
+			foreach (string command in commands)
+			{
+				Commands.Run(command, output);
+			}
+		});
 		return output.ToString();
 	}
 

@@ -26,24 +26,27 @@ public class GarageTests
 	}
 
 	[Fact]
-	public void CoinsEarnedInRacesBuyAnUpgradeAndAVehicle()
+	public void SavedCoinsBuyAnUpgradeThatLiftsTheWheelieFasterAndAVehicle()
 	{
+		// A player with saved progress: level 1 unlocked and last played, 550 coins.
 		GameRun run = new GameRun();
-		run.Do("wait 2", "click MenuMain.OnPlayClicked", "wait 1", "click MenuTrackSelect.OnPlayClicked", "wait 5",
-			"tap", "wait 4", "tap", "wait 10", "click MenuResult.OnPlayClicked", "wait 1",
-			"click MenuTrackSelect.OnPlayClicked", "wait 5", "press", "wait 0.1");
+		GameProfile.Instance.ObfuscateAndSetStorageInt(Defs.kKeyUnlockedLevel, 1);
+		GameProfile.Instance.ObfuscateAndSetStorageInt(Defs.kKeyLastPlayedLevelNr, 1);
+		GameProfile.Instance.ObfuscateAndSetStorageInt(Defs.kKeyCoins, 550);
+		run = new GameRun(run.dataDir);
+		run.Do("wait 2", "click MenuMain.OnPlayClicked", "wait 1", "click MenuTrackSelect.OnPlayClicked", "wait 5", "press", "wait 0.1");
 		float wheelie = Scene.Driver.transform.eulerAngles.z;
 		run.Do("wait 3", "release", "wait 2", "click MenuResult.OnGarageClicked", "wait 0.5");
 		string screen = run.Screen();
 		Assert.Contains("menu: MenuGarage", screen);
-		Assert.Contains("MenuGarage/labelCoinsVal: " + Defs.kCoinsForTutorial, screen);
+		Assert.Contains("MenuGarage/labelCoinsVal: 550", screen);
 		Assert.Contains("UpgradePanelAccel.OnButtonClicked/labelCosts: 50", screen);
 
 		run.Do("click UpgradePanelAccel.OnButtonClicked", "wait 0.2");
-		Assert.Equal(0, GameProfile.Instance.GetCoins());
+		Assert.Equal(500, GameProfile.Instance.GetCoins());
 		Assert.Equal(1, Vehicle(0).GetUpgrades(UpgradeType.Accel));
 		screen = run.Screen();
-		Assert.Contains("MenuGarage/labelCoinsVal: 0", screen);
+		Assert.Contains("MenuGarage/labelCoinsVal: 500", screen);
 		Assert.Contains("UpgradePanelAccel.OnButtonClicked/labelCosts: Free", screen);
 
 		// The next ride lifts the wheelie faster.
@@ -51,16 +54,14 @@ public class GarageTests
 		Assert.True(Scene.Driver.transform.eulerAngles.z > wheelie + 1f);
 		run.Do("wait 3", "release", "wait 2", "click MenuResult.OnGarageClicked", "wait 0.5");
 
-		GameProfile.Instance.UnlockCoinsIn(0f);
-		GameProfile.Instance.AddCoins(600);
 		run.Do("click MenuGarage.OnVehicleRightClicked", "wait 0.2");
 		Assert.Contains("OnBuyClicked/labelVehicleButtonPrize: 500", run.Screen());
 		Assert.Equal(0.5f, Menu().labelVehicleName.color.a);
 		run.Do("click MenuGarage.OnBuyClicked", "wait 0.2");
 		Assert.True(Vehicle(1).IsUnlocked());
-		Assert.Equal(100, GameProfile.Instance.GetCoins());
+		Assert.Equal(0, GameProfile.Instance.GetCoins());
 		screen = run.Screen();
-		Assert.Contains("MenuGarage/labelCoinsVal: 100", screen);
+		Assert.Contains("MenuGarage/labelCoinsVal: 0", screen);
 		Assert.Contains("MenuGarage.OnBackClicked", screen);
 		Assert.DoesNotContain("MenuGarage.OnBuyClicked", screen);
 		Assert.DoesNotContain("[exception]", run.output.ToString());

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using PlayFab.Internal;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class LeaderboardTests
@@ -59,10 +58,14 @@ public class LeaderboardTests
 		return menu.transform.Find("TimesPanel/Row" + row).GetComponent<TimePanel>();
 	}
 
-	static void AssertOwnRow(TimePanel row, Text title)
+	// The theme paints the title and the buttons alike (white); a red Back button tells them apart.
+	// Rows are white on red, the player's own row red on white.
+	static void AssertOwnRow(TimePanel own, TimePanel other)
 	{
-		Assert.Equal(Color.white, row.labelName.color);
-		Assert.Equal(title.color, row.imageBackground.color);
+		Assert.Equal(Color.red, own.labelName.color);
+		Assert.Equal(Color.white, own.imageBackground.color);
+		Assert.Equal(Color.white, other.labelName.color);
+		Assert.Equal(Color.red, other.imageBackground.color);
 	}
 
 	[Fact]
@@ -72,8 +75,7 @@ public class LeaderboardTests
 		string otherName = OwnName();
 		GameRun run = Player("device-1", 2);
 		MenuLeaderboard menu = Scene.MenuManager.menuLeaderboard;
-		// The theme paints the title and the buttons alike; a white Back button tells them apart.
-		menu.buttonBackImage.color = Color.white;
+		menu.buttonBackImage.color = Color.red;
 		run.Do("click MenuMain.OnLeaderboardClicked", "wait 0.5");
 
 		string screen = run.Screen();
@@ -83,8 +85,7 @@ public class LeaderboardTests
 		Assert.Contains("Row1/labelTime: 2", screen);
 		Assert.Contains("Row2/labelName: " + OwnName(), screen);
 		Assert.Contains("Row2/labelTime: 1", screen);
-		AssertOwnRow(Row(menu, 2), menu.labelTitle);
-		Assert.Equal(Color.white, Row(menu, 1).imageBackground.color);
+		AssertOwnRow(Row(menu, 2), Row(menu, 1));
 	}
 
 	[Fact]
@@ -96,7 +97,7 @@ public class LeaderboardTests
 		string otherTime = Line(other.Screen(), "Row1/labelTime: ");
 		GameRun run = Player("device-1", 3);
 		MenuRacingLeaderboard menu = (MenuRacingLeaderboard)Scene.LevelManager.menuRacingLeaderboard;
-		menu.buttonBackImage.color = Color.white;
+		menu.buttonBackImage.color = Color.red;
 		RaceLevel3(run, "hold 0.15");
 
 		string screen = run.Screen();
@@ -104,8 +105,7 @@ public class LeaderboardTests
 		Assert.Contains("Row1/labelName: " + OwnName(), screen);
 		Assert.Contains("Row2/labelName: " + otherName, screen);
 		Assert.Contains("Row2/labelTime: " + otherTime, screen);
-		AssertOwnRow(Row(menu, 1), menu.labelTitle);
-		Assert.Equal(Color.white, Row(menu, 2).imageBackground.color);
+		AssertOwnRow(Row(menu, 1), Row(menu, 2));
 
 		run.Do("click MenuRacingLeaderboard.OnBackClicked", "wait 1");
 		Assert.Contains("selected: Level 4", run.Screen());

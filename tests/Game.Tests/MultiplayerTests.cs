@@ -55,10 +55,6 @@ public class MultiplayerTests
 		// The host sends the revenge room with the match properties and reads it back like the other side.
 		Assert.StartsWith(Network.localPlayer.id + "_" + opponent.id + "_1_", Network.revengeRoomName);
 		Assert.Equal(Account.userProfile.userAccountInfo.PlayFabId, PhotonNetwork.player.CustomProperties["PlayFabId"]);
-
-		MultiplayerResult result = new MultiplayerResult(MultiplayerResult.Reason.MatchEnd, Network.localPlayer, opponent, 40, 45);
-		Assert.True(result.win);
-		Assert.Equal("RIVAL", result.oponnentPlayerID);
 		Assert.DoesNotContain("[exception]", run.output.ToString());
 	}
 

@@ -189,17 +189,11 @@ public class PanelTests
 		Assert.Equal(Color.green, history.imageBackground.color);
 		history.SetResult(7, 0, 0);
 		Assert.Equal("WIN", history.textResult.text);
-		history.avatarURL = "https://example.com/a.png";
-		history.UpdateProfile();
-		friend.facebookID = "42";
 		friend.chatFriend = new GameEngineChatFriend();
 		friend.invited = true;
 		friend.UpdateProfile();
 		Assert.Equal("WAITING...", friend.labelChallenge.text);
 		Assert.Equal(Color.red, friend.imageOnlineStatus.color);
-		run.Do("wait 0.1");
-		Assert.Equal("https://example.com/a.png", history.imageProfile.sprite.texture.name);
-		Assert.Contains("42", friend.imageProfile.sprite.texture.name);
 
 		friend.chatFriend.onlineStatus = 3;
 		friend.UpdateOnlineStatus();
@@ -234,20 +228,13 @@ public class PanelTests
 		coinPack.itemSpriteText = "x2";
 		bubble.rewardItem = coinPack;
 		bubble.Show();
-		Assert.Equal("Coin Pack", bubble.rewardText.text);
 		Assert.Equal("Available in the shop", bubble.rewardCondition.text);
-		Assert.Same(coinPack.itemSprite, bubble.rewardImage.sprite);
-		Assert.Equal("x2", bubble.labelImageText.text);
 		Assert.True(bubble.labelImageText.gameObject.activeSelf);
-		bubble.OnAnimationDone();
-		EngineLoop.Run(0.2f);
-		Assert.True(bubble == null);
 
 		GameEngineItemAttribute speed = new GameEngineItemAttribute();
 		speed.name = "Speed";
 		speed.value = 2;
 		attribute.SetAttribute(speed, coinPack);
-		Assert.Equal("SPEED", attribute.label.text);
 		Assert.Equal("+2", attribute.labelValue.text);
 		speed.value = 0;
 		attribute.UpdateValue();

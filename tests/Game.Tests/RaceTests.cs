@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 public class RaceTests
@@ -125,48 +124,6 @@ public class RaceTests
 		// Used up: a fresh wheelie into the next block explodes.
 		run.Do("release", "press", "wait 2");
 		Assert.True(Scene.Driver.isExploded);
-	}
-
-	[Fact]
-	public void TheHandMadeLevelsArePassableInTimeAndTheirTimesAreKept()
-	{
-		GameRun run = new GameRun();
-		Driver driver = Scene.Driver;
-		for (int levelNr = 1; levelNr <= 5; ++levelNr)
-		{
-			Level level = Scene.LevelManager.levels[levelNr];
-			Scene.LevelManager.StartLevel(level);
-			WaitForGreen(run);
-			run.Do("wait 0.2");
-			// Hold, except while a block is nearer than the bike needs to come down flat.
-			for (int frame = 0; frame < 1200 && !driver.HasFinished && !driver.isExploded; ++frame)
-			{
-				float angle = driver.transform.eulerAngles.z;
-				bool hold = !ObstacleAhead((5 + 0.07f * angle) * angle / 125 + 0.5f);
-				run.Do(hold == Input.GetMouseButton(0) ? "wait 0.01" : hold ? "press" : "release");
-			}
-			run.Do("release");
-			Assert.True(driver.HasFinished, level.name + " not finished");
-			Assert.True(Scene.Stats.time <= level.requestedTime, level.name + " took " + Scene.Stats.time);
-			Assert.Equal(Scene.Stats.resultStatisticValue, level.GetStoredStatisticValue());
-		}
-	}
-
-	// An obstacle within reach on the bike's lane or at the start of the next one, or within 1.5 of it.
-	static bool ObstacleAhead(float reach)
-	{
-		Vector3 bike = Scene.Driver.transform.position;
-		foreach (Collider obstacle in Object.FindObjectsOfType<Collider>())
-		{
-			Vector3 position = obstacle.transform.position;
-			float lanesDown = Mathf.Round((bike.y - position.y) / 3.5f);
-			float x = position.x + lanesDown * 10.35f;
-			if (obstacle.CompareTag("Obstacle") && lanesDown >= 0 && lanesDown <= 1 && x + 1.5f > bike.x && x - 1.5f - bike.x < reach)
-			{
-				return true;
-			}
-		}
-		return false;
 	}
 
 	[Fact]

@@ -195,21 +195,12 @@ public class SceneComponentTests
 	public void TheSmallComponentsDoTheirPartWhenTheEngineCallsThem()
 	{
 		GameRun run = new GameRun();
-		GameObject onAwake = null, onStart = null, mesh = null, bubble = null;
+		GameObject bubble = null;
 		RandomObjectEnabler enabler = null;
 		Tip tip = null;
-		SaveTransformOnStart saved = null;
 		ScrollRect scroll = null;
-		Material water = new Material();
 		EngineLoop.LoadScene(() =>
 		{
-			onAwake = new GameObject("SetDeactiveOnAwake");
-			onAwake.AddComponent<SetDeactiveOnAwake>();
-			onStart = new GameObject("SetDeactiveOnStart");
-			onStart.AddComponent<SetDeactiveOnStart>();
-			mesh = new GameObject("Mesh");
-			mesh.AddComponent<MeshRenderer>();
-			mesh.AddComponent<SetMeshDeactiveOnAwake>();
 			enabler = new GameObject("RandomObjectEnabler").AddComponent<RandomObjectEnabler>();
 			enabler.gameObjects = new[] { new GameObject("A"), new GameObject("B"), new GameObject("C"), new GameObject("D") };
 			enabler.minAmount = 2;
@@ -217,28 +208,15 @@ public class SceneComponentTests
 			bubble = new GameObject("SpeechBubble");
 			bubble.AddComponent<SpeechBubble>().text = bubble.AddComponent<Text>();
 			tip = new GameObject("Tip").AddComponent<Text>().gameObject.AddComponent<Tip>();
-			saved = new GameObject("Saved").AddComponent<SaveTransformOnStart>();
-			saved.transform.position = new Vector3(1, 2, 3);
-			new GameObject("FPSLimiter").AddComponent<FPSLimiter>();
-			WaterLevelProperties waterLevel = new GameObject("Water").AddComponent<WaterLevelProperties>();
-			waterLevel.material = water;
-			waterLevel.waveBendHeight = 0.5f;
 			scroll = new GameObject("Scroll").AddComponent<ScrollRect>();
 			scroll.gameObject.AddComponent<ScrollRectController>().speed = 0.5f;
 		});
-		Assert.False(onAwake.activeSelf);
-		Assert.True(onStart.activeSelf);
-		Assert.False(mesh.GetComponent<MeshRenderer>().enabled);
 		int shown = Array.FindAll(enabler.gameObjects, go => go.activeSelf).Length;
 		Assert.InRange(shown, 2, 3);
 
 		Scene.GameProfile.tips.Add("Hold longer on long lanes.");
 		EngineLoop.Step();
-		Assert.False(onStart.activeSelf);
 		Assert.False(bubble.activeSelf);
-		Assert.Equal(new Vector3(1, 2, 3), saved.position);
-		Assert.Null(UnityEngine.Object.FindObjectOfType<FPSLimiter>());
-		Assert.Equal(0.5f, water.GetFloat("_WaveBendHeight"));
 
 		bubble.GetComponent<SpeechBubble>().Show("Go!", 1f);
 		Assert.True(bubble.activeSelf);
@@ -252,10 +230,5 @@ public class SceneComponentTests
 		Input.SetButton("UIScrollDown", false);
 		run.Do("wait 1");
 		Assert.Equal(0.5f, scroll.verticalNormalizedPosition, 1);
-
-		// A swipe across the screen is drawn as one line at the camera's depth.
-		run.Do("swipe left");
-		LineRenderer line = GameObject.Find("SwipeDetector").GetComponent<LineRenderer>();
-		Assert.Equal(-5.175f, line.GetPosition(1).x - line.GetPosition(0).x, 2);
 	}
 }

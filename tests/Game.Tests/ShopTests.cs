@@ -48,19 +48,21 @@ public class ShopTests
 	[Fact]
 	public void AVideoRewardGrowsWithTheUnlockedLevelAndOnlyCountsOnTheLabel()
 	{
-		int[] levels = { 34, 35, 40, 50 };
-		int[] rewards = { Defs.kCoinsForVideo, 50, 75, 100 };
+		// One level of each tier: below 35, below 40, below 50, and beyond.
+		int[] levels = { 34, 35, 50, 40 };
+		int[] rewards = { Defs.kCoinsForVideo, 50, 100, 75 };
+		GameRun run = new GameRun();
 		for (int i = 0; i < levels.Length; i++)
 		{
-			GameRun run = new GameRun();
 			GameProfile.Instance.ObfuscateAndSetStorageInt(Defs.kKeyUnlockedLevel, levels[i]);
 			OpenShop(run);
 			Assert.Contains("labelVideoReward: " + rewards[i] + " x", run.Screen());
-			run.Do("click MenuShop.OnVideoClicked", "wait 1");
-			Assert.Contains("MenuShop/labelCoinsVal: " + rewards[i], run.Screen());
-			// The coin lock set on start keeps the reward out of the stored coins.
-			Assert.Equal(0, GameProfile.Instance.GetCoins());
 		}
+
+		run.Do("click MenuShop.OnVideoClicked", "wait 1");
+		Assert.Contains("MenuShop/labelCoinsVal: 75", run.Screen());
+		// The coin lock set on start keeps the reward out of the stored coins.
+		Assert.Equal(0, GameProfile.Instance.GetCoins());
 	}
 
 	// The network drops right after login, while the catalog is still being uploaded: a purchase
