@@ -222,12 +222,6 @@ namespace UnityEngine
 			floats[propertyName] = value;
 		}
 
-		public float GetFloat(string propertyName)
-		{
-			float v;
-			return floats.TryGetValue(propertyName, out v) ? v : 0f;
-		}
-
 		public void SetColor(string propertyName, Color value)
 		{
 			colors[propertyName] = value;

@@ -57,11 +57,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 GetPosition(int index)
-		{
-			return positions[index];
-		}
-
 		// Sets as many positions as positionCount allows.
 		public void SetPositions(Vector3[] newPositions)
 		{
