@@ -179,7 +179,7 @@ public class MenuMain : Menu
 
 			labelMessage.text = "Welcome " + profileDisplayName;
 
-			
+			OnConnectionSuccess();
 		}
 		else
 		{
@@ -263,9 +263,34 @@ public class MenuMain : Menu
 		}
 	}
 
+	/// <summary>
+	/// A too-old version is offered the download; any other failure trying again or playing offline.
+	/// </summary>
 	public void OnConnectionFailed(GameEnginePlayerAccountLoginResult result, DisconnectCause? cause)
 	{
 		LogLoginError(result, cause);
+
+		Dialog dialog = Instantiate(prefabDialog.gameObject).GetComponent<Dialog>();
+		if (result != null && result.IsInvalidVersion())
+		{
+			dialog.labelTitle.text = "New version";
+			dialog.labelText.text = result.error.errorMessage;
+			dialog.panelButtonLeft.SetActive(false);
+			dialog.labelButtonRight.text = "DOWNLOAD";
+			dialog.onRightButton = OnDownloadNewVersion;
+		}
+		else
+		{
+			dialog.labelTitle.text = "Not connected";
+			dialog.labelText.text = "Could not connect to the server.";
+			dialog.labelButtonLeft.text = "TRY AGAIN";
+			dialog.onLeftButton = OnLoginTryAgain;
+			dialog.labelButtonRight.text = "PLAY OFFLINE";
+			dialog.onRightButton = OnPlayOffline;
+		}
+		dialog.initialSelectedGameObject = dialog.panelButtonRight;
+
+		menuManager.PushMenu(dialog);
 	}
 
 	
@@ -274,8 +299,36 @@ public class MenuMain : Menu
 		base.UpdateAutoplay();
 	}
 
+	/// <summary>
+	/// The privacy policy is asked for until this version of it is accepted.
+	/// </summary>
 	public void OnConnectionSuccess()
 	{
+		PlayerAccountPrivacyPolicy policy = GameEngineSingleton<PlayerAccount>.Instance.titleData.PrivacyPolicy;
+		if (policy == null || !policy.Show || GameEngineSingleton<GameEngineStorage>.Instance.plist.getBool("PolicyAccepted_Version" + policy.Version, false))
+		{
+			OnVersionOk(null);
+			return;
+		}
+
+		Dialog dialog = Instantiate(prefabDialogScroll.gameObject).GetComponent<Dialog>();
+		dialog.labelTitle.text = "Privacy policy";
+		dialog.labelText.text = policy.Text;
+		dialog.labelButtonRight.text = "ACCEPT";
+		dialog.onRightButton = OnPlayerReady;
+		if (policy.MustAccept)
+		{
+			dialog.panelButtonLeft.SetActive(false);
+		}
+		else
+		{
+			dialog.labelButtonLeft.text = "LATER";
+			dialog.onLeftButton = OnVersionOk;
+			dialog.onCloseIsLeft = true;
+		}
+		dialog.initialSelectedGameObject = dialog.panelButtonRight;
+
+		menuManager.PushMenu(dialog);
 	}
 
 	public void OnVersionOk(Dialog dialog)

@@ -126,6 +126,8 @@ public class AccountScreenTests
 
 		TitleBackend.SetPlayerBanned(Account.userProfile.userPlayerAccountID, true);
 		run.Do("click MenuHeader.OnWatchVideo", "wait 0.3");
+		Assert.Contains("labelTitle: Not connected", run.Screen());
+		run.Do("click Dialog.OnRightButton", "wait 0.1");
 		Assert.Contains("menu: MenuMain", run.Screen());
 		Assert.False(Account.IsUserLoggedIn());
 

@@ -30,13 +30,52 @@ public class MainMenuTests
 	}
 
 	[Fact]
-	public void OfflineTheMenuSaysNotConnectedAndLogsTheLoginFailure()
+	public void ThePolicyIsAskedAfterTheLoginUntilThisVersionIsAcceptedThenNotificationsShow()
+	{
+		GameRun run = new GameRun();
+		TitleBackend.SetTitleData("PrivacyPolicy", "{\"Text\":\"We keep your progress.\",\"Version\":\"2\",\"MustAccept\":true,\"Show\":true}");
+		run = new GameRun(run.dataDir);
+		run.Do("wait 0.5");
+		string screen = run.Screen();
+		Assert.Contains("menu: Dialog", screen);
+		Assert.Contains("labelText: We keep your progress.", screen);
+		Assert.Matches("labelMessage: Welcome Biker\\d+", screen);
+		Assert.False(Scene.MenuManager.menuMain.notificationsEnabled);
+
+		run.Do("click Dialog.OnRightButton", "wait 0.1");
+		Assert.Contains("menu: MenuMain", run.Screen());
+		Assert.True(Scene.MenuManager.menuMain.notificationsEnabled);
+
+		run = new GameRun(run.dataDir);
+		run.Do("wait 0.5");
+		Assert.Contains("menu: MenuMain", run.Screen());
+		Assert.True(Scene.MenuManager.menuMain.notificationsEnabled);
+	}
+
+	[Fact]
+	public void AFailedLoginOffersTryingAgainOrPlayingOfflineAndATooOldVersionTheDownload()
 	{
 		GameAnalytics.recordedEvents.Clear();
 		GameRun run = new GameRun(offline: true);
 		run.Do("wait 0.1");
-		Assert.Contains("labelMessage: Not connected.", run.Screen());
-		Assert.Contains(GameAnalytics.recordedEvents, e => e.category == "design" && e.eventId == "Login:Failed:ServiceUnavailable");
+		string screen = run.Screen();
+		Assert.Contains("labelMessage: Not connected.", screen);
+		Assert.Contains("menu: Dialog", screen);
+		Assert.Contains("labelTitle: Not connected", screen);
+		Assert.Single(GameAnalytics.recordedEvents, e => e.eventId == "Login:Failed:ServiceUnavailable");
+
+		run.Do("click Dialog.OnLeftButton", "wait 0.1");
+		Assert.Equal(2, GameAnalytics.recordedEvents.FindAll(e => e.eventId == "Login:Failed:ServiceUnavailable").Count);
+		Assert.Contains("labelTitle: Not connected", run.Screen());
+		run.Do("click Dialog.OnRightButton", "wait 0.1", "click MenuMain.OnPlayClicked", "wait 0.5");
+		Assert.Contains("menu: MenuTrackSelect", run.Screen());
+
+		TitleBackend.SetTitleData("RequiredGameVersion", "2.0");
+		run = new GameRun(run.dataDir);
+		run.Do("wait 0.1");
+		Assert.Contains("labelText: This version is too old, please update to version 2.0", run.Screen());
+		run.Do("click Dialog.OnRightButton");
+		Assert.Contains("[url] " + GameEngine.buildConfiguration.appStoreURL, run.output.ToString());
 	}
 
 	[Fact]

@@ -87,13 +87,14 @@ public class MessageCenterTests
 	}
 
 	[Fact]
-	public void APopupNotificationShowsOverTheGameModesUntilBackAndItsActionOpensTheLogin()
+	public void APopupNotificationShowsOverTheMainMenuAfterTheLoginUntilBackAndItsActionOpensTheLogin()
 	{
 		string dir = DataDirWithNotifications("[{\"Id\":\"news\",\"Title\":\"Season two\",\"Message\":\"New tracks\"},"
 			+ "{\"Id\":\"link\",\"Type\":\"Message\",\"Title\":\"Keep your progress\",\"ActionLabel\":\"SIGN IN\",\"Action\":\"LoginUser\"}]");
 		GameRun run = new GameRun(dir);
-		run.Do("wait 0.5", "click MenuHeader.OnMenuOptions", "click MenuOptions.OnHomeClicked", "wait 0.1");
+		run.Do("wait 0.5");
 		Assert.Contains("layoutContent/labelHeader: Season two", run.Screen());
+		Assert.True(Scene.MenuManager.menuMain.IsOpen);
 		Assert.False(Scene.MenuManager.menuNotificationPopup.panelAction.gameObject.activeSelf);
 
 		run.Do("click MenuNotificationPopup.OnBackClicked", "wait 0.1");

@@ -18,7 +18,7 @@ public class SettingsTests
 		Assert.Contains("menu: MenuMain", run.Screen());
 
 		run = new GameRun(run.dataDir, offline: true);
-		run.Do("click MenuMain.OnSettingsClicked", "wait 0.3");
+		run.Do("click Dialog.OnRightButton", "click MenuMain.OnSettingsClicked", "wait 0.3");
 		screen = run.Screen();
 		Assert.Contains("labelPlayerName: Not connected to biker base", screen);
 		Assert.Contains("OnColorClicked/label: Lime", screen);
