@@ -1199,12 +1199,7 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 		AddNotifications(read, titleData.GetValue(kKeyNotifications));
 		AddNotifications(read, GetLocalReadOnlyUserData(kKeyNotifications, userProfile));
 
-		Dictionary<string, GameEnginePlayerAccountNotification> states = null;
-		UserDataRecord record;
-		if (userData.TryGetValue(kKeyNotificationStates, out record) && record != null)
-		{
-			states = JsonWrapper.DeserializeObject<Dictionary<string, GameEnginePlayerAccountNotification>>(record.Value);
-		}
+		Dictionary<string, GameEnginePlayerAccountNotification> states = SavedNotificationStates<Dictionary<string, GameEnginePlayerAccountNotification>>();
 		foreach (GameEnginePlayerAccountNotification notification in read)
 		{
 			GameEnginePlayerAccountNotification state;
@@ -1221,6 +1216,19 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 			}
 		}
 		notifications = read;
+	}
+
+	/// <summary>
+	/// The read and completed states saved in the user data, by notification id; null when none are.
+	/// </summary>
+	T SavedNotificationStates<T>() where T : class
+	{
+		UserDataRecord record;
+		if (userData.TryGetValue(kKeyNotificationStates, out record) && record != null)
+		{
+			return JsonWrapper.DeserializeObject<T>(record.Value);
+		}
+		return null;
 	}
 
 	static void AddNotifications(List<GameEnginePlayerAccountNotification> list, string json)
@@ -1269,12 +1277,7 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 	/// </summary>
 	public void SaveNotificationState(GameEnginePlayerAccountNotification changed)
 	{
-		Dictionary<string, Dictionary<string, bool>> states = new Dictionary<string, Dictionary<string, bool>>();
-		UserDataRecord record;
-		if (userData.TryGetValue(kKeyNotificationStates, out record) && record != null)
-		{
-			states = JsonWrapper.DeserializeObject<Dictionary<string, Dictionary<string, bool>>>(record.Value) ?? states;
-		}
+		Dictionary<string, Dictionary<string, bool>> states = SavedNotificationStates<Dictionary<string, Dictionary<string, bool>>>() ?? new Dictionary<string, Dictionary<string, bool>>();
 		foreach (GameEnginePlayerAccountNotification notification in notifications)
 		{
 			if (notification.read || notification.completed)
