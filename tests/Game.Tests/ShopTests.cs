@@ -48,7 +48,7 @@ public class ShopTests
 	[Fact]
 	public void AVideoRewardGrowsWithTheUnlockedLevelAndOnlyCountsOnTheLabel()
 	{
-		// One level of each tier: below 35, below 40, below 50, and beyond.
+		// One level of each tier: below 35, 35 to 39, 50 and up, and last 40 to 49, whose video is watched.
 		int[] levels = { 34, 35, 50, 40 };
 		int[] rewards = { Defs.kCoinsForVideo, 50, 100, 75 };
 		GameRun run = new GameRun();
