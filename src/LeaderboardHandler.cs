@@ -104,7 +104,7 @@ public class LeaderboardHandler : MonoBehaviour
                     ResetReceivedData();
                     if (PlayFab.PlayFabClientAPI.IsClientLoggedIn())
                     {
-                        isSubmittingScore = false;
+                        isSubmittingScore = true;
                         Dictionary<string, object> arguments = new Dictionary<string, object>();
                         arguments.Add("StatisticValue", levelsCompleted);
                         arguments.Add("StatisticMax", levelManager.GetMaxLevelNr(false));
@@ -115,11 +115,11 @@ public class LeaderboardHandler : MonoBehaviour
                             arguments,
                             (GameEnginePlayerAccountExecuteCloudScriptResult result, Dictionary<string, object> resultArguments) =>
                             {
+                                isSubmittingScore = false;
                                 if (resultArguments.ContainsKey("Leaderboard"))
                                 {
                                     List<PlayerLeaderboardEntry> leaderBoard = PlayFab.Json.JsonWrapper.DeserializeObject<List<PlayerLeaderboardEntry>>(resultArguments["Leaderboard"].ToString());
                                     receivedLeaderboard = leaderBoard;
-                                    isSubmittingScore = false;
                                     // Armed only after the list is stored, so the check below
                                     // compares against the fresh server value.
                                     allowUpdateLeaderboard = updateLeaderboardAfterSubmit;
@@ -151,6 +151,15 @@ public class LeaderboardHandler : MonoBehaviour
             // without a compile error.
             Invoke("UpdateLeaderboard", kUpdateDelay);
         }
+    }
+
+    /// <summary>
+    /// The poll that CheckUpdateLeaderboard schedules, as Invoke calls only a method without
+    /// parameters.
+    /// </summary>
+    public void UpdateLeaderboard()
+    {
+        UpdateLeaderboard(false);
     }
 
     /// <summary>

@@ -151,9 +151,9 @@ public class Level : MonoBehaviour
   public void StoreStatisticValue(int statisticValue, bool betterOnly = true)
   {
     int max = GetMaxStatisticValue();
-    // Values at or above the cap are never saved. A higher value counts as better: with betterOnly
+    // Values above the cap are never saved. A higher value counts as better: with betterOnly
     // a lower value than the stored one is not written.
-    if(statisticValue >= max)
+    if(statisticValue > max)
     {
       return;
     }
@@ -614,15 +614,13 @@ public class Level : MonoBehaviour
         GameEngineSingleton<PlayerAccount>.Instance.ExecuteCloudScript("UpdateLeaderboard", record,
           (result, resultArguments) =>
           {
-            // isSubmittingScore is cleared here only if the reply has a Leaderboard key; otherwise
-            // it stays set and later submits and updates for this level are skipped.
+            isSubmittingScore = false;
             if(resultArguments.ContainsKey("Leaderboard"))
             {
               List<PlayerLeaderboardEntry> leaderboard = PlayFab.Json.JsonWrapper.DeserializeObject<List<PlayerLeaderboardEntry>>(resultArguments["Leaderboard"].ToString());
 
               receivedLeaderboard = leaderboard;
 
-              isSubmittingScore = false;
               // Passing false stores the reply but schedules no extra polls.
               allowUpdateLeaderboard = updateLeaderboardAfterSubmit;
               CheckUpdateLeaderboard();
