@@ -215,8 +215,6 @@ public static partial class Scene
 		Transform t = prefab.transform;
 		LevelNode node = prefab.AddComponent<LevelNode>();
 		node.rectTransform = (RectTransform)t;
-		// The prefab knows the scene's level manager, so a node is whole as soon as it wakes.
-		node.levelManager = LevelManager;
 		node.labelName = Label(t, "labelName");
 		node.imageTime = Picture(t, "imageTime");
 		node.labelTime = Label(t, "labelTime");

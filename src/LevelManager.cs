@@ -192,7 +192,7 @@ public class LevelManager : MonoBehaviour
 
   public bool IsLastPlayedLevelUnlocked()
   {
-    return IsLevelCompleted(lastPlayedLevel.levelNr + 1);
+    return IsLevelUnlocked(lastPlayedLevel.levelNr + 1);
   }
 
   //------------------------------------------------------------------------------

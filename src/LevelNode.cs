@@ -85,7 +85,7 @@ public class LevelNode : MonoBehaviour {
 		}
 	}
 
-	void Awake() {
+	void Start() {
 		UpdateLabels ();
 	}
 

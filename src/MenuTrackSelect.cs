@@ -290,9 +290,9 @@ public class MenuTrackSelect : Menu {
 		
 		for (int i=0; i<levelNodes.Count; i+=1) {
 			LevelNode node = levelNodes[i];
-			// Exact float comparison; it holds because Update snaps the panel exactly to
-			// targetScrollX. While moving, no node matches and -1 is returned.
-			if (node.rectTransform.localPosition.x + ((RectTransform)tracksPanel.transform).localPosition.x == 0) {
+			// Exact float comparison against the panel's target, so while the panel still slides
+			// the node it slides to counts as selected.
+			if (node.rectTransform.localPosition.x + targetScrollX == 0) {
 				return i;
 			}
 		}
@@ -309,7 +309,6 @@ public class MenuTrackSelect : Menu {
 
 	private int GetSelectedLevelNr() { 
 		LevelNode node = GetSelectedLevelNode();
-		// Throws when called while the panel is moving, since no node is selected then.
 		return node.levelNr;
 	}
 

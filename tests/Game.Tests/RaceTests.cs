@@ -68,6 +68,14 @@ public class RaceTests
 		Assert.DoesNotContain("labelUnlockVal", screen);
 		Assert.Equal(coins, GameProfile.Instance.GetCoins());
 		Assert.Equal(2, Scene.LevelManager.GetUnlockedLevelIndex());
+
+		// Played while the list still slides back to it; too slow now, it was completed before.
+		run.Do("click MenuResult.OnPlayClicked", "wait 1", "swipe right", "wait 1", "swipe left", "click MenuTrackSelect.OnPlayClicked");
+		WaitForGreen(run);
+		Assert.Equal(1, Scene.LevelManager.lastPlayedLevel.levelNr);
+		screen = RideFlatToResult(run, 1.6f);
+		Assert.Contains("labelUnlockMessage: Level 1 completed!", screen);
+		Assert.Contains("MenuResult.OnPlayClicked/label: Replay", screen);
 	}
 
 	[Fact]
