@@ -529,10 +529,11 @@ public class MenuMain : Menu
 	public void OnReLoginRequired()
 	{
 		// Login is retried only when this menu is open and on top, and the account still reports
-		// logged in.
+		// logged in. The refused session is dropped first, so TryLogin logs in again.
 		if (IsOpen && menuManager.CurrentMenu == this && GameEngineSingleton<PlayerAccount>.Instance.IsUserLoggedIn())
 		{
 			notificationsEnabled = false;
+			GameEngineSingleton<PlayerAccount>.Instance.InvalidateSession();
 			TryLogin();
 		}
 	}

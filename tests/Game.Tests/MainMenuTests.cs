@@ -96,4 +96,17 @@ public class MainMenuTests
 		run.Do("click MenuMain.OnLeaderboardClicked", "wait 0.5");
 		Assert.Matches("menu: MenuLeaderboard[\\s\\S]*labelName: Biker\\d+", run.Screen());
 	}
+
+	[Fact]
+	public void ASessionTheServerDropsIsLoggedInAgainFromTheMainMenu()
+	{
+		GameRun run = new GameRun();
+		run.Do("wait 1");
+		string playerId = GameEngineSingleton<PlayerAccount>.Instance.userProfile.userPlayerAccountID;
+		TitleBackend.Change(state => { state.Players[playerId].SessionTickets.Clear(); return true; });
+		// The free video's reward call is refused for the dropped session.
+		run.Do("click MenuHeader.OnWatchVideo", "wait 1");
+		Assert.Single(TitleBackend.GetPlayer(playerId).SessionTickets);
+		Assert.True(GameEngineSingleton<PlayerAccount>.Instance.IsUserLoggedIn());
+	}
 }
