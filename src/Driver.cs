@@ -526,7 +526,7 @@ public class Driver : MonoBehaviour
                 
                 // Wheelie-capable vehicles spin the front wheel from wheelFrontSpeed; others spin
                 // it from the distance travelled this step.
-                vehicle.frontWheel.Rotate(0f, 0f, ((vehicle.CanWheelie ? -wheelFrontSpeed : -movementSpeed) * Time.deltaTime) * 225f);
+                vehicle.frontWheel.Rotate(0f, 0f, (vehicle.CanWheelie ? -wheelFrontSpeed * Time.deltaTime : -movementSpeed) * 225f);
                 
                 //Emit particles at the back wheel if accelerating
                 if (doAccelerate)

@@ -137,7 +137,7 @@ public class Ragdoll : MonoBehaviour {
 		rotationZTighRight = goThighRight.transform.rotation.eulerAngles.z;		
 		rotationZTighLeft = goThighLeft.transform.rotation.eulerAngles.z;
 
-		rotationZHead = goHead.transform.rotation.eulerAngles.z;
+		rotationZHead = goHead.transform.localRotation.eulerAngles.z;
 
 		DisableShadows ();
 	}
@@ -255,12 +255,12 @@ public class Ragdoll : MonoBehaviour {
 		animatedCharacter.bodyRightArm.velocity = rbUpperArmRight.velocity * speedFactor;
 		animatedCharacter.bodyRightElbow.velocity = rbLowerArmRight.velocity * speedFactor;
 		animatedCharacter.bodyPelvis.velocity = rbPelvis.velocity * speedFactor;
-		animatedCharacter.bodyLeftHips.velocity = rbThighRight.velocity * speedFactor;
-		animatedCharacter.bodyLeftKnee.velocity = rbCalfRight.velocity * speedFactor;
+		animatedCharacter.bodyLeftHips.velocity = rbThighLeft.velocity * speedFactor;
+		animatedCharacter.bodyLeftKnee.velocity = rbCalfLeft.velocity * speedFactor;
 		animatedCharacter.bodyLeftArm.velocity = rbUpperArmLeft.velocity * speedFactor;
 		animatedCharacter.bodyLeftElbow.velocity = rbLowerArmLeft.velocity * speedFactor;
-		animatedCharacter.bodyRightHips.velocity = rbThighLeft.velocity * speedFactor;
-		animatedCharacter.bodyRightKnee.velocity = rbCalfLeft.velocity * speedFactor;
+		animatedCharacter.bodyRightHips.velocity = rbThighRight.velocity * speedFactor;
+		animatedCharacter.bodyRightKnee.velocity = rbCalfRight.velocity * speedFactor;
 	}
 
 	/// <summary>

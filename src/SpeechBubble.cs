@@ -8,10 +8,13 @@ public class SpeechBubble : MonoBehaviour
 {
     public Text text;
     float timeBeforeHide;
+    bool shown;
 
 	void Start () {
 
-		gameObject.SetActive (false);
+		// A message shown before the first frame stays.
+		if (!shown)
+			gameObject.SetActive (false);
 	}
 	
 	void Update () 
@@ -31,6 +34,7 @@ public class SpeechBubble : MonoBehaviour
 	{
 		text.text = message;
 		gameObject.SetActive (true);
+		shown = true;
 
 		timeBeforeHide = time;
 	}

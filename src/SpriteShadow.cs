@@ -14,6 +14,6 @@ public class SpriteShadow : MonoBehaviour
 	void Update () {
 
 		spriteShadow.position = new Vector3 (transform.position.x, 0.1f, transform.position.z);
-		spriteShadow.rotation = Quaternion.Euler (90f, transform.rotation.y, 0f);
+		spriteShadow.rotation = Quaternion.Euler (90f, transform.rotation.eulerAngles.y, 0f);
 	}
 }

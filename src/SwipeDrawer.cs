@@ -14,6 +14,11 @@ public class SwipeDrawer : MonoBehaviour
 		SwipeDetector.OnSwipe += SwipeDetector_OnSwipe;
 	}
 
+	void OnDestroy()
+	{
+		SwipeDetector.OnSwipe -= SwipeDetector_OnSwipe;
+	}
+
 	void SwipeDetector_OnSwipe (SwipeData data)
 	{
 		// Both ends are projected zOffset units in front of the main camera, so the segment lies

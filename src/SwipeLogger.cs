@@ -10,6 +10,11 @@ public class SwipeLogger : MonoBehaviour
 		SwipeDetector.OnSwipe += SwipeDetector_OnSwipe;
 	}
 
+	void OnDestroy()
+	{
+		SwipeDetector.OnSwipe -= SwipeDetector_OnSwipe;
+	}
+
 	void SwipeDetector_OnSwipe (SwipeData data)
 	{
 		Debug.Log("Swipe in Direction: " + data.Direction.ToString());

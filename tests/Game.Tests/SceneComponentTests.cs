@@ -196,6 +196,8 @@ public class SceneComponentTests
 	{
 		GameRun run = new GameRun();
 		GameObject bubble = null;
+		GameObject shownAtOnce = null;
+		SpriteShadow shadow = null;
 		RandomObjectEnabler enabler = null;
 		Tip tip = null;
 		ScrollRect scroll = null;
@@ -207,6 +209,12 @@ public class SceneComponentTests
 			enabler.maxAmount = 3;
 			bubble = new GameObject("SpeechBubble");
 			bubble.AddComponent<SpeechBubble>().text = bubble.AddComponent<Text>();
+			shownAtOnce = new GameObject("SpeechBubble");
+			shownAtOnce.AddComponent<SpeechBubble>().text = shownAtOnce.AddComponent<Text>();
+			shownAtOnce.GetComponent<SpeechBubble>().Show("Ready?");
+			shadow = new GameObject("Bike").AddComponent<SpriteShadow>();
+			shadow.spriteShadow = new GameObject("Shadow").transform;
+			shadow.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 			tip = new GameObject("Tip").AddComponent<Text>().gameObject.AddComponent<Tip>();
 			scroll = new GameObject("Scroll").AddComponent<ScrollRect>();
 			scroll.gameObject.AddComponent<ScrollRectController>().speed = 0.5f;
@@ -217,6 +225,8 @@ public class SceneComponentTests
 		Scene.GameProfile.tips.Add("Hold longer on long lanes.");
 		EngineLoop.Step();
 		Assert.False(bubble.activeSelf);
+		Assert.True(shownAtOnce.activeSelf);
+		Assert.Equal(0f, Quaternion.Angle(Quaternion.Euler(90f, 90f, 0f), shadow.spriteShadow.rotation), 1);
 
 		bubble.GetComponent<SpeechBubble>().Show("Go!", 1f);
 		Assert.True(bubble.activeSelf);
@@ -230,5 +240,12 @@ public class SceneComponentTests
 		Input.SetButton("UIScrollDown", false);
 		run.Do("wait 1");
 		Assert.Equal(0.5f, scroll.verticalNormalizedPosition, 1);
+
+		// A drawer that is gone draws no more swipes.
+		GameObject detector = GameObject.Find("SwipeDetector");
+		UnityEngine.Object.Destroy(detector.GetComponent<SwipeDrawer>());
+		detector.GetComponent<LineRenderer>().positionCount = 0;
+		run.Do("wait 0.1", "swipe left");
+		Assert.Equal(0, detector.GetComponent<LineRenderer>().positionCount);
 	}
 }
