@@ -34,7 +34,7 @@ public class GameModeBadge : MonoBehaviour
 		{
 			// The result is compared with UtcNow, so the time is read as UTC. Text that cannot be
 			// parsed throws.
-			promotionEnd = DateTime.Parse(mode.promotionTime);
+			promotionEnd = DateTime.Parse(mode.promotionTime, null, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal);
 		}
 		
 		gameObject.SetActive(true);

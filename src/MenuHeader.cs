@@ -240,7 +240,7 @@ public class MenuHeader : MonoBehaviour
         }
         forceXPTest += 25;
 
-        UpdateUserData();
+        UpdateHeader();
     }
 
     public void SetCoinsLabel(int coins)

@@ -102,8 +102,7 @@ public class MenuNotificationPopup : Menu
 		else
 		{
 			labelDescription.gameObject.SetActive(true);
-			// Bottom padding is restored from the saved top value, not the saved bottom.
-			layoutContent.padding.bottom = layoutContentRectOffset.top;
+			layoutContent.padding.bottom = layoutContentRectOffset.bottom;
 		}
 			
 

@@ -18,11 +18,11 @@ public class PanelAttributeCharacter : GameEngineShopItemPanelAttribute {
 			return;
 		}
 
-		// Zero shows as "0"; any other value gets a plus sign, so a negative one shows as "+-2".
+		// Zero shows as "0"; a positive value gets a plus sign and a negative one its minus.
 		if (attribute_.value == 0.0f) {
 			labelValue.text = "0";
 		} else {
-			labelValue.text = "+" + attribute_.value;
+			labelValue.text = (attribute_.value > 0 ? "+" : "") + attribute_.value;
 		}
 	}
 }
