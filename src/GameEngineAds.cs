@@ -51,9 +51,9 @@ public class GameEngineAds : GameEngineSingleton<GameEngineAds>
     {
         if (seconds >= 3600)
         {
-            int minutes = (int)Mathf.Round(seconds / 3600.0f);
-            if (minutes == 1) return "1 hour";
-            return minutes + " hours";
+            int hours = (int)Mathf.Round(seconds / 3600.0f);
+            if (hours == 1) return "1 hour";
+            return hours + " hours";
         }
         else if (seconds >= 60)
         {
