@@ -30,7 +30,7 @@ public class GameEngineAds : GameEngineSingleton<GameEngineAds>
     /// than an exception.
     /// </summary>
     GameEngineAdsAdapter adapter;
-    private bool allowRewardedAsIntersitial = false;
+    private bool allowRewardedAsInterstitial = false;
     private void Awake()
     {
         adapter = new GameEngineAdsAdapterAppMediation();
@@ -69,8 +69,8 @@ public class GameEngineAds : GameEngineSingleton<GameEngineAds>
 
         bool didShowInterstitial = adapter.ShowInterstitial(tag);
         // A missed interstitial falls back to a rewarded video with no reward callback, but only
-        // when allowRewardedAsIntersitial is set.
-        if (!didShowInterstitial && allowRewardedAsIntersitial)
+        // when allowRewardedAsInterstitial is set.
+        if (!didShowInterstitial && allowRewardedAsInterstitial)
         {
             didShowInterstitial = ShowRewardedVideo(null);
         }
