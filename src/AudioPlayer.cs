@@ -75,14 +75,14 @@ public class AudioPlayer : MonoBehaviour
 	/// <summary>
 	/// Starts the coin count loop, or stops it. Starting it while it runs keeps it going.
 	/// </summary>
-	public void PlayCoinCount(bool b)
+	public void PlayCoinCount(bool play)
 	{
 		if (audioSourceCoinCount == null)
 		{
 			return;
 		}
 
-		if (!b || !on || coinCountClip == null)
+		if (!play || !on || coinCountClip == null)
 		{
 			audioSourceCoinCount.Stop();
 			return;
