@@ -289,7 +289,7 @@ public class Driver : MonoBehaviour
     
     /// <summary>
     /// Starts the game mode.
-    /// Resets and registers all neccessary variables.
+    /// Resets and registers all necessary variables.
     /// </summary>
     public void StartGameMode()
     {
@@ -427,13 +427,13 @@ public class Driver : MonoBehaviour
                 // while halted.
                 bool doAccelerate = false;
                 
-                //If in demo mode, the demo mode determines wether the bike is accelerating
+                //If in demo mode, the demo mode determines whether the bike is accelerating
                 if (DemoMode)
                 {
                     doAccelerate = DemoAccelerate;
                 } else
                 {
-                    //If not in demomode, the player determines wether the bike is accelerating
+                    //If not in demomode, the player determines whether the bike is accelerating
                     doAccelerate = Input.GetMouseButton(0) && !forbidAccelerate;
                 }
                 
@@ -508,7 +508,7 @@ public class Driver : MonoBehaviour
                     j++;
                 }
               
-                //Adjust front wheel speed when stoping by braking
+                //Adjust front wheel speed when stopping by braking
                 if (rotationZ <= Mathf.Epsilon)
                 {
                     // While the bike is flat the front wheel tracks the speed. During a wheelie it
