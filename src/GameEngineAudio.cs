@@ -91,10 +91,10 @@ public class GameEngineAudio : GameEngineSingleton<GameEngineAudio>
 	/// <summary>
 	/// The back click, when there is one, sounds different from the forward one.
 	/// </summary>
-	public void Click(bool b = false)
+	public void Click(bool back = false)
 	{
 		AudioClip clip = clipClick;
-		if (b && clipClickBack != null)
+		if (back && clipClickBack != null)
 		{
 			clip = clipClickBack;
 		}
