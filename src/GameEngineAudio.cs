@@ -102,15 +102,15 @@ public class GameEngineAudio : GameEngineSingleton<GameEngineAudio>
 	}
 
 	/// <summary>
-	/// With b set the sounds still playing are cut off first.
+	/// With stopPlaying set the sounds still playing are cut off first.
 	/// </summary>
-	public void PlayOneShot(AudioClip clip, bool b = false, float volume = 1)
+	public void PlayOneShot(AudioClip clip, bool stopPlaying = false, float volume = 1)
 	{
 		if (muteAllAudio || clip == null)
 		{
 			return;
 		}
-		if (b)
+		if (stopPlaying)
 		{
 			audioSourceEffects.Stop();
 		}
