@@ -120,7 +120,7 @@ public class GameProfile : GameEngineGameProfile<GameProfile>
 		return upgradeCostsArray[nextUpgradeNr];
 	}
 
-	public int GetDeObfuscatedStorageInt(string key, int defaulValue, int obfuscator = 0)
+	public int GetDeObfuscatedStorageInt(string key, int defaultValue, int obfuscator = 0)
 	{		
 		if(obfuscator == 0)
 		{
@@ -132,9 +132,9 @@ public class GameProfile : GameEngineGameProfile<GameProfile>
 			obfuscator = Defs.kObfuscator;
 		}
 		
-		// The default is scaled too, so dividing returns defaulValue unchanged. Integer division
+		// The default is scaled too, so dividing returns defaultValue unchanged. Integer division
 		// truncates stored values that are not multiples.
-		int value = GameEngineStorage.Instance.plist.getInt(key, defaulValue * obfuscator);
+		int value = GameEngineStorage.Instance.plist.getInt(key, defaultValue * obfuscator);
 		value = value / obfuscator;
 		return value; 
 	}
