@@ -308,8 +308,7 @@ public class GameProfile : GameEngineGameProfile<GameProfile>
 	public string GetDisplayName(string playfabAccountName)
 	{
 		// Every "Guest" in the name is replaced, not just a prefix.
-		string userName = playfabAccountName.Replace("Guest", "Biker");
-		return userName;
+		return playfabAccountName.Replace("Guest", "Biker");
 	}
 	
 	#region Level and statistics
@@ -337,8 +336,7 @@ public class GameProfile : GameEngineGameProfile<GameProfile>
 	{
 		string levelKey = GetLevelStorageKey(levelNr);
 		int levelObfuscator = GetLevelObfuscator(levelNr);
-		int statisticValue = GetDeObfuscatedStorageInt(levelKey, 0, levelObfuscator);
-		return statisticValue;
+		return GetDeObfuscatedStorageInt(levelKey, 0, levelObfuscator);
 	}
 	
 	public string GetLevelStatisticName(int levelNr)
@@ -384,8 +382,7 @@ public class GameProfile : GameEngineGameProfile<GameProfile>
 	
 	public int IncreasePlayedGames()
 	{
-		int playedGames = GameEngineStorage.Instance.plist.addInt(Defs.kKeyPlayedGames, 1);
-		return playedGames;
+		return GameEngineStorage.Instance.plist.addInt(Defs.kKeyPlayedGames, 1);
 	}
 	
 	public int GetGamesBeforeInterstitial()
