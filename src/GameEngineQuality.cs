@@ -25,7 +25,6 @@ public class GameEngineQuality : GameEngineSingleton<GameEngineQuality>
 
 	public QualityLevel GetQualityLevelEnum()
 	{
-		int quality = GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt(kKeyQualityLevel, (int)QualityLevel.Medium);
-		return (QualityLevel)quality;
+		return (QualityLevel)GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt(kKeyQualityLevel, (int)QualityLevel.Medium);
 	}
 }
