@@ -50,8 +50,7 @@ public class GameModeBadge : MonoBehaviour
 		// MinValue means there is no end time: the text shows with no countdown.
 		if (promotionEnd != DateTime.MinValue)
 		{
-			DateTime utcNow = DateTime.UtcNow;
-			TimeSpan ts = promotionEnd - utcNow;
+			TimeSpan ts = promotionEnd - DateTime.UtcNow;
 			int secondsRemaining = (int)ts.TotalSeconds;
 			if (secondsRemaining <= 0)
 			{
