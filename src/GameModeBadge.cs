@@ -65,20 +65,20 @@ public class GameModeBadge : MonoBehaviour
 		if (seconds > 0)
 		{
 			string time = string.Empty;
-			TimeSpan ts1 = TimeSpan.FromSeconds(seconds);
+			TimeSpan countdown = TimeSpan.FromSeconds(seconds);
 			
 			// Example: 200000 s shows "2 Days, 07:33:20" and 90061 s shows "1 Day, 01:01:01".
-			if (ts1.Days > 1)
+			if (countdown.Days > 1)
 			{
-				time = string.Empty + ts1.Days + " Days, " + ts1.Hours.ToString("00") + ":" + ts1.Minutes.ToString("00") + ":" + ts1.Seconds.ToString("00");
+				time = string.Empty + countdown.Days + " Days, " + countdown.Hours.ToString("00") + ":" + countdown.Minutes.ToString("00") + ":" + countdown.Seconds.ToString("00");
 			}
-			else if (ts1.Days == 1)
+			else if (countdown.Days == 1)
 			{
-				time = "1 Day, " + ts1.Hours.ToString("00") + ":" + ts1.Minutes.ToString("00") + ":" + ts1.Seconds.ToString("00");
+				time = "1 Day, " + countdown.Hours.ToString("00") + ":" + countdown.Minutes.ToString("00") + ":" + countdown.Seconds.ToString("00");
 			}
 			else
 			{
-				time = string.Empty + ts1.Hours.ToString("00") + ":" + ts1.Minutes.ToString("00") + ":" + ts1.Seconds.ToString("00");
+				time = string.Empty + countdown.Hours.ToString("00") + ":" + countdown.Minutes.ToString("00") + ":" + countdown.Seconds.ToString("00");
 			}
 									
 			// promotionText marks where the countdown goes with #TIME#.
