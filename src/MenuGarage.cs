@@ -143,7 +143,7 @@ public class MenuGarage : Menu {
     /// <summary>
     /// The upgrade panel that have been clicked last.
     /// </summary>
-    private UpgradePanel lastUpgradPanelUpgradeClicked;
+    private UpgradePanel lastUpgradePanelClicked;
 
     /// <summary>
     /// The menu to return to when closing the garage.
@@ -469,7 +469,7 @@ public class MenuGarage : Menu {
     /// We increase the upgrade for free.
     /// </summary>
     public void OnUpgradeVideoWatched() {
-        IncreaseUpgrade(lastUpgradPanelUpgradeClicked, 0);
+        IncreaseUpgrade(lastUpgradePanelClicked, 0);
     }
 
     /// <summary>
@@ -566,7 +566,7 @@ public class MenuGarage : Menu {
     /// <param name="upgradePanel">The panel to upgrade for.</param>
     public void UpgradeButtonClicked(UpgradePanel upgradePanel) {
 
-        lastUpgradPanelUpgradeClicked = upgradePanel;
+        lastUpgradePanelClicked = upgradePanel;
 
         // Defs.kFullyUpgraded marks a panel with no next level, and a cost of 0 marks an upgrade
         // paid for by a rewarded video instead of coins.
@@ -578,7 +578,7 @@ public class MenuGarage : Menu {
 
             /// A free upgrade is unlocked by watching a video.
             if (costs == 0) {
-                // The panel is stored in lastUpgradPanelUpgradeClicked before the video so the
+                // The panel is stored in lastUpgradePanelClicked before the video so the
                 // reward callback knows which upgrade to raise. Clicking another panel before the
                 // video ends would change the target.
                 GameEngineSingleton<GameEngineAds>.Instance.ShowRewardedVideo(OnUpgradeVideoWatched);
