@@ -5,8 +5,8 @@ using Rewired;
 /// <summary>
 /// The garage menu that handles the drivers and
 /// their upgrades. Here you can update the speed,
-/// acceleration and braking abilities of you driver/vehicle.
-/// The specific defintion describes the price of the driver as
+/// acceleration and braking abilities of your driver/vehicle.
+/// The specific definition describes the price of the driver as
 /// well as the speed, acceleration, braking and color :).
 /// </summary>
 public class MenuGarage : Menu {
@@ -39,7 +39,7 @@ public class MenuGarage : Menu {
     /// <summary>
     /// The vehicle  thats selected when we entered the garage.
     /// The user might select new vehicle so we can reset to the
-    /// one that was originaly selceted when leaving the garage without
+    /// one that was originally selected when leaving the garage without
     /// buying a new one.
     /// </summary>
     private VehicleDefinition selectedVehicleOnOpen;
@@ -104,7 +104,7 @@ public class MenuGarage : Menu {
     public UpgradePanel upgradePanelSpeed;
 
     /// <summary>
-    /// The upgrade panel for breakes assigned
+    /// The upgrade panel for brakes assigned
     /// </summary>
     public UpgradePanel upgradePanelBrakes;
 
@@ -147,7 +147,7 @@ public class MenuGarage : Menu {
 
     /// <summary>
     /// The menu to return to when closing the garage.
-    /// In case we are comming in from the pause menu, we dont need to
+    /// In case we are coming in from the pause menu, we dont need to
     /// go back to the car selection so we can define other menus to return to.
     /// Should be always cleared when not used.
     /// </summary>
@@ -367,7 +367,7 @@ public class MenuGarage : Menu {
 
     /// <summary>
     /// Called when the garage menu is closing,
-    /// we stop counting osn the coins, stop th audioplayer and
+    /// we stop counting on the coins, stop the audioplayer and
     /// check again if a driver can be used.
     /// </summary>
     public override void OnMenuClosing() {
@@ -377,7 +377,7 @@ public class MenuGarage : Menu {
 
         /// If we can not use the currently selected vehicle definition,
         /// we select back the last, so we want the garage display to like
-        /// nothing happend. The user could select a vehicle, and we cant
+        /// nothing happened. The user could select a vehicle, and we cant
         /// use it, so we set it back to the previous on that was set.
         if (!selectedVehicleDefinition.CanUse()) {
             vehicleManager.SelectVehicle(selectedVehicleOnOpen);
@@ -385,7 +385,7 @@ public class MenuGarage : Menu {
         }
 
         /// The invoking of the count up coins might have been still be running
-        /// so we cancle the invocation here.
+        /// so we cancel the invocation here.
         CancelInvoke();
 
         /// Clear the menu to return.
@@ -415,7 +415,7 @@ public class MenuGarage : Menu {
         // then runs again so the buy button turns into the back button.
         int costs = selectedVehicleDefinition.prize;
 
-        /// If the player has enought coins, the selected vehicle is unlocked,
+        /// If the player has enough coins, the selected vehicle is unlocked,
         /// the player plays the sound for upgrades.
         if (GameEngineSingleton<GameProfile>.Instance.HasCoins(costs)) {
             vehicleManager.UnlockVehicle(selectedVehicleDefinition);
@@ -527,7 +527,7 @@ public class MenuGarage : Menu {
 
     /// <summary>
     /// Slowly counts up the coins until we are 
-    /// done. First the step is biggert, then smaller.
+    /// done. First the step is bigger, then smaller.
     /// </summary>
     private void CountUpCoins() {
 
@@ -560,7 +560,7 @@ public class MenuGarage : Menu {
 
 
     /// <summary>
-    /// Called when a new upgrade button for a specif
+    /// Called when a new upgrade button for a specific
     /// upgrade type (acceleration/speed/brake) is clicked.
     /// </summary>
     /// <param name="upgradePanel">The panel to upgrade for.</param>
