@@ -113,7 +113,7 @@ public class LevelGenerator : MonoBehaviour
         numberOfLanes += currentLevelNr % 5;
         for (var lane = 0; lane < numberOfLanes; lane++)
         {
-            float laneY = kFirstLaneY - (float)(lane) * kLaneDistanceY;
+            float laneY = kFirstLaneY - lane * kLaneDistanceY;
             Vector3 lanePosition = new Vector3(0.0f, laneY, 0.0f);
             GameObject lanePrefab = GameObject.Instantiate
             (
