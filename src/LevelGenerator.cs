@@ -115,7 +115,7 @@ public class LevelGenerator : MonoBehaviour
         {
             float laneY = kFirstLaneY - lane * kLaneDistanceY;
             Vector3 lanePosition = new Vector3(0.0f, laneY, 0.0f);
-            GameObject lanePrefab = GameObject.Instantiate
+            GameObject laneObject = GameObject.Instantiate
             (
                 prefabLane,
                 lanePosition,
@@ -127,11 +127,11 @@ public class LevelGenerator : MonoBehaviour
             // objects.
             if (lane == 0)
             {
-                currentTopLane = lanePrefab;
+                currentTopLane = laneObject;
             }
             else if (lane == numberOfLanes - 1)
             {
-                currentBottomLane = lanePrefab;
+                currentBottomLane = laneObject;
             }
         }
     }
