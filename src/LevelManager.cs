@@ -108,8 +108,7 @@ public class LevelManager : MonoBehaviour
 
   public int GetLastPlayedLevelNr()
   {
-    int levelNr = GameEngineSingleton<GameProfile>.Instance.GetDeObfuscatedStorageInt(Defs.kKeyLastPlayedLevelNr, -1);
-    return levelNr;
+    return GameEngineSingleton<GameProfile>.Instance.GetDeObfuscatedStorageInt(Defs.kKeyLastPlayedLevelNr, -1);
   }
 
   //------------------------------------------------------------------------------
