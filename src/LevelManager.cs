@@ -137,13 +137,13 @@ public class LevelManager : MonoBehaviour
 
   public bool UnlockNextLevelAfterLastPlayed()
   {
-    int level = GetUnlockedLevelIndex();
-    if(lastPlayedLevel.levelNr >= level)
+    int unlockedLevel = GetUnlockedLevelIndex();
+    if(lastPlayedLevel.levelNr >= unlockedLevel)
     {
-      ++level;
-      if(level <= GetMaxLevelNr())
+      ++unlockedLevel;
+      if(unlockedLevel <= GetMaxLevelNr())
       {
-        GameEngineSingleton<GameProfile>.Instance.ObfuscateAndSetStorageInt(Defs.kKeyUnlockedLevel, level);
+        GameEngineSingleton<GameProfile>.Instance.ObfuscateAndSetStorageInt(Defs.kKeyUnlockedLevel, unlockedLevel);
         return true;
       }
     }
