@@ -141,9 +141,9 @@ public class MenuHeader : MonoBehaviour
     {
         // The parameter is ignored; the account's current active offer is read instead, so a stale
         // argument cannot put the wrong offer on the button.
-        GameEngineOfferItem offerr = GameEngineSingleton<PlayerAccount>.Instance.activeOffer;
+        GameEngineOfferItem activeOffer = GameEngineSingleton<PlayerAccount>.Instance.activeOffer;
         
-        if (offerr == null)
+        if (activeOffer == null)
         {
             buttonOffer.gameObject.SetActive(false);
             return;
@@ -153,16 +153,16 @@ public class MenuHeader : MonoBehaviour
         // switched on here.
         buttonLeaderboards.gameObject.SetActive(false);
         buttonOffer.gameObject.SetActive(true);
-        buttonOffer.GetComponent<Image>().sprite = offerr.spriteButtonImage;
+        buttonOffer.GetComponent<Image>().sprite = activeOffer.spriteButtonImage;
         UpdateOffer();
 
         // The time label's anchors, pivot, position and colour are copied from the offer so each
         // offer art can place its own countdown.
-        labelOfferTimeLeft.rectTransform.anchorMin = offerr.rectTimeLabel.anchorMin;
-        labelOfferTimeLeft.rectTransform.anchorMax = offerr.rectTimeLabel.anchorMax;
-        labelOfferTimeLeft.rectTransform.pivot = offerr.rectTimeLabel.pivot;
-        labelOfferTimeLeft.rectTransform.anchoredPosition = offerr.rectTimeLabel.position;
-        labelOfferTimeLeft.color = offerr.rectTimeLabel.colorText;
+        labelOfferTimeLeft.rectTransform.anchorMin = activeOffer.rectTimeLabel.anchorMin;
+        labelOfferTimeLeft.rectTransform.anchorMax = activeOffer.rectTimeLabel.anchorMax;
+        labelOfferTimeLeft.rectTransform.pivot = activeOffer.rectTimeLabel.pivot;
+        labelOfferTimeLeft.rectTransform.anchoredPosition = activeOffer.rectTimeLabel.position;
+        labelOfferTimeLeft.color = activeOffer.rectTimeLabel.colorText;
     }
 
     public void OnOfferClicked()
