@@ -457,11 +457,11 @@ public class MenuHeader : MonoBehaviour
             // A 1 in 1500 chance each call, rarer than the coin flare.
             if (UnityEngine.Random.Range(0, 1500) == 0)
             {
-                Animator flareAnimator = spinImage.GetComponent<Animator>();
-                bool playingAnimator = flareAnimator.GetCurrentAnimatorStateInfo(0).IsName("SpinAnimation");
+                Animator spinAnimator = spinImage.GetComponent<Animator>();
+                bool playingAnimator = spinAnimator.GetCurrentAnimatorStateInfo(0).IsName("SpinAnimation");
                 if (!playingAnimator)
                 {
-                    flareAnimator.SetTrigger("Spin");
+                    spinAnimator.SetTrigger("Spin");
                 }
             }
         }
