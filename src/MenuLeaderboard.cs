@@ -18,7 +18,7 @@ public class MenuLeaderboard : Menu {
     public Animator animator;
    
     /// <summary>
-    /// The driver thats placed in the scene. It will be updated with its upgrades.
+    /// The driver that's placed in the scene. It will be updated with its upgrades.
     /// </summary>
     public Driver driver;
     // ============================================
@@ -44,7 +44,7 @@ public class MenuLeaderboard : Menu {
     public Menu menuGarage;
 
     /// <summary>
-    /// Acces to level manager for the level indicator display.
+    /// Access to level manager for the level indicator display.
     /// </summary>
     public LevelManager levelManager;
 
@@ -74,13 +74,13 @@ public class MenuLeaderboard : Menu {
     public Transform TimesPanel;
 
     /// <summary>
-    /// The time panel list for the loeading process.
+    /// The time panel list for the loading process.
     /// </summary>
     private List<TimePanel> timePanels;
 
     /// <summary>
     /// Sets to true when we need to update the leaderboard on screen,
-    /// could be on the first open or after sending new scores and recieve a new leaderboard.
+    /// could be on the first open or after sending new scores and receive a new leaderboard.
     /// </summary>
     private bool needLeaderboardUpdate;
 
@@ -160,7 +160,7 @@ public class MenuLeaderboard : Menu {
             timePanel.ShowName("Go online for leaderboards");
 
 
-        /// Leaderboard receivedd.
+        /// Leaderboard received.
         } else if(leaderboardHandler.HasValidReceivedData()) {
             
             if(needLeaderboardUpdate) { // it is true for the first run
@@ -171,7 +171,7 @@ public class MenuLeaderboard : Menu {
                 // middle panel. Example: with 5 panels and the player at index 7, entries 5 to 9
                 // are shown.
                 leaderBoardIndex -= timePanels.Count / 2; /// We get a list with as much entries as we have time panels displayed.
-                /// The we go back the half length of our panels so we have 2 entries up and 2 down and center ours in the list.
+                /// Then we go back the half length of our panels so we have 2 entries up and 2 down and center ours in the list.
 
                 if(leaderBoardIndex < 0) { /// that could happen if the player is on one of the first places
                     leaderBoardIndex = 0;
@@ -253,7 +253,7 @@ public class MenuLeaderboard : Menu {
     }
 
     /// <summary>
-    /// Called when the menu is opend.
+    /// Called when the menu is opened.
     /// </summary>
     public override void OnMenuOpened() {
         base.OnMenuOpened();
