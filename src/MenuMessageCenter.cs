@@ -23,7 +23,7 @@ public class MenuMessageCenter : Menu {
     public Button buttonBack;
 
     /// <summary>
-    /// The text thats displayed when we got not any news.
+    /// The text that's displayed when we got not any news.
     /// </summary>
     public Text labelNoNews;
 
@@ -59,10 +59,10 @@ public class MenuMessageCenter : Menu {
         buttonBack.GetComponent<GameEngineFocusable>().SetNavigationDown(null);
 
         /// We destroy the content parent's child objects, as we are going to populate
-        /// them from scratch, we just make sure, we clera all stuff.
+        /// them from scratch, we just make sure, we clear all stuff.
         GameEngineMisc.DestroyChildGameObjects(scrollRect.content.transform);
 
-        /// The list of gameengine notifications we recieved for the message center.
+        /// The list of gameengine notifications we received for the message center.
         List<GameEnginePlayerAccountNotification> notifications = GameEngineSingleton<PlayerAccount>.Instance.GetMessageCenterNotifications();
 
         foreach (GameEnginePlayerAccountNotification notification in notifications) {
@@ -111,7 +111,7 @@ public class MenuMessageCenter : Menu {
     /// Called when a full screen news message was popped.
     /// We update the display news message to the items.
     /// </summary>
-    /// <param name="menu">From wich menu we returned to that one.</param>
+    /// <param name="menu">From which menu we returned to that one.</param>
     public override void OnMenuPoped(GameEngineMenu menu) {
         base.OnMenuPoped(menu);
         // Entries are refreshed after the popup closes so they show their state after being read.
