@@ -127,7 +127,6 @@ public class MenuRacingLeaderboard : Menu
                     {
                         firstEntryIndex = 0;
                     }
-                    int oldResultIndex = firstEntryIndex;
                     int timeIndex = 0;
                     for (int index = firstEntryIndex; index < firstEntryIndex + timePanels.Count; index++)
                     {
