@@ -127,11 +127,11 @@ public class MenuRacingLeaderboard : Menu
                     {
                         firstEntryIndex = 0;
                     }
-                    int timeIndex = 0;
+                    int panelIndex = 0;
                     for (int index = firstEntryIndex; index < firstEntryIndex + timePanels.Count; index++)
                     {
                         var leaderboardEntry = lastPlayedLevel.GetLeaderBoardEntry(index);
-                        TimePanel timePanel = timePanels[timeIndex];
+                        TimePanel timePanel = timePanels[panelIndex];
                         if (leaderboardEntry != null)
                         {
                             // Only values in (0, Defs.kStatisticConverter) are shown as times. Any
@@ -167,7 +167,7 @@ public class MenuRacingLeaderboard : Menu
                         {
                             timePanel.Reset(buttonBackImage.color, labelTitle.color);
                         }
-                        timeIndex++;
+                        panelIndex++;
                     }
                     needLeaderboardUpdate = false;
                 }
