@@ -54,9 +54,7 @@ public class MenuRacingLeaderboard : Menu
     /// </summary>
     private int GetMiddleTimePanelIndex()
     {
-        int count = timePanels.Count;
-        int middle = count / 2;
-        return middle;
+        return timePanels.Count / 2;
     }
 
     private TimePanel GetMiddleTimePanel()
@@ -102,8 +100,7 @@ public class MenuRacingLeaderboard : Menu
     public override void Update() 
     {
         base.Update();
-        bool isPlayerLoggedIn = GameEngineSingleton<PlayerAccount>.Instance.IsUserLoggedIn();
-        if (!isPlayerLoggedIn)
+        if (!GameEngineSingleton<PlayerAccount>.Instance.IsUserLoggedIn())
         {
             // Written every frame while offline.
             TimePanel middleTimePanel = GetMiddleTimePanel();
@@ -112,8 +109,7 @@ public class MenuRacingLeaderboard : Menu
         else
         {
             Level lastPlayedLevel = levelManager.lastPlayedLevel;
-            bool upToDate = lastPlayedLevel.HasUpToDateLeaderboard();
-            if (upToDate)
+            if (lastPlayedLevel.HasUpToDateLeaderboard())
             {
                 if (needLeaderboardUpdate)
                 {
@@ -121,8 +117,7 @@ public class MenuRacingLeaderboard : Menu
                     // index 7 shows 5 to 9, while index 1 shows 0 to 4, so the player is not
                     // centred. Indices past the end return null and the row is reset.
                     int firstEntryIndex = lastPlayedLevel.receivedPlayerLeaderboardIndex;
-                    int adjustment = timePanels.Count / 2;
-                    firstEntryIndex -= adjustment;
+                    firstEntryIndex -= timePanels.Count / 2;
                     if (firstEntryIndex < 0)
                     {
                         firstEntryIndex = 0;
