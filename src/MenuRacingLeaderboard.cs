@@ -203,8 +203,7 @@ public class MenuRacingLeaderboard : Menu
     {
         base.OnMenuClosing();
         // Stops polling, so no request is scheduled after the menu leaves.
-        Level lastPlayedLevel = levelManager.lastPlayedLevel;
-        lastPlayedLevel.StopUpdateLeaderboard();
+        levelManager.lastPlayedLevel.StopUpdateLeaderboard();
     }
 
     public void OnBackClicked()
@@ -212,9 +211,7 @@ public class MenuRacingLeaderboard : Menu
         audioPlayer.PlayClick();
         if (nextLevelUnlocked)
         {
-            var menuTrackSelectObject = menuTrackSelect.gameObject;
-            MenuTrackSelect menuTrackSelectComponent = menuTrackSelectObject.GetComponent<MenuTrackSelect>();
-            menuTrackSelectComponent.scrollToNextLevelOnOpening = true;
+            menuTrackSelect.gameObject.GetComponent<MenuTrackSelect>().scrollToNextLevelOnOpening = true;
         }
         menuManager.ShowMenu(menuTrackSelect, true);
         gameObject.SetActive(false);
@@ -233,9 +230,7 @@ public class MenuRacingLeaderboard : Menu
     public void OnGarageClicked()
     {
         audioPlayer.PlayClick();
-        var menuGarageObject = menuGarage.gameObject;
-        MenuGarage menuGarageComponent = menuGarageObject.GetComponent<MenuGarage>();
-        menuGarageComponent.menuToReturn = this;
+        menuGarage.gameObject.GetComponent<MenuGarage>().menuToReturn = this;
         menuManager.ShowMenu(menuGarage, true);
         gameObject.SetActive(false);
     }
