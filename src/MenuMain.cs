@@ -208,9 +208,7 @@ public class MenuMain : Menu
 	/// </summary>
 	void ShowNextMessage()
 	{
-		var message = messages[currentMessageIndex];
-
-		labelMessage.text = message;
+		labelMessage.text = messages[currentMessageIndex];
 
 		currentMessageIndex++;
 		if (currentMessageIndex >= messages.Length)
