@@ -548,8 +548,7 @@ public class MenuMain : Menu
 	{
 		base.SetColor(color);
 
-		var leaderboardButton = buttonLeaderboard.GetComponent<ButtonColorizer>();
-		leaderboardButton.SetColor(color);
+		buttonLeaderboard.GetComponent<ButtonColorizer>().SetColor(color);
 
 		
 	}
