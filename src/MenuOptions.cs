@@ -104,12 +104,12 @@ public class MenuOptions : Menu
 		UpdateOptions();
 	}
 
-	public void OnAudioChanged(bool muted)
+	public void OnAudioChanged(bool soundOn)
 	{
 		GameEngineSingleton<GameEngineAudio>.Instance.Click(false);
-		// The mute flag is set to the inverse of the muted argument, and music stops or starts to
+		// The mute flag is set to the inverse of the soundOn argument, and music stops or starts to
 		// match the new flag.
-		GameEngineSingleton<GameEngineAudio>.Instance.muteAllAudio = !muted;
+		GameEngineSingleton<GameEngineAudio>.Instance.muteAllAudio = !soundOn;
 		UpdateOptions();
 
 		
