@@ -73,16 +73,16 @@ public class MenuTrackSelect : Menu {
 
 		// Starts the five-node window two levels before the start level so it sits in the middle,
 		// e.g. start level 7 gives nodes 5..9.
-		int centerLevelNodeNr = startLevelNr-2;
-		if (centerLevelNodeNr < 0) {
-			centerLevelNodeNr = 0;
+		int firstNodeLevelNr = startLevelNr-2;
+		if (firstNodeLevelNr < 0) {
+			firstNodeLevelNr = 0;
 		}
 
 		// Keeps the window inside the level range: with max level 20 the first node is at most 16,
 		// so nodes 16..20 are shown.
 		int maxLevelFirstNodeNr = levelManager.GetMaxLevelNr()-(maxLevelNodes - 1);
-		if (centerLevelNodeNr > maxLevelFirstNodeNr) {
-			centerLevelNodeNr = maxLevelFirstNodeNr;
+		if (firstNodeLevelNr > maxLevelFirstNodeNr) {
+			firstNodeLevelNr = maxLevelFirstNodeNr;
 		}
 
 		Vector3 p0 = Vector3.zero;
@@ -98,7 +98,7 @@ public class MenuTrackSelect : Menu {
 				panelNode.transform.localPosition = p0;
 			}
 			panelNode.levelManager = levelManager;
-			panelNode.levelNr = (centerLevelNodeNr+i);
+			panelNode.levelNr = (firstNodeLevelNr+i);
 			levelNodes.Add(panelNode);
 			panelNode.SetColor(colorizer.lastSetColor.colorFore);
 		}
