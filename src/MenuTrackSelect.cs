@@ -330,7 +330,7 @@ public class MenuTrackSelect : Menu {
 	}
 
 	private bool IsScrolling() { 		
-		return (targetScrollX != ((RectTransform)tracksPanel.transform).localPosition.x);
+		return (targetScrollX != tracksPanel.transform.localPosition.x);
 	}
 
 	public override void Update() { 
@@ -381,9 +381,9 @@ public class MenuTrackSelect : Menu {
 
 	public override void OnMenuOpen() {
 		base.OnMenuOpen();
-		// Subscribed while the menu is open and removed in OnMenuClosing; the same cast delegate
+		// Subscribed while the menu is open and removed in OnMenuClosing; the same delegate
 		// is used in both so removal matches.
-		SwipeDetector.OnSwipe += (System.Action<SwipeData>) OnSwipe;
+		SwipeDetector.OnSwipe += OnSwipe;
 	}	
 
 	public override void UpdateAutoplay() {
@@ -396,7 +396,7 @@ public class MenuTrackSelect : Menu {
 
 	public override void OnMenuClosing() {
 		base.OnMenuClosing();
-		SwipeDetector.OnSwipe -= (System.Action<SwipeData>) OnSwipe;
+		SwipeDetector.OnSwipe -= OnSwipe;
 		levelManager.StopAllRacingLeaderboardUpdates();
 	}	
 
