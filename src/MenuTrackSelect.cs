@@ -376,7 +376,7 @@ public class MenuTrackSelect : Menu {
 	}
 
 	public override void OnMenuClosed() {
-		base.OnMenuClosed();;
+		base.OnMenuClosed();
 	}	
 
 	public override void OnMenuOpen() {

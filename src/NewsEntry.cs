@@ -35,7 +35,7 @@ public class NewsEntry : MonoBehaviour {
 			topHeaderText = notification.TopHeader;
 		}
 
-		titleText = notification.MessageCenterTitle; ;
+		titleText = notification.MessageCenterTitle;
 		if (string.IsNullOrEmpty(titleText)) {
 			titleText = notification.Title;
 		}
