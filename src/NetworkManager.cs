@@ -135,7 +135,7 @@ public class NetworkManager: GameEngineNetworkManager<NetworkManager>, ExitGames
 	public override void OnNetworkPlayerJoined (NetworkPlayer player) {
 
 		string userAvatarURL = null;
-		Sprite s = GameEngineSingleton<PlayerAccount>.Instance.userDefaultProfilePicture;
+		Sprite profileSprite = GameEngineSingleton<PlayerAccount>.Instance.userDefaultProfilePicture;
 		Hashtable photonPlayerProperties = player.photonPlayer.CustomProperties;
 		if (photonPlayerProperties != null) {
 			player.location = (string) photonPlayerProperties["Location"];
@@ -148,7 +148,7 @@ public class NetworkManager: GameEngineNetworkManager<NetworkManager>, ExitGames
 			if (string.IsNullOrEmpty((string) photonPlayerProperties["ProfileImage"]) == false) {
 				Texture2D profilePicture = GameEngineMisc.StringToTexture((string) photonPlayerProperties["ProfileImage"]);
 				if (profilePicture != null) {
-					s = Sprite.Create(profilePicture, new Rect(0, 0, profilePicture.width, profilePicture.height), new Vector2());
+					profileSprite = Sprite.Create(profilePicture, new Rect(0, 0, profilePicture.width, profilePicture.height), new Vector2());
 				}
 			}
 			player.playFabId = (string) photonPlayerProperties["PlayFabId"];
@@ -158,7 +158,7 @@ public class NetworkManager: GameEngineNetworkManager<NetworkManager>, ExitGames
 		if (player != localPlayer) {
 			opponentPlayer = player;	
 			opponentPlayer.isOpponent = true;
-			opponentPlayer.spriteProfilePicture = s;
+			opponentPlayer.spriteProfilePicture = profileSprite;
 			opponentPlayer.avatarURL = userAvatarURL;
 		} else {
 		}
