@@ -63,13 +63,11 @@ public class NetworkManager: GameEngineNetworkManager<NetworkManager>, ExitGames
 
 		int rank = GameEngineSingleton<GameProfile>.Instance.rankDefinition.xpToRank(GameEngineSingleton<PlayerAccount>.Instance.userProfile.xp);
 		
-		RoomOptions roomOptions = new RoomOptions() {
+		return new RoomOptions() {
 			CustomRoomProperties = new Hashtable() {
 				{ "C0", rank },
 			}
 		};
-		
-		return roomOptions;
 	}
 
 	public void JoinRoom (string room) {
