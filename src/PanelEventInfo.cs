@@ -23,25 +23,24 @@ public class PanelEventInfo : MonoBehaviour
         // Old rows are cleared first so a second call does not add rows under the previous ones.
         GameEngineMisc.DestroyChildGameObjects(scrollRectTable.content.transform, true, true, true);
         // Ranks start at 1, so the first prize belongs to rank 1.
-        int r = 1;
+        int rank = 1;
         if (eventConfiguration.Prizes != null)
         {
             foreach (var pair in eventConfiguration.Prizes)
             {
-                EventPrizeMoney templateRow = null;
-                templateRow = Instantiate(prefabPrizeMoney.gameObject, scrollRectTable.content.transform).GetComponent<EventPrizeMoney>();
-                templateRow.labelRank.text = "" + r;
-                templateRow.labelPrize.SetVirtualCurrency("CN", pair);
+                EventPrizeMoney prizeRow = Instantiate(prefabPrizeMoney.gameObject, scrollRectTable.content.transform).GetComponent<EventPrizeMoney>();
+                prizeRow.labelRank.text = "" + rank;
+                prizeRow.labelPrize.SetVirtualCurrency("CN", pair);
                 // The name stays a placeholder until the leaderboard is applied.
-                templateRow.labelName.text = "WAITING...";
+                prizeRow.labelName.text = "WAITING...";
 
-                ++r;
+                ++rank;
             }
         }
 
-        // maxRank is one past the last rank with a prize; with three prizes r ends at 4, so ranks
+        // maxRank is one past the last rank with a prize; with three prizes rank ends at 4, so ranks
         // 1 to 3 get a name.
-        maxRank = r;
+        maxRank = rank;
 
         scrollViewTable.Scroll(GameEngineScrollView.ScrollTo.Beginning, true);
     }
@@ -58,8 +57,8 @@ public class PanelEventInfo : MonoBehaviour
             // name.
             foreach (Transform child in scrollRectTable.content.transform)
             {
-                var child2 = child.GetComponent<EventPrizeMoney>();
-                child2.labelName.text = "WAITING...";
+                var prizeRow = child.GetComponent<EventPrizeMoney>();
+                prizeRow.labelName.text = "WAITING...";
             }
 
             foreach (var result in leaderboardResults.entries)
@@ -68,8 +67,8 @@ public class PanelEventInfo : MonoBehaviour
                 // maps to child 0.
                 if (result.position < maxRank)
                 {
-                    var child = scrollRectTable.content.transform.GetChild(result.position - 1).GetComponent<EventPrizeMoney>();
-                    child.labelName.text = result.userDisplayName;
+                    var prizeRow = scrollRectTable.content.transform.GetChild(result.position - 1).GetComponent<EventPrizeMoney>();
+                    prizeRow.labelName.text = result.userDisplayName;
                 }
             }
         }
