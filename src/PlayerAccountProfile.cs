@@ -125,9 +125,9 @@ public class PlayerAccountProfile : GameEnginePlayerAccountProfile
     /// </summary>
     public bool DidPlayEvent(string uniqueEventID)
     {
-        foreach (string entryT in finishedEvents)
+        foreach (string finishedEvent in finishedEvents)
         {
-            if (entryT == uniqueEventID)
+            if (finishedEvent == uniqueEventID)
             {
                 return true;
             }
