@@ -30,8 +30,7 @@ public class PlayerAccountProfile : GameEnginePlayerAccountProfile
     {
         get
         {
-            var rankInfo = GameEngineSingleton<GameProfile>.Instance.rankDefinition.GetRankInfo(xp);
-            return (rankInfo.rank);
+            return (GameEngineSingleton<GameProfile>.Instance.rankDefinition.GetRankInfo(xp).rank);
         }
     }
 
