@@ -78,8 +78,7 @@ public class MenuResult : Menu
 
     void ShowOwnedCoins()
     {
-        int c = GameEngineSingleton<GameProfile>.Instance.GetCoins();
-        labelCoinsVal.text = c.ToString();
+        labelCoinsVal.text = GameEngineSingleton<GameProfile>.Instance.GetCoins().ToString();
     }
 
     void ShowGarageButton(bool show) {
