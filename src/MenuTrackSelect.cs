@@ -308,8 +308,7 @@ public class MenuTrackSelect : Menu {
 	}
 
 	private int GetSelectedLevelNr() { 
-		LevelNode node = GetSelectedLevelNode();
-		return node.levelNr;
+		return GetSelectedLevelNode().levelNr;
 	}
 
 	private bool CanScroll(SwipeDirection swipeDirection) { 
