@@ -109,16 +109,16 @@ public class MenuShop : Menu
     /// </summary>
     private int GetVideoReward()
     {
-        int lastLevelIndex = levelManager.GetUnlockedLevelIndex(false);
-        if (lastLevelIndex < 35)
+        int unlockedLevelIndex = levelManager.GetUnlockedLevelIndex(false);
+        if (unlockedLevelIndex < 35)
         {
             return Defs.kCoinsForVideo;
         }
-        else if (lastLevelIndex < 40)
+        else if (unlockedLevelIndex < 40)
         {
             return 50;
         }
-        else if (lastLevelIndex < 50)
+        else if (unlockedLevelIndex < 50)
         {
             return 75;
         }
