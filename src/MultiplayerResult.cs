@@ -36,7 +36,7 @@ public class MultiplayerResult {
 	public bool refundableDisconnect;
 	public Reason reason;
 	public bool xpLoss;
-	public MultiplayerResult(Reason reason_, NetworkPlayer localPlayer, NetworkPlayer opponentPlayer, int scoreLocal, int scoreOpponent, bool looseXp = false) {
+	public MultiplayerResult(Reason reason_, NetworkPlayer localPlayer, NetworkPlayer opponentPlayer, int scoreLocal, int scoreOpponent, bool loseXp = false) {
 
 		score = new GameEngineValueSecure();
 		opponentScore = new GameEngineValueSecure();
@@ -46,7 +46,7 @@ public class MultiplayerResult {
 		opponentProfileImage = GameEngineSingleton<PlayerAccount>.Instance.userDefaultProfilePicture;
 		score.Value = scoreLocal;
 		opponentScore.Value = scoreOpponent;
-		xpLoss = looseXp;
+		xpLoss = loseXp;
 
 		switch (reason) {
 		case MultiplayerResult.Reason.ShootOut:
