@@ -114,7 +114,7 @@ public class Ragdoll : MonoBehaviour {
 
 		GameEngineAnimatedCharacter prefab = prefabAnimatedCharacter;		
 		prefab.transform.localScale = new Vector3 (10f, 10f, 10f);
-		GameObject goCharacter = (GameObject)Instantiate(prefab.gameObject, AnimatedCharacterParent.transform.position + new Vector3(5.7f / 1000f, -777f / 1000f, 0f), Quaternion.Euler (0f, 90f, 0f), AnimatedCharacterParent.transform);
+		GameObject goCharacter = Instantiate(prefab.gameObject, AnimatedCharacterParent.transform.position + new Vector3(5.7f / 1000f, -777f / 1000f, 0f), Quaternion.Euler (0f, 90f, 0f), AnimatedCharacterParent.transform);
 		animatedCharacter = goCharacter.GetComponent<GameEngineAnimatedCharacter> ();
 
 		// The bone names must exist in the character's hierarchy. Otherwise the lookups return
