@@ -76,16 +76,16 @@ public class ScreenBorders
 
 		// This is the 2D cross product of the two directions. Zero means no single crossing point
 		// exists.
-		float numerator = p_r.x * q_s.y - p_r.y * q_s.x;
+		float denominator = p_r.x * q_s.y - p_r.y * q_s.x;
 
-		if (numerator == 0){
+		if (denominator == 0){
 			// lines are collinear or parallel
 			intersects = false;
 			return Vector2.zero;
 		}
 
 		Vector2 c_p = b1-a1;
-		float u = (c_p.x*q_s.y-c_p.y*q_s.x)/numerator;
+		float u = (c_p.x*q_s.y-c_p.y*q_s.x)/denominator;
 
 		if (u<0 || u>1){
 			// lines dont intersect
@@ -94,7 +94,7 @@ public class ScreenBorders
 		}
 
 		// now catch the t paramter
-		float t = (c_p.x*p_r.y-c_p.y*p_r.x)/numerator;
+		float t = (c_p.x*p_r.y-c_p.y*p_r.x)/denominator;
 
 		if (t<0 || t>1) {
 			// the lines are out of range
