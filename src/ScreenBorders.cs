@@ -88,12 +88,12 @@ public class ScreenBorders
 		float u = (c_p.x*q_s.y-c_p.y*q_s.x)/denominator;
 
 		if (u<0 || u>1){
-			// lines dont intersect
+			// lines don't intersect
 			intersects = false;
 			return Vector2.zero;
 		}
 
-		// now catch the t paramter
+		// now catch the t parameter
 		float t = (c_p.x*p_r.y-c_p.y*p_r.x)/denominator;
 
 		if (t<0 || t>1) {
