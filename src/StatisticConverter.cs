@@ -10,9 +10,7 @@ public class StatisticConverter
 		// Truncates to hundredths and inverts, so a faster time scores higher. Example: 12.345 s
 		// gives 1234, and the value is kStatisticConverter − 1234.
 		int time100 = (int)(time*100);
-		int statisticValue = Defs.kStatisticConverter - time100;
-			
-		return statisticValue;
+		return Defs.kStatisticConverter - time100;
 	}
 
 	/// <summary>
@@ -21,8 +19,6 @@ public class StatisticConverter
 	public static float GetTimeFromStatisticValue(int statisticValue)
 	{
 		int time100 = Defs.kStatisticConverter - statisticValue;
-		float time = (float)time100 / 100f;
-
-		return time;		
+		return (float)time100 / 100f;
 	}
 }
