@@ -112,8 +112,7 @@ public class Stats : MonoBehaviour {
 		savedResult = true;
 		// The time is rounded through the statistic value so the label matches the stored result
 		// exactly.
-		float timeToShow = StatisticConverter.GetTimeFromStatisticValue(resultStatisticValue);
-		labelTime.text = timeToShow.ToString ("F");
+		labelTime.text = StatisticConverter.GetTimeFromStatisticValue(resultStatisticValue).ToString ("F");
 	}
 
 	//---------------------------------------------------------------
