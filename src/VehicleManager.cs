@@ -28,8 +28,7 @@ public class VehicleManager : MonoBehaviour {
 	
 	//---------------------------------------------------------------
 	public void ApplyValidVehicleSelectionToDriver() {
-		VehicleDefinition vehicleDefinition = GetSelectedVehicleDefinition();
-		driver.ApplyVehicle(vehicleDefinition);
+		driver.ApplyVehicle(GetSelectedVehicleDefinition());
 	}
 	
 	//---------------------------------------------------------------
@@ -54,8 +53,7 @@ public class VehicleManager : MonoBehaviour {
 		int index = GetSelectedVehicleIndex (testValid);
 		// A -1 index yields null, and callers receive it unchecked.
 		if (index != -1) {
-			VehicleDefinition def = vehicleDefinitions[index];
-			return def;
+			return vehicleDefinitions[index];
 		}
 		return null;
 	}
@@ -119,15 +117,13 @@ public class VehicleManager : MonoBehaviour {
 	//---------------------------------------------------------------
 	public VehicleDefinition SelectNextVehicle () {
 		int vehicleIndex = IncreaseSelectedVehicleIndex ();
-		VehicleDefinition vehicleDefinition = vehicleDefinitions[vehicleIndex];
-		return vehicleDefinition;
+		return vehicleDefinitions[vehicleIndex];
 	}
 	
 	//---------------------------------------------------------------
 	public VehicleDefinition SelectPrevVehicle () {
 		int vehicleIndex = DecreaseSelectedVehicleIndex ();
-		VehicleDefinition vehicleDefinition = vehicleDefinitions[vehicleIndex];
-		return vehicleDefinition;
+		return vehicleDefinitions[vehicleIndex];
 	}
 	
 	//---------------------------------------------------------------
