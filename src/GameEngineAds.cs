@@ -103,7 +103,7 @@ public class GameEngineAds : GameEngineSingleton<GameEngineAds>
     {
         if (adapter == null) return false;
 
-        return adapter.IsRewardedVideAvailable();
+        return adapter.IsRewardedVideoAvailable();
     }
     /// <summary>
     /// Does nothing unless a callback is pending, so the reward runs at most once per shown video.

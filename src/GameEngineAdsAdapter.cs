@@ -26,7 +26,7 @@ public class GameEngineAdsAdapter
     {
 
     }
-    public virtual bool IsRewardedVideAvailable()
+    public virtual bool IsRewardedVideoAvailable()
     {
         return false;
     }

@@ -169,7 +169,7 @@ public class GameEngineAdsAdapterAppMediation : GameEngineAdsAdapter
     {
 
     }
-    public override bool IsRewardedVideAvailable()
+    public override bool IsRewardedVideoAvailable()
     {
         if (rewardedVideoAd.IsLoaded())
         {
