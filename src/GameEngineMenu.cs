@@ -118,7 +118,7 @@ public class GameEngineMenu : NetworkManagerInterfaceMonoBehaviour
 	/// <summary>
 	/// Called on the menu that comes back on top when a pushed menu is popped.
 	/// </summary>
-	public virtual void OnMenuPoped(GameEngineMenu menu)
+	public virtual void OnMenuPopped(GameEngineMenu menu)
 	{
 	}
 

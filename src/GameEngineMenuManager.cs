@@ -159,7 +159,7 @@ public class GameEngineMenuManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Closes the top menu and returns to the one beneath, which gets OnMenuPoped. With nothing
+	/// Closes the top menu and returns to the one beneath, which gets OnMenuPopped. With nothing
 	/// pushed it goes back to the menu shown before.
 	/// </summary>
 	public void PopMenu(bool immediate = false)
@@ -186,7 +186,7 @@ public class GameEngineMenuManager : MonoBehaviour
 			menu.gameObject.SetActive(true);
 		}
 		SetLocation(menu);
-		menu.OnMenuPoped(poppedMenu);
+		menu.OnMenuPopped(poppedMenu);
 	}
 
 	/// <summary>

@@ -112,8 +112,8 @@ public class MenuMessageCenter : Menu {
     /// We update the display news message to the items.
     /// </summary>
     /// <param name="menu">From which menu we returned to that one.</param>
-    public override void OnMenuPoped(GameEngineMenu menu) {
-        base.OnMenuPoped(menu);
+    public override void OnMenuPopped(GameEngineMenu menu) {
+        base.OnMenuPopped(menu);
         // Entries are refreshed after the popup closes so they show their state after being read.
         // A child without a NewsEntry would throw here.
         foreach (Transform child in scrollRect.content) {
