@@ -19,9 +19,9 @@ public class MultiplayerResult {
 	}
 
 	public string name;
-	public string oppponenName;
+	public string opponentName;
 	public string opponentCountry;
-	public string oponnentPlayerID;
+	public string opponentPlayerID;
 	public int rank;
 	public int opponentRank;
 	public string country;
@@ -100,16 +100,16 @@ public class MultiplayerResult {
 		}
 
 		if (opponentPlayer != null) {
-			oppponenName = opponentPlayer.name;
+			opponentName = opponentPlayer.name;
 			opponentRank = opponentPlayer.rank;
 			opponentProfileImage = opponentPlayer.spriteProfilePicture;
 			opponentAvatarURL = opponentPlayer.avatarURL;
 			opponentCountry = opponentPlayer.location;
-			oponnentPlayerID = opponentPlayer.playFabId;
+			opponentPlayerID = opponentPlayer.playFabId;
 		} else {
 			// Without an opponent player, a placeholder name and a random rank from 1 to 149 are
 			// used.
-			oppponenName = "Other player";
+			opponentName = "Other player";
 			opponentRank = UnityEngine.Random.Range(1, 150);
 			opponentCountry = null;
 			if (reason_ != MultiplayerResult.Reason.Simulate) {
