@@ -119,8 +119,8 @@ public class PanelProfile : MonoBehaviour
         }
 
         // Text reads as "wins of games", for example "3 of 4".
-        string wonPercentage = "" + profile.winsTotal + " of " + (profile.winsTotal + profile.losesTotal);
-        int total = profile.winsTotal + profile.losesTotal;
+        string wonPercentage = "" + profile.winsTotal + " of " + (profile.winsTotal + profile.lossesTotal);
+        int total = profile.winsTotal + profile.lossesTotal;
         // A player with no games gets no percentage, which avoids dividing by zero.
         if (total != 0)
         {

@@ -83,7 +83,7 @@ public class PlayerAccountProfile : GameEnginePlayerAccountProfile
         }
     }
 
-    public int losesTotal
+    public int lossesTotal
     {
         get
         {
