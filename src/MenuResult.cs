@@ -150,7 +150,7 @@ public class MenuResult : Menu
             if( ! introducedGarage ) {
                 Invoke("AttentionGarage", 0.25f);
                 GameEngineSingleton<GameEngineStorage>.Instance.plist.setBool(Defs.kKeyIntroducedGarage, true);
-            } else if (vehicleManager.IsAnyUpdateAffordableForSelectedVehicle()) {
+            } else if (vehicleManager.IsAnyUpgradeAffordableForSelectedVehicle()) {
                 Invoke("AttentionGarage", 0.25f);
             } else if (driver.HasFinished && !HasAchievedRequestedTime()) {
                 Invoke("AttentionGarage", 0.25f);

@@ -21,7 +21,7 @@ public class VehicleManager : MonoBehaviour {
 	}
 	
 	//---------------------------------------------------------------
-	public bool IsAnyUpdateAffordableForSelectedVehicle() {
+	public bool IsAnyUpgradeAffordableForSelectedVehicle() {
 		VehicleDefinition vehicleDefinition = GetSelectedVehicleDefinition();
 		return vehicleDefinition.CanAffordAnyUpgrade (vehicleDefinition.vehicleType);
 	}
