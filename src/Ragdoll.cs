@@ -85,8 +85,8 @@ public class Ragdoll : MonoBehaviour {
 	private Transform acLeftUpLeg;
 	private Transform acLeftLeg;	
 
-	private float rotationZTighRight;
-	private float rotationZTighLeft;
+	private float rotationZThighRight;
+	private float rotationZThighLeft;
 	private float rotationZHead;
 
 	public bool syncRotations = true;
@@ -134,8 +134,8 @@ public class Ragdoll : MonoBehaviour {
 
 		// These are the starting angles for the per-step deltas, so FixedUpdate applies only the
 		// change since the previous physics step.
-		rotationZTighRight = goThighRight.transform.rotation.eulerAngles.z;		
-		rotationZTighLeft = goThighLeft.transform.rotation.eulerAngles.z;
+		rotationZThighRight = goThighRight.transform.rotation.eulerAngles.z;		
+		rotationZThighLeft = goThighLeft.transform.rotation.eulerAngles.z;
 
 		rotationZHead = goHead.transform.localRotation.eulerAngles.z;
 
@@ -186,15 +186,15 @@ public class Ragdoll : MonoBehaviour {
 		if (animatedCharacter != null && syncRotations) {
 
 			// sync leg rotations
-			float rotationZTighRightNow = goThighRight.transform.rotation.eulerAngles.z;
-			float delta = rotationZTighRightNow - rotationZTighRight;
+			float rotationZThighRightNow = goThighRight.transform.rotation.eulerAngles.z;
+			float delta = rotationZThighRightNow - rotationZThighRight;
 			acRightUpLeg.Rotate (delta, 0, 0);
-			rotationZTighRight = rotationZTighRightNow;
+			rotationZThighRight = rotationZThighRightNow;
 
-			float rotationZTighLeftNow = goThighLeft.transform.rotation.eulerAngles.z;
-			delta = rotationZTighLeftNow - rotationZTighLeft;
+			float rotationZThighLeftNow = goThighLeft.transform.rotation.eulerAngles.z;
+			delta = rotationZThighLeftNow - rotationZThighLeft;
 			acLeftUpLeg.Rotate (delta, 0, 0);
-			rotationZTighLeft = rotationZTighLeftNow;
+			rotationZThighLeft = rotationZThighLeftNow;
 
 			// sync head rotations
 			float rotationZHeadNow = goHead.transform.localRotation.eulerAngles.z;
