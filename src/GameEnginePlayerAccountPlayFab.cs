@@ -614,7 +614,7 @@ public class GameEnginePlayerAccountPlayFab : GameEngineSingleton<GameEnginePlay
 	}
 
 	/// <summary>
-	/// Takes over what the backend sent; returns whether the currencies or the inventory changed.
+	/// Takes over what the backend sent: statistics, currencies, inventory, title data and user data.
 	/// </summary>
 	void ApplyPayload(GetPlayerCombinedInfoResultPayload payload)
 	{
