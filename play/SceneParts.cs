@@ -141,8 +141,7 @@ public static partial class Scene
 
 	static T NewMenu<T>(Transform parent) where T : GameEngineMenu
 	{
-		GameObject go = Ui(typeof(T).Name, parent);
-		return go.AddComponent<T>();
+		return Ui(typeof(T).Name, parent).AddComponent<T>();
 	}
 
 	static T Asset<T>(string name) where T : ScriptableObject
